@@ -1,0 +1,206 @@
+using Android.Content;
+using Android.Gms.Maps;
+using Android.Gms.Maps.Model;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Widget;
+using SmartSchoolBusMobile.CustomRenderers;
+using SmartSchoolBusMobile.Droid;
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Maps;
+using Xamarin.Forms.Maps.Android;
+using Xamarin.Forms.Platform.Android;
+using Color = Android.Graphics.Color;
+
+[assembly: ExportRenderer(typeof(CustomMap), typeof(CustomMapRenderer))]
+namespace SmartSchoolBusMobile.Droid
+{
+    /// <summary>
+    /// Draws the route screen: one labelled marker per stop, the school marker and the route
+    /// polyline, all on a shared static GoogleMap.
+    /// </summary>
+    public class CustomMapRenderer : MapRenderer, IOnMapReadyCallback
+    {
+        /// <summary>
+        /// Static, so the instance that got OnMapReady last is the one every renderer draws on.
+        /// </summary>
+        static GoogleMap map;
+        private CustomMap formsMap;
+
+        protected override void OnElementChanged(Xamarin.Forms.Platform.Android.ElementChangedEventArgs<Map> e)
+        {
+            base.OnElementChanged(e);
+
+            if (e.NewElement != null)
+            {
+                // Unsubscribes after the first draw, so later "DrawRoute" messages are ignored
+                // until the element is set again.
+                Xamarin.Forms.MessagingCenter.Subscribe<Views.MapPage>(this, "DrawRoute", async (sender) =>
+                {
+                    await DrawRouteOnMap();
+                    Xamarin.Forms.MessagingCenter.Unsubscribe<Views.MapPage>(this, "DrawRoute");
+                });
+
+                formsMap = (CustomMap)e.NewElement;
+                // OnMapReady sets map; a "DrawRoute" message that arrives before then finds map
+                // null when clearing.
+                Control.GetMapAsync(this);
+            }
+        }
+
+        void IOnMapReadyCallback.OnMapReady(GoogleMap googleMap)
+        {
+            map = googleMap;
+            map.UiSettings.ZoomControlsEnabled = true;
+            NativeMap = googleMap;
+        }
+
+        protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+        }
+
+        /// <summary>
+        /// Builds all markers first and clears the map only at the end, so a missing Route returns
+        /// before clearing and leaves the old drawing in place.
+        /// </summary>
+        private async Task DrawRouteOnMap()
+        {
+            PolylineOptions polylineOptions = new PolylineOptions();
+            polylineOptions.InvokeColor(global::Android.Graphics.Color.Blue.ToArgb());
+            List<MarkerOptions> markerText = new List<MarkerOptions>();
+
+            List<CustomPin> routePins = formsMap.CustomPins;
+            CustomPin StudentPin = new CustomPin();
+
+            if (formsMap.CustomPins != null)
+            {
+                // The current student's marker is added first so it is placed ahead of the other
+                // stops; StudentPin records it so the second loop skips it.
+                if (formsMap.CurrentStudentId != null)
+                {
+                    using (Bitmap anotherBitmap = await BitmapFactory.DecodeResourceAsync(MainActivity.resources, Resource.Drawable.student))
+                    {
+                        foreach (var r in routePins)
+                        {
+                            if (r.Id == formsMap.CurrentStudentId)
+                            {
+                                markerText.Add(CombineTextAndBitmap(new global::Android.Gms.Maps.Model.LatLng(r.Pin.Position.Latitude, r.Pin.Position.Longitude), r.Pin.Label, Color.Black, 20, anotherBitmap));
+                                StudentPin = r;
+                                break;
+                            }
+                        }
+                    }
+                }
+
+                using (Bitmap anotherBitmap = await BitmapFactory.DecodeResourceAsync(MainActivity.resources, Resource.Drawable.student))
+                {
+                    foreach (var r in routePins)
+                    {
+                        // A default CustomPin with a null Id means no current student was found,
+                        // so every stop is added.
+                        if (StudentPin.Id == null || StudentPin.Id != r.Id)
+                        {
+                            markerText.Add(CombineTextAndBitmap(new global::Android.Gms.Maps.Model.LatLng(r.Pin.Position.Latitude, r.Pin.Position.Longitude), r.Pin.Label, Color.Black, 20, anotherBitmap));
+                        }
+                    }
+                }
+            }
+
+            if (formsMap.SchoolPin != null)
+            {
+                var schoolPin = new MarkerOptions();
+                var schoolLatLng = new LatLng(formsMap.SchoolPin.Pin.Position.Latitude, formsMap.SchoolPin.Pin.Position.Longitude);
+                schoolPin.SetPosition(schoolLatLng);
+                schoolPin.SetTitle(formsMap.SchoolPin.Id);
+                // Hue 210 on the 0-360 colour wheel gives a blue default marker for the school.
+                var combinedMarker = BitmapDescriptorFactory.DefaultMarker(210.0f);
+                schoolPin.SetIcon(combinedMarker);
+                markerText.Add(schoolPin);
+            }
+
+            if (formsMap.Route == null)
+                return;
+
+            foreach (var position in formsMap.Route)
+            {
+                polylineOptions.Add(new LatLng(position.Latitude, position.Longitude));
+            }
+
+            map.Clear();
+
+            if (markerText != null)
+            {
+                foreach (var mt in markerText)
+                {
+                    map.AddMarker(mt);
+                }
+            }
+
+            map.AddPolyline(polylineOptions);
+        }
+
+        /// <summary>
+        /// Draws the label above the icon on a canvas 30 px wider and 70 px taller than the icon,
+        /// e.g. a 60x80 icon gives a 90x150 bitmap with the icon at (11, 70).
+        /// </summary>
+        public MarkerOptions CombineTextAndBitmap(global::Android.Gms.Maps.Model.LatLng location, string text, Color textColor, int fontSize, Bitmap icon)
+        {
+            // Reuses the single TextView from MainActivity only to get a TextPaint sized for
+            // fontSize; it must run on the UI thread.
+            var tV = MainActivity.tV;
+
+            tV.Text = text;
+            tV.TextSize = fontSize;
+            Android.Text.TextPaint paint = tV.Paint;
+            Rect rect = new Rect();
+
+            paint.GetTextBounds(text, 0, tV.Length(), rect);
+            paint.Color = textColor;
+
+            int deltaHeight = (icon.Height) + 70;
+            int deltaWidth = (icon.Width) + 30;
+            Bitmap.Config conf = Bitmap.Config.Argb8888;
+            Bitmap bitmap = Bitmap.CreateBitmap(deltaWidth, deltaHeight, conf);
+            Canvas canvas = new Canvas(bitmap);
+            canvas.DrawBitmap(icon, deltaWidth / 8, deltaHeight - icon.Height, null);
+            // Text x shifts left by fontSize per extra character, e.g. a 60 px icon and "12" at
+            // size 20 start at 30 - 20 = 10; long labels start at negative x and get clipped.
+            canvas.DrawText(text, (icon.Width / 2 - (text.Length - 1) * fontSize), deltaHeight - icon.Height, paint);
+
+            MarkerOptions markerOption = new MarkerOptions().SetPosition(location).SetIcon(BitmapDescriptorFactory.FromBitmap(bitmap));
+            return markerOption;
+
+        }
+
+        /// <summary>
+        /// Looks up the base MapRenderer's private explicit OnMapReady by reflection; an explicit
+        /// interface method has a name ending in ".OnMapReady".
+        /// </summary>
+        private void InvokeOnMapReadyBaseClassHack(GoogleMap googleMap)
+        {
+            MethodInfo onMapReady = null;
+            foreach (var m in typeof(Xamarin.Forms.Maps.Android.MapRenderer).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!m.IsFinal || !m.IsPrivate)
+                    continue;
+                if (string.Equals(m.Name, "OnMapReady", StringComparison.Ordinal))
+                {
+                    onMapReady = m;
+                    break;
+                }
+                if (m.Name.EndsWith(".OnMapReady", StringComparison.Ordinal))
+                {
+                    onMapReady = m;
+                    break;
+                }
+            }
+            if (onMapReady != null)
+                onMapReady.Invoke(this, new GoogleMap[] { googleMap });
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using Android.Content;
+using Android.Preferences;
+using Android.Views;
+using Android.Views.InputMethods;
+using Xamarin.Forms;
+
+namespace SmartSchoolBusMobile.Droid.DependencyService
+{
+    public class KeyboardDependencyService : SmartSchoolBusMobile.Interfaces.IKeyboardDependencyService
+    {
+        public void ShowKeyboard()
+        {
+            Context ctx = Forms.Context;
+            var inputMethodManager = ctx.GetSystemService(Context.InputMethodService) as InputMethodManager;
+            // Both methods act only when Forms.Context is an Activity; otherwise they do nothing.
+            if (inputMethodManager != null && ctx is Android.App.Activity)
+            {
+                var activity = ctx as Android.App.Activity;
+                var token = activity.CurrentFocus?.WindowToken;
+                // This toggles the keyboard, so calling it while the keyboard is already open can
+                // close it.
+                inputMethodManager.ToggleSoftInput(ShowFlags.Forced, HideSoftInputFlags.ImplicitOnly);
+            }
+        }
+
+        public void DisappearKeyboard()
+        {
+            Context ctx = Forms.Context;
+            var inputMethodManager = ctx.GetSystemService(Context.InputMethodService) as InputMethodManager;
+            if (inputMethodManager != null && ctx is Android.App.Activity)
+            {
+                var activity = ctx as Android.App.Activity;
+                var token = activity.CurrentFocus?.WindowToken;
+                // Hides the keyboard of the focused view's window; the token is null when no view
+                // has focus.
+                inputMethodManager.HideSoftInputFromWindow(token, HideSoftInputFlags.None);
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace SmartSchoolBus.Contract.DataTransferObjects
+{
+    public class BusStationDTO
+    {
+        public int Order { get; set; }
+        public LocationDTO Location { get; set; }
+    }
+}

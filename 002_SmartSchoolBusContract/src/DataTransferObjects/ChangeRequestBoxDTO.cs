@@ -1,0 +1,8 @@
+namespace SmartSchoolBus.Contract.DataTransferObjects
+{
+    public class ChangeRequestBoxDTO
+    {
+        public ChangeRequestDTO[] ChangeRequests { get; set; }
+        public int UnreadChangeRequestCount { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace SmartSchoolBus.Contract.DataTransferObjects
+{
+    public class CompanyOfficerStaffDTO : UserDTO
+    {
+        public int[] SchoolIds { get; set; }
+    }
+}

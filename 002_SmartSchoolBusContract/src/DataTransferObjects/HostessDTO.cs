@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace SmartSchoolBus.Contract.DataTransferObjects
+{
+    public class HostessDTO : UserDTO
+    {
+        public List<int> ServiceCompanyIds { get; set; }
+        public int SchoolBusId { get; set; }
+        public string SchoolBusCompactName { get; set; }
+        public string SchoolBusName { get; set; }
+        public int SchoolBusNumber { get; set; }
+        public int ServiceCompanyId { get; set; }
+        public bool IsDeleted { get; set; }
+    }
+}

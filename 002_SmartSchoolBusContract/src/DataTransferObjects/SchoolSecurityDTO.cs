@@ -1,0 +1,7 @@
+namespace SmartSchoolBus.Contract.DataTransferObjects
+{
+    public class SchoolSecurityDTO : UserDTO
+    {
+        public int SchoolId { get; set; }
+    }
+}

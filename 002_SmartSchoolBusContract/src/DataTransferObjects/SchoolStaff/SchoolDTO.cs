@@ -1,0 +1,15 @@
+using SmartSchoolBus.Contract.Helper;
+
+namespace SmartSchoolBus.Contract.DataTransferObjects.SchoolStaff
+{
+    public class SchoolDTO
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public LocationDTO Location { get; set; } 
+        public string PhoneNumber { get; set; }      
+        public string WebSite { get; set; }
+
+        public FileDTO Logo { get; set; }
+    }
+}

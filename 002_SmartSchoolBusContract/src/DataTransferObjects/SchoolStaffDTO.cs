@@ -1,0 +1,7 @@
+namespace SmartSchoolBus.Contract.DataTransferObjects
+{
+    public class SchoolStaffDTO : UserDTO
+    {
+        public int SchoolId { get; set; }
+    }
+}

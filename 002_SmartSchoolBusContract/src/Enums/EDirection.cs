@@ -1,0 +1,23 @@
+namespace SmartSchoolBus.Contract.Enums
+{
+    /// <summary>
+    /// Defines bus travel direction
+    /// </summary>
+    public enum EDirection
+    {
+        /// <summary>
+        /// From home School to destination
+        /// </summary>
+        GET_ON =1,
+
+        /// <summary>
+        /// From destination to home
+        /// </summary>
+        GET_OFF =2,
+
+        /// <summary>
+        /// Both get on and get off
+        /// </summary>
+        BOTH =3
+    }
+}

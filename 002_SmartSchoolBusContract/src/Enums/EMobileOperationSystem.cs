@@ -1,0 +1,18 @@
+namespace SmartSchoolBus.Contract.Enums
+{
+    /// <summary>
+    /// To define mobile operation system
+    /// </summary>
+    public enum EMobileOperationSystem
+    {
+        /// <summary>
+        /// Android
+        /// </summary>
+        ANDROID = 1,
+
+        /// <summary>
+        /// IOS
+        /// </summary>
+        IOS =2
+    }
+}

@@ -1,0 +1,1 @@
+using System;using System.Linq;using System.Collections;using System.Collections.Generic;using System.Collections.ObjectModel;namespace SmartSchoolBusMobile.Utils{	public static class DoubleExtensions	{		public static double Clamp(this double self, double min, double max)		{			return Math.Min(max, Math.Max(self, min));		}	}}
