@@ -18,6 +18,16 @@ namespace SmartSchoolBus.Contract.Enums
         /// <summary>
         /// Both get on and get off
         /// </summary>
-        BOTH =3
+        BOTH =3,
+
+        /// <summary>
+        /// The app's name for GET_ON; it is sent by name, so it has a value of its own.
+        /// </summary>
+        Forward = 4,
+
+        /// <summary>
+        /// The app's name for GET_OFF; it is sent by name, so it has a value of its own.
+        /// </summary>
+        Reverse = 5
     }
 }

@@ -13,6 +13,11 @@ namespace SmartSchoolBus.Contract.Enums
         /// <summary>
         /// IOS
         /// </summary>
-        IOS =2
+        IOS =2,
+
+        /// <summary>
+        /// Neither Android nor iOS
+        /// </summary>
+        WEB = 3
     }
 }

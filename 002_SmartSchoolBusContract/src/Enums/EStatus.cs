@@ -8,6 +8,25 @@ namespace SmartSchoolBus.Contract.Enums
     {
         Success = 1 ,
         Failure = 2,
-        Warning = 3
+        Warning = 3,
+
+        // Names the app uses for the same statuses.
+        Error = Failure,
+        ERROR = Failure,
+        Fail = Failure,
+        FAIL = Failure,
+        Failed = Failure,
+        Faulted = Failure,
+        BusinessError = Failure,
+        SUCCESS = Success,
+        WARNING = Warning,
+        Warn = Warning,
+        CONFIRM = Warning,
+        Busy = Warning,
+
+        /// <summary>
+        /// The device has no connection; set on the device, never sent by the server.
+        /// </summary>
+        InternetError = 4
     }
 }

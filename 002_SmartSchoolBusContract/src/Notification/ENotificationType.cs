@@ -79,6 +79,12 @@ namespace SmartSchoolBus.Contract.Notification
         /// <summary>
         /// Notification sent to hostess's parents when school bus change.
         /// </summary>
-        SCHOOL_BUS_INFORMATION_CHANGED =14
+        SCHOOL_BUS_INFORMATION_CHANGED =14,
+
+        /// <summary>
+        /// The app's name for a push about a change request; it is compared by name, so it has a
+        /// value of its own.
+        /// </summary>
+        ChangeRequest = 15
     }
 }

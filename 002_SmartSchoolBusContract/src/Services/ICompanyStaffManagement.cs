@@ -7,7 +7,7 @@ using SmartSchoolBus.Contract.Enums;
 using System;
 using System.Threading.Tasks;
 using SchoolDTO = SmartSchoolBus.Contract.DataTransferObjects.CompanyStafManagement.SchoolDTO;
-using StudentDTO = SmartSchoolBus.Contract.DataTransferObjects.CompanyStafManagement.StudentDTO;
+using StudentDTO = SmartSchoolBus.Contract.DataTransferObjects.StudentDTO;
 using ParentDTO = SmartSchoolBus.Contract.DataTransferObjects.CompanyStafManagement.ParentDTO;
 using ServiceBusDriverDTO = SmartSchoolBus.Contract.DataTransferObjects.ServiceBusDriverDTO;
 using HostessDTO = SmartSchoolBus.Contract.DataTransferObjects.HostessDTO;

@@ -3,6 +3,7 @@ using SmartSchoolBus.Contract.DataTransferObjects.SchoolStaff;
 using SmartSchoolBus.Contract.Enums;
 using System;
 using System.Threading.Tasks;
+using SchoolDTO = SmartSchoolBus.Contract.DataTransferObjects.SchoolStaff.SchoolDTO;
 
 namespace SmartSchoolBus.Contract.Services
 {

@@ -1,5 +1,8 @@
 using SmartSchoolBus.Contract.DataTransferObjects;
 using SmartSchoolBus.Contract.DataTransferObjects.Sysadmin;
+using SchoolDTO = SmartSchoolBus.Contract.DataTransferObjects.Sysadmin.SchoolDTO;
+using ServiceCompanyDTO = SmartSchoolBus.Contract.DataTransferObjects.Sysadmin.ServiceCompanyDTO;
+using ContractDTO = SmartSchoolBus.Contract.DataTransferObjects.Sysadmin.ContractDTO;
 
 namespace SmartSchoolBus.Contract.Services
 {

@@ -16,6 +16,16 @@ namespace SmartSchoolBus.Contract.DataTransferObjects.CompanyOfficerManagement
         CHANGE_BUS_STATION_AFTER_SCHOOL = 5,
         CHANGE_RECEIVER_TRUSTED_PERSON = 6,
         CHANGE_BUS_STATION_AND_RECEIVER_TRUSTED_PERSON = 7,
+
+        // Names the app uses for the same requests.
+        MorningChange = DO_NOT_USE_SCHOOL_BUS_IN_MORNING,
+        NightChange = DO_NOT_USE_SCHOOL_BUS_AFTER_SCHOOL,
+        AllDayCancel = DO_NOT_USE_SCHOOL_BUS_ALL_DAY,
+        MorningUsageStationChange = CHANGE_BUS_STATION_IN_MORNING,
+        NightUsageStationChange = CHANGE_BUS_STATION_AFTER_SCHOOL,
+        AccompanyPermission = CHANGE_RECEIVER_TRUSTED_PERSON,
+        AddTrustedPerson = CHANGE_RECEIVER_TRUSTED_PERSON,
+        URGENT_MOVING = CHANGE_BUS_STATION_AND_RECEIVER_TRUSTED_PERSON,
     }
 
     /// <summary>

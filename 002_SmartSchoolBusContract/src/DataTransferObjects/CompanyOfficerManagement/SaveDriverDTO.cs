@@ -1,0 +1,9 @@
+namespace SmartSchoolBus.Contract.DataTransferObjects.CompanyOfficerManagement
+{
+    /// <summary>
+    /// A driver to save.
+    /// </summary>
+    public class SaveDriverDTO
+    {
+    }
+}

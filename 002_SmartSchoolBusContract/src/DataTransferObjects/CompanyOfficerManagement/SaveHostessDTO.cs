@@ -1,0 +1,9 @@
+namespace SmartSchoolBus.Contract.DataTransferObjects.CompanyOfficerManagement
+{
+    /// <summary>
+    /// A hostess to save.
+    /// </summary>
+    public class SaveHostessDTO
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace SmartSchoolBus.Contract.DataTransferObjects.CompanyOfficerManagement
+{
+    /// <summary>
+    /// A service bus to save.
+    /// </summary>
+    public class SaveServiceBusDTO
+    {
+    }
+}

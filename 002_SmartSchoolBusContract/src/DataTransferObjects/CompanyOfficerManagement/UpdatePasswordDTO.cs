@@ -1,0 +1,9 @@
+namespace SmartSchoolBus.Contract.DataTransferObjects.CompanyOfficerManagement
+{
+    /// <summary>
+    /// A password change.
+    /// </summary>
+    public class UpdatePasswordDTO
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace SmartSchoolBus.Contract.DataTransferObjects.ParentManagement
+{
+    /// <summary>
+    /// A change request a parent makes.
+    /// </summary>
+    public class MakeAChangeRequestDTO : CreateChangeRequestDTO
+    {
+    }
+}

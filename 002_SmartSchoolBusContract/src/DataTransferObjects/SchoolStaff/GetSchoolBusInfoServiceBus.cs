@@ -1,0 +1,6 @@
+namespace SmartSchoolBus.Contract.DataTransferObjects.SchoolStaff
+{
+    public class GetSchoolBusInfoServiceBus
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace SmartSchoolBus.Contract.DataTransferObjects
+{
+    /// <summary>
+    /// A school bus of a service company.
+    /// </summary>
+    public class ServiceBusDTO
+    {
+    }
+}
