@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using SmartSchoolBus.Contract.DataTransferObjects;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using SmartSchoolBus.Contract.Constants;
 using Newtonsoft.Json;
 
 

@@ -15,7 +15,7 @@ namespace SmartSchoolBusMobile.ServiceClients
         /// </summary>
         public async Task<SearchObject> SearchAdresses(string input, double latitude, double longitude, int radius, string key)
         {
-            string url = "https://maps.googleapis.com/maps/api/place/autocomplete/json?input=";
+            string url = (System.Environment.GetEnvironmentVariable("GOOGLE_MAPS_API_URL") ?? "https://maps.googleapis.com") + "/maps/api/place/autocomplete/json?input=";
             var strBuild = new StringBuilder();
             // Coordinates use the invariant culture so the decimal separator is always a dot.
             // Input and key are appended as given, without URL escaping.
@@ -37,7 +37,7 @@ namespace SmartSchoolBusMobile.ServiceClients
         /// </summary>
         public async Task<SearchLocationObject> SearchLocation(string placeid,string key)
         {
-            string url = "https://maps.googleapis.com/maps/api/place/details/json?placeid=";
+            string url = (System.Environment.GetEnvironmentVariable("GOOGLE_MAPS_API_URL") ?? "https://maps.googleapis.com") + "/maps/api/place/details/json?placeid=";
             var strBuild = new StringBuilder();
             strBuild.Append(url).Append(placeid).Append("&key=").Append(key);
             using (HttpClient client = new HttpClient())

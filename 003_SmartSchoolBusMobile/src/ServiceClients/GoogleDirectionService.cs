@@ -12,7 +12,7 @@ namespace SmartSchoolBusMobile.ServiceClients
 {
     public class GoogleDirectionService
     {
-        const string APIUrl = "https://maps.googleapis.com/maps/api/directions/";
+        static string APIUrl => (Environment.GetEnvironmentVariable("GOOGLE_MAPS_API_URL") ?? "https://maps.googleapis.com") + "/maps/api/directions/";
         const int Max_Allowed_Waypoint_ForGoogleAPIRequest = 25; //There is an extra waypoint for start and end in google directions api requests
 
         public async Task<List<Position>> GetRoutePositions(List<Position> waypoints)

@@ -13,7 +13,10 @@ namespace SmartSchoolBusMobile.ServiceClients
 {
     public abstract class ParentManagementBaseService : ServiceBase, IParentManagement
     {
-        public abstract APIResponse<GetParentInformationDTO> GetMyInformation();
+        /// <summary>
+        /// The app reads the parent's information through ParentService's awaitable GetMyInformation.
+        /// </summary>
+        APIResponse<GetParentInformationDTO> IParentManagement.GetMyInformation() => throw new NotImplementedException();
 
         public abstract Task<APIResponse<GetMyStudentsResponseDTO>> GetMyStudents();
 

@@ -1,4 +1,4 @@
-using SmartSchoolBusMobile.Model;
+using SmartSchoolBusMobile.Models;
 using SmartSchoolBusMobile.Resx;
 using SmartSchoolBusMobile.Utils;
 using Xamarin.Forms;
@@ -832,6 +832,68 @@ namespace SmartSchoolBusMobile.ServiceClients
                 Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", AppResources.ErrorText, AppResources.OK));
                 return null;
             }
+        }
+
+        /// <summary>
+        /// Activates an account with the pass code sent to the user. It blocks until the answer
+        /// arrives, as the contract declares it synchronous.
+        /// </summary>
+        public override APIResponse<AuthenticationInfoDTO> ActivateMyAccount(string username, string passCode)
+        {
+            try
+            {
+                var request = new HttpRequestMessage(HttpMethod.Get, ActivateMyAccountUrl + $"?username={username}&passCode={passCode}");
+                var respond = httpClient.SendAsync(request).Result;
+                var respondStr = respond.Content.ReadAsStringAsync().Result;
+
+                return JsonConvert.DeserializeObject<APIResponse<AuthenticationInfoDTO>>(respondStr);
+            }
+            catch (Exception)
+            {
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", AppResources.ErrorText, AppResources.OK));
+                return null;
+            }
+        }
+
+        // The service has no address for these, and nothing in the app calls them.
+        public override Task<APIResponse<ParentDTO>> AssignParent(CandidateParentDTO candidateParent)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override Task<APIResponse<bool>> CancelChangeStudentVoyageScheduleRequest(int requestId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override Task<APIResponse<ChangeStudentVoyageScheduleResponseDTO>> ChangeStudentVoyageSchedule(ChangeStudentVoyageScheduleRequestDTO request)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override Task<APIResponse<GetMyChangeRequestsResponseDTO[]>> GetMyChangeRequests(DateTime lastSeenChangeRequestDate)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override Task<APIResponse<StudentVoyageScheduleSummaryDTO>> GetMyStudentVoyageSchedule(DateTime date, int studentId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override Task<ScheduleItem[]> GetTrustedPersonStudentSchedule(int studentId, int trustedPersonId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override Task<APIResponse> MakeAChangeRequest(MakeAChangeRequestDTO request)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override Task<APIResponse> SaveTrustedPersonStudentSchedule(int studentId, int trustedPersonId, ScheduleItem scheduleItem)
+        {
+            throw new NotImplementedException();
         }
     }
 }

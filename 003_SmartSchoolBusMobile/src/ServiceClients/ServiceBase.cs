@@ -8,7 +8,6 @@ using SmartSchoolBus.Contract.DataTransferObjects.CompanyOfficerManagement;
 using SmartSchoolBus.Contract.DataTransferObjects.ParentManagement;
 using SmartSchoolBus.Contract.Services;
 using Xamarin.Forms;
-using SmartSchoolBusMobile.ServiceClients.Dummy;
 using SmartSchoolBus.Contract.Enums;
 
 namespace SmartSchoolBusMobile.ServiceClients
@@ -31,11 +30,11 @@ namespace SmartSchoolBusMobile.ServiceClients
             {
                 if (IN_PRODUCTION_MODE)
                 {
-                        return "http://transit-service.example/api";
+                        return Environment.GetEnvironmentVariable("SMARTSCHOOLBUS_API_URL") ?? "http://transit-service.example/api";
                 }
                 else
                 {
-                    return "http://transit-service.example/api";
+                    return Environment.GetEnvironmentVariable("SMARTSCHOOLBUS_API_URL") ?? "http://transit-service.example/api";
                 }
             }
         }

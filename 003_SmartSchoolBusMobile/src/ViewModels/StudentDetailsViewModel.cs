@@ -14,7 +14,6 @@ using SmartSchoolBus.Contract.DataTransferObjects.ParentManagement;
 using SmartSchoolBus.Contract.Helper;
 using SmartSchoolBus.Contract.DataTransferObjects;
 using static SmartSchoolBus.Contract.DataTransferObjects.CompanyOfficerManagement.GetMyStudentsResponseDTO;
-using static SmartSchoolBus.Contract.DataTransferObjects.StudentManagement.GetStudentResponseDTO;
 using SmartSchoolBus.Contract.Enums;
 using SmartSchoolBusMobile.Utils;
 using SmartSchoolBusMobile.Resx;

@@ -1,5 +1,4 @@
 using SmartSchoolBusMobile.Models;
-using SmartSchoolBusMobile.Services;
 using SmartSchoolBusMobile.ViewModels;
 using System;
 using System.Collections.ObjectModel;

@@ -1,5 +1,4 @@
 using SmartSchoolBus.Contract.DataTransferObjects.CompanyOfficerManagement;
-using SmartSchoolBusMobile.Services;
 using SmartSchoolBusMobile.ViewModels;
 using System;
 using Xamarin.Forms;

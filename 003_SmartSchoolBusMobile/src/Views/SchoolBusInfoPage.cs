@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
@@ -7,6 +8,18 @@ namespace SmartSchoolBusMobile.Views
 {
 	public partial class SchoolBusInfoPage : ContentPage
 	{
+		private Label CompanyStaff;
+		private Label SelectedDateLabel;
+		private DatePicker MyDatePicker;
+		private Label MorningInfoHeaderLabel;
+		private Label HostessName;
+		private Label DriverName;
+		private StackLayout ShowNightRouteLayout;
+		private StackLayout NightInfoLayout;
+		private Label NightHostessName;
+		private Label NightDriverName;
+		private ActivityIndicator MyActivityIndicator;
+
 		/// <summary>
 		/// Named controls are fields other code toggles, such as hidden ShowNightRouteLayout and
 		/// MyDatePicker.
@@ -458,7 +471,7 @@ namespace SmartSchoolBusMobile.Views
 			};
 			var scrollView = new ScrollView { Content = contentStackLayout };
 			stackLayout.Children.Add(scrollView);
-			relativeLayout.Children.Add(stackLayout);
+			((ICollection<View>)relativeLayout.Children).Add(stackLayout);
 
 			MyActivityIndicator.SetBinding(ActivityIndicator.IsRunningProperty, "IsActivityIndicatorRunning");
 			MyActivityIndicator.WidthRequest = 1.0;
@@ -468,7 +481,7 @@ namespace SmartSchoolBusMobile.Views
 			RelativeLayout.SetXConstraint(MyActivityIndicator, Constraint.RelativeToParent(parent => parent.Width * 0.45));
 			RelativeLayout.SetWidthConstraint(MyActivityIndicator, Constraint.RelativeToParent(parent => parent.Width * 0.1));
 			RelativeLayout.SetHeightConstraint(MyActivityIndicator, Constraint.RelativeToParent(parent => parent.Height * 0.1));
-			relativeLayout.Children.Add(MyActivityIndicator);
+			((ICollection<View>)relativeLayout.Children).Add(MyActivityIndicator);
 
 			Content = relativeLayout;
 		}

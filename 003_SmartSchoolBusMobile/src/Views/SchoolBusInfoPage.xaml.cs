@@ -1,10 +1,7 @@
 using SmartSchoolBus.Contract.DataTransferObjects;
 using SmartSchoolBus.Contract.DataTransferObjects.CompanyOfficerManagement;
-using SmartSchoolBus.Contract.DataTransferObjects.Lookups;
 using SmartSchoolBusMobile.CustomRenderers;
 using SmartSchoolBusMobile.Interfaces;
-using SmartSchoolBusMobile.Services;
-using SmartSchoolBusMobile.Services.Session;
 using SmartSchoolBusMobile.ServiceClients;
 using SmartSchoolBusMobile.Resx;
 using SmartSchoolBusMobile.Utils;
@@ -14,7 +11,6 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using Xamarin.Forms.Xaml;
-using Com.OneSignal;
 namespace SmartSchoolBusMobile.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -14,7 +14,6 @@ using SmartSchoolBus.Contract.Enums;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using SmartSchoolBus.Contract.Helper;
-using SmartSchoolBusMobile.BaseClasses;
 using SmartSchoolBusMobile.Resx;
 using Plugin.Media;
 using Plugin.Media.Abstractions;

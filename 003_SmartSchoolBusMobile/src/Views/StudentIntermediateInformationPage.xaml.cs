@@ -1,4 +1,4 @@
-using SmartSchoolBus.Contract.DataTransferObjects.CompanyOfficerManagement.GetMyStudentsResponseDTO;
+using static SmartSchoolBus.Contract.DataTransferObjects.CompanyOfficerManagement.GetMyStudentsResponseDTO;
 using SmartSchoolBusMobile.Utils;
 using System;
 using Xamarin.Forms;

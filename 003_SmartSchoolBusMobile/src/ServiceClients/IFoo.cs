@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace SmartSchoolBusMobile.ServiceClients
+{
+    public interface IFoo
+    {
+        Task<int> GetVal();
+    }
+}
