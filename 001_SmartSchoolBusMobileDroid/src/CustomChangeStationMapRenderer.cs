@@ -16,6 +16,7 @@ using Xamarin.Forms.Maps.Android;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms.Maps;
 using Color = Android.Graphics.Color;
+using Rect = Android.Graphics.Rect;
 
 [assembly: ExportRenderer(typeof(ChangeStationMap), typeof(CustomChangeStationMapRenderer))]
 namespace SmartSchoolBusMobile.Droid

@@ -15,6 +15,7 @@ using Xamarin.Forms.Maps;
 using Xamarin.Forms.Maps.Android;
 using Xamarin.Forms.Platform.Android;
 using Color = Android.Graphics.Color;
+using Rect = Android.Graphics.Rect;
 
 [assembly: ExportRenderer(typeof(CustomMap), typeof(CustomMapRenderer))]
 namespace SmartSchoolBusMobile.Droid

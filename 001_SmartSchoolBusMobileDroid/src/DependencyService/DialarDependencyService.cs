@@ -3,6 +3,8 @@ using Android.Net;
 using SmartSchoolBusMobile.Interfaces;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SmartSchoolBusMobile.Droid.DependencyService.DialarDependencyService))]
+
 namespace SmartSchoolBusMobile.Droid.DependencyService
 {
     public class DialarDependencyService : IDialarDependencyService

@@ -4,6 +4,8 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SmartSchoolBusMobile.Droid.DependencyService.KeyboardDependencyService))]
+
 namespace SmartSchoolBusMobile.Droid.DependencyService
 {
     public class KeyboardDependencyService : SmartSchoolBusMobile.Interfaces.IKeyboardDependencyService

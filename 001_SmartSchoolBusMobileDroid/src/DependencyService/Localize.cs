@@ -3,6 +3,8 @@ using SmartSchoolBusMobile.Localization;
 using System.Globalization;
 using System.Threading;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SmartSchoolBusMobile.Droid.DependencyService.Localize))]
+
 namespace SmartSchoolBusMobile.Droid.DependencyService
 {
     public class Localize : ILocalize

@@ -8,6 +8,8 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SmartSchoolBusMobile.Droid.DependencyService.ReadContactsDependencyService))]
+
 namespace SmartSchoolBusMobile.Droid.DependencyService
 {
     public class ReadContactsDependencyService : IReadContactsDependencyService
