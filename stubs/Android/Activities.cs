@@ -89,13 +89,19 @@ namespace SmartSchoolBus.Device
         }
 
         /// <summary>
-        /// The app goes to the background.
+        /// The app goes to the background; the soft keyboard closes with its window.
         /// </summary>
         public static void Pause()
         {
             var front = Front;
             Front = null;
             front?.PerformPause();
+            var device = DeviceState.Current;
+            if (front != null && device.KeyboardShown)
+            {
+                device.KeyboardShown = false;
+                device.Event("keyboard hidden");
+            }
         }
 
         static Activity Create(Type type, Intent intent)
