@@ -8,6 +8,7 @@ using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using SmartSchoolBusApi;
@@ -35,6 +36,7 @@ namespace SmartSchoolBusApi
                 builder.WebHost.UseUrls("http://127.0.0.1:5080");
             }
             builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
+            store.SmsCodeSeconds = builder.Configuration.GetValue("SmsCodeSeconds", store.SmsCodeSeconds);
             var app = builder.Build();
             ParentApi.Map(app, store);
             GoogleApi.Map(app, store);
@@ -42,10 +44,10 @@ namespace SmartSchoolBusApi
         }
 
         /// <summary>Starts a server with its own fresh state; url's port 0 picks a free port.</summary>
-        public static async Task<RunningApi> StartAsync(string url = "http://127.0.0.1:0")
+        public static async Task<RunningApi> StartAsync(string url = "http://127.0.0.1:0", int smsCodeSeconds = 180)
         {
             var store = Store.Load();
-            var app = Build(new[] { "--urls", url, "--Logging:LogLevel:Default", "Warning" }, store);
+            var app = Build(new[] { "--urls", url, "--Logging:LogLevel:Default", "Warning", "--SmsCodeSeconds", smsCodeSeconds.ToString() }, store);
             await app.StartAsync();
             string address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
             return new RunningApi(app, store, address.TrimEnd('/'));

@@ -138,6 +138,8 @@ namespace SmartSchoolBusApi
     /// </summary>
     public class Store
     {
+        /// <summary>How long an SMS code is good for; the setting SmsCodeSeconds, 180 by default.</summary>
+        public int SmsCodeSeconds { get; set; } = 180;
         public List<User> Users { get; set; } = new List<User>();
         public List<SchoolInfoDTO> Schools { get; set; } = new List<SchoolInfoDTO>();
         public GetSchoolBusInfoCompany Company { get; set; }

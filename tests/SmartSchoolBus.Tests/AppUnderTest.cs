@@ -28,10 +28,13 @@ namespace SmartSchoolBus.Tests
         public string DeviceDir { get; }
         public Phone Phone { get; private set; }
 
-        public static AppUnderTest Start()
+        /// <summary>
+        /// A new device and backend; the backend's SMS codes are good for smsCodeSeconds.
+        /// </summary>
+        public static AppUnderTest Start(int smsCodeSeconds = 180)
         {
             var deviceDir = Path.Combine(Path.GetTempPath(), "sbus-test-" + Guid.NewGuid().ToString("N"));
-            return new AppUnderTest(ApiServer.StartAsync().Result, deviceDir);
+            return new AppUnderTest(ApiServer.StartAsync(smsCodeSeconds: smsCodeSeconds).Result, deviceDir);
         }
 
         /// <summary>
@@ -45,6 +48,8 @@ namespace SmartSchoolBus.Tests
         }
 
         public string Do(string command) => Phone.Do(command);
+
+        public string Screen() => Phone.Screen;
 
         public string Wait(string text) => Phone.Wait(text);
 
