@@ -55,17 +55,28 @@ namespace SmartSchoolBusMobile.ViewModels
             }
 
             IsIndicatorRunning = true;
-            var response = await parentService.SendAccountActivationCode(Telephone, new AuthenticationService().GenerateCaptcha()) as APIResponse<PassCodeDTO>;
+            var passCode = await SendCode(parentService, Telephone);
             IsIndicatorRunning = false;
+            if (passCode != null)
+                await Application.Current.MainPage.Navigation.PushAsync(new ValidateCodePage(Telephone, passCode.ExpiresInSeconds));
+        }
+
+        /// <summary>
+        /// Has a code sent by SMS to the phone. Returns how long it is good for, or null once the
+        /// user has been told why not.
+        /// </summary>
+        internal static async Task<PassCodeDTO> SendCode(ParentService parentService, string telephone)
+        {
+            var response = await parentService.SendAccountActivationCode(telephone, new AuthenticationService().GenerateCaptcha()) as APIResponse<PassCodeDTO>;
             // A null response has already been reported by the service.
             if (response == null)
-                return;
+                return null;
             if (response.Status != EStatus.Success || response.Data == null)
             {
                 await Application.Current.MainPage.DisplayAlert(AppResources.WARNING, response.Messages?.FirstOrDefault() ?? AppResources.ErrorText, AppResources.OK);
-                return;
+                return null;
             }
-            await Application.Current.MainPage.Navigation.PushAsync(new ValidateCodePage(Telephone, response.Data.ExpiresInSeconds));
+            return response.Data;
         }
 
         /// <summary>

@@ -1,7 +1,4 @@
-using System.Linq;
 using System.Threading.Tasks;
-using SmartSchoolBus.Contract.DataTransferObjects;
-using SmartSchoolBus.Contract.Enums;
 using SmartSchoolBusMobile.Resx;
 using SmartSchoolBusMobile.ServiceClients;
 using SmartSchoolBusMobile.Utils;
@@ -104,17 +101,12 @@ namespace SmartSchoolBusMobile.ViewModels
             if (!await Application.Current.MainPage.DisplayAlert("", AppResources.GetNewSMSCode, AppResources.GetSMSAgain, AppResources.CANCEL))
                 return;
             IsIndicatorRunning = true;
-            var response = await parentService.SendAccountActivationCode(telephone, new AuthenticationService().GenerateCaptcha()) as APIResponse<PassCodeDTO>;
+            var passCode = await GetCodeViewModel.SendCode(parentService, telephone);
             IsIndicatorRunning = false;
-            if (response == null)
+            if (passCode == null)
                 return;
-            if (response.Status != EStatus.Success || response.Data == null)
-            {
-                await Application.Current.MainPage.DisplayAlert(AppResources.WARNING, response.Messages?.FirstOrDefault() ?? AppResources.ErrorText, AppResources.OK);
-                return;
-            }
             AccessCode = null;
-            StartTimer(response.Data.ExpiresInSeconds);
+            StartTimer(passCode.ExpiresInSeconds);
             await Application.Current.MainPage.DisplayAlert("", AppResources.SMSwillSend, AppResources.OK);
         }
 
