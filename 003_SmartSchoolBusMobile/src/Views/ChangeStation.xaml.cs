@@ -71,6 +71,7 @@ namespace SmartSchoolBusMobile.Views
             {
                 isDrawn = true;
                 MyActivityIndicator.IsRunning = true;
+                await FindCurrentStop();
                 try
                 {
                     ChangeStationMapView.Route = await directionService.GetRoutePositions(busStops);
@@ -92,6 +93,26 @@ namespace SmartSchoolBusMobile.Views
             MessagingCenter.Unsubscribe<string, Position>(this, "pinClicked");
         }
 
+        /// <summary>
+        /// The child's own stop, drawn as the current one: NewRequestPage hands on the stops'
+        /// positions only, so the bus and its stops are asked for again.
+        /// </summary>
+        async Task FindCurrentStop()
+        {
+            bool morning = changeType == EChangeRequest.MorningUsageStationChange;
+            var info = (await parentService.GetSchoolBusInfo(student.Id, date))?.Data;
+            var bus = morning ? info?.GetOnServiceBus : info?.GetOffServiceBus;
+            if (bus == null)
+                return;
+            var stops = (await parentService.GetSchoolBusStops(bus.Id, date, morning ? EDirection.Forward : EDirection.Reverse))?.Data?.Stops;
+            var own = stops?.FirstOrDefault(s => s.IsStopRelated)?.Location;
+            var pin = own == null ? null : ChangeStationMapView.CustomPins.FirstOrDefault(p => p.Pin.Position == new Position(own.Latitude, own.Longitude));
+            if (pin == null)
+                return;
+            ChangeStationMapView.CurrentStudentId = pin.Id;
+            ChangeStationMapView.CurrentStudentName = student.Name + " " + student.Surname;
+        }
+
         void PickStation(Position position, string address)
         {
             pickedPosition = position;
@@ -106,9 +127,9 @@ namespace SmartSchoolBusMobile.Views
         }
 
         /// <summary>
-        /// Places are looked for around the first stop.
+        /// Places are looked for around the first stop, as the text is typed.
         /// </summary>
-        async void AddressSearch_Completed(object sender, EventArgs e)
+        async void AddressSearch_TextChanged(object sender, EventArgs e)
         {
             if (string.IsNullOrWhiteSpace(AddressSearch.Text))
                 return;
