@@ -353,6 +353,12 @@ namespace SmartSchoolBus.Device
 
         Item Find(string target, Func<Item, bool> kind, bool hiddenToo = false)
         {
+            // "text #n": the n-th view showing the text, where several show the same.
+            var nth = System.Text.RegularExpressions.Regex.Match(target, @"^(.+) #(\d+)$");
+            if (nth.Success)
+            {
+                return items.Where(kind).Where(i => i.Name == nth.Groups[1].Value || i.Texts.Contains(nth.Groups[1].Value)).ElementAtOrDefault(int.Parse(nth.Groups[2].Value) - 1);
+            }
             var candidates = items.Where(kind).ToList();
             if (hiddenToo)
             {
