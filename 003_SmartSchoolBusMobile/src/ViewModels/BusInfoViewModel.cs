@@ -252,15 +252,21 @@ namespace SmartSchoolBusMobile.ViewModels
                 return;
             }
 
-            var stops = response.Data.Stops.OrderBy(stop => stop.Order)
-                .Select(stop => new Position(stop.Location.Latitude, stop.Location.Longitude)).ToList();
+            var ordered = response.Data.Stops.OrderBy(stop => stop.Order).ToList();
+            var stops = ordered.Select(stop => new Position(stop.Location.Latitude, stop.Location.Longitude)).ToList();
             string schoolName = string.IsNullOrWhiteSpace(student.SchoolName) ? AppResources.School : student.SchoolName;
             var schoolPin = new CustomPin
             {
                 Id = schoolName,
                 Pin = new Pin { Position = new Position(school.Latitude, school.Longitude), Label = schoolName, Address = school.Address }
             };
-            await Application.Current.MainPage.Navigation.PushAsync(new MapPage(stops, schoolPin));
+            var mapPage = new MapPage(stops, schoolPin);
+            // MapPage numbers the stops 1, 2, … in this order; the map's renderer draws the stop
+            // whose number is CurrentStudentId (the child's own stop) first.
+            int childStop = ordered.FindIndex(stop => stop.IsStopRelated) + 1;
+            if (childStop > 0)
+                mapPage.FindByName<CustomMap>("MyMap").CurrentStudentId = childStop.ToString();
+            await Application.Current.MainPage.Navigation.PushAsync(mapPage);
         }
     }
 }
