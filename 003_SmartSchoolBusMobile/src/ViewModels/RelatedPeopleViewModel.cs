@@ -42,7 +42,11 @@ namespace SmartSchoolBusMobile.ViewModels
             {
                 SetProperty(ref selectedPeopleOnList, value);
                 if (value != null)
+                {
                     Application.Current.MainPage.Navigation.PushAsync(new RelatedPersonDetailsPage(student, value));
+                    // Cleared, or tapping the same person again after coming back selects nothing new.
+                    SelectedPeopleOnList = null;
+                }
             }
         }
 
