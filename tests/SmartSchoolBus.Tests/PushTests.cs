@@ -1,0 +1,121 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace SmartSchoolBus.Tests
+{
+    public class PushTests
+    {
+        [Fact]
+        public void TheChildrenTabSavesThisPhoneWithTheIdsOneSignalGave()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                app.Register();
+                var device = ((JArray)Get(app, "Devices")["Data"]).Single();
+                Assert.Equal(OneSignalIds(app)["playerId"], device["PushNotificationIdentifier"]);
+                Assert.Equal(Property(app, "device_identifier"), device["DeviceIdentifier"]);
+                Assert.Equal(1, (int)device["OperatingSystem"]); // ANDROID
+            }
+        }
+
+        [Fact]
+        public void WithoutAPushIdTheWarningShowsAndNoDeviceIsSaved()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                // OneSignal has no player id for this install yet.
+                File.WriteAllText(Path.Combine(app.DeviceDir, "onesignal.json"), "{ \"playerId\": null, \"pushToken\": null }");
+                app.Restart();
+                Assert.Contains("alert \"Warning\": Something went wrong. Please try again. [OK]", app.Register());
+                Assert.Empty(Get(app, "Devices")["Data"]);
+            }
+        }
+
+        [Fact]
+        public void APushInFrontShowsItsTextAndAfterOkTheRequestsReload()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                app.Register();
+                app.Do("row " + app.RowOf("Ali"));
+                app.Do("tap Change requests");
+                app.Wait("Evening bus cancelled | Pending");
+                Get(app, "CancelChangeRequest?changeRequestId=2");
+
+                var screen = app.Do("push Ali's evening request was cancelled");
+                Assert.Contains("alert: Ali's evening request was cancelled [OK]", screen);
+                Assert.Contains("Evening bus cancelled | Pending", screen);
+                Assert.Contains("Evening bus cancelled | Cancelled", app.Do("answer OK"));
+            }
+        }
+
+        [Fact]
+        public void TappingAChangeRequestPushOpensItAfterThePinAndMarksItsMessageRead()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                app.Register();
+                Assert.Contains("page LoginPage", app.Do("tap-push Another stop is offered Type=ChangeRequest Param=1 MessageId=10"));
+                var screen = Unlock(app);
+                var detail = Get(app, "GetChangeRequestDetail?changeRequestId=1")["Data"];
+                Assert.Contains("page ChangeRequestDetailsPage", screen);
+                Assert.Contains("toolbar: [Home]", screen);
+                Assert.Contains("label \"Morning stop change\"", screen);
+                Assert.Contains("label \"Requested date\"\n  label \"" + ShortDate(detail["RequestedDate"]) + "\"", screen);
+                Assert.Contains("label \"Created on\"\n  label \"" + ShortDate(detail["CreatedOn"]) + "\"", screen);
+                Assert.Contains("label \"Another stop offered\"", screen);
+                Assert.True((bool)Get(app, "GetMyMessages?lastSeenMessageId=0")["Data"]["Messages"].Single(m => (int)m["Id"] == 10)["IsRead"]);
+
+                Assert.Contains("page BottomBarMain > StudentsListPage", app.Do("tap Home"));
+                app.Restart();
+                Assert.Contains("page BottomBarMain > StudentsListPage", Unlock(app));
+            }
+        }
+
+        [Fact]
+        public void AfterThePinAnotherPushOpensTheTabsAndAnUnknownRequestSaysSo()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                app.Register();
+                app.Do("tap-push Ali was delivered Type=STUDENT_DELIVERED Param=0 MessageId=11");
+                Assert.Contains("page BottomBarMain > StudentsListPage", Unlock(app));
+
+                app.Do("tap-push Approved Type=ChangeRequest Param=99 MessageId=12");
+                Assert.Contains("alert: The notification could not be opened. [OK]", Unlock(app));
+                var screen = app.Do("answer OK");
+                Assert.Contains("page ChangeRequestDetailsPage", screen);
+                Assert.Contains("label \"The notification could not be opened.\"", screen);
+            }
+        }
+
+        static string Unlock(AppUnderTest app)
+        {
+            app.Do("type PasswordEntry " + AppUnderTest.Pin);
+            return app.Do("tap GoNextPageLabel");
+        }
+
+        static string ShortDate(JToken date) => ((DateTime)date).ToString("d", CultureInfo.GetCultureInfo("en-US"));
+
+        static JObject OneSignalIds(AppUnderTest app) => JObject.Parse(File.ReadAllText(Path.Combine(app.DeviceDir, "onesignal.json")));
+
+        static string Property(AppUnderTest app, string key) => (string)JObject.Parse(File.ReadAllText(Path.Combine(app.DeviceDir, "properties.json")))[key]["Value"];
+
+        /// <summary>
+        /// A call to the backend with the token the app keeps.
+        /// </summary>
+        static JObject Get(AppUnderTest app, string pathAndQuery)
+        {
+            using (var client = new HttpClient())
+            {
+                client.DefaultRequestHeaders.Add("Authorization", "Bearer " + Property(app, "access_token"));
+                return JObject.Parse(client.GetStringAsync(app.Api.BaseUrl + "/api/" + pathAndQuery).Result);
+            }
+        }
+    }
+}
