@@ -124,7 +124,11 @@ namespace SmartSchoolBus.Device
                     }
                 }
             }
-            var item = Find(target, i => true);
+            // "n. text": the view showing the text inside list row n.
+            var inRow = System.Text.RegularExpressions.Regex.Match(target, @"^(\d+)\. (.+)$");
+            var item = inRow.Success
+                ? Find(inRow.Groups[2].Value, i => i.Row != null && rows.IndexOf(i.Row) == int.Parse(inRow.Groups[1].Value) - 1)
+                : Find(target, i => true);
             if (item != null)
             {
                 return TapItem(item);
@@ -515,6 +519,11 @@ namespace SmartSchoolBus.Device
                 {
                     AddRow(new Row(list, -1, index, templated[index]));
                 }
+            }
+            var footer = ((IListViewController)list).FooterElement;
+            if (footer != null)
+            {
+                Visit(footer);
             }
         }
 
