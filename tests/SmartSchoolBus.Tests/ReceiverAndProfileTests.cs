@@ -1,0 +1,152 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Net.Http;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace SmartSchoolBus.Tests
+{
+    public class ReceiverAndProfileTests
+    {
+        [Fact]
+        public void TheReceiverTabListsDenizUnderHisParentAndOpensHisDaysAndMeetingPlace()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                app.Register();
+                var screen = app.Do("tap Receiver");
+                Assert.Contains("group \"Emre Demir\"\n    1. " + app.Api.BaseUrl + "/files/deniz.png | Deniz | Demir | Kadıköy Bilim Koleji", screen);
+
+                screen = app.Do("row 1");
+                var day = (DateTime)Get(app, "GetAssignedDaysAsReceiver?studentId=13")["Data"][0]["Date"];
+                Assert.Contains("page RelatedStudentsIntermediatePage", screen);
+                Assert.Contains("label \"Deniz\"\n  label \"Demir\"", screen);
+                Assert.Contains("label \"Kadıköy Bilim Koleji\"", screen);
+                Assert.Contains("label \"You may pick up this student on the days below.\"", screen);
+                Assert.Contains("1. " + day.ToString("d", CultureInfo.GetCultureInfo("en-US")) + " " + day.DayOfWeek + " | Deniz Demir: picked up by Ayşe Yılmaz after school.", screen);
+
+                Assert.Contains("alert: Meeting address: \nKoşuyolu Parkı, Kadıköy [Show on the map][Close]", app.Do("tap 1. icon_importantplace"));
+                screen = app.Do("answer Show on the map");
+                Assert.Contains("page ShowLocationPage", screen);
+                Assert.Contains("region 41.012,29.038", screen);
+            }
+        }
+
+        [Fact]
+        public void ADayWithoutAnAddressSaysItWasNotFound()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                app.Register();
+                app.Do("tap Receiver");
+                app.Do("row 1");
+                Assert.Contains("2. ", app.Wait("picked up by Ayşe Yılmaz at school."));
+                Assert.Contains("alert: The address was not found. [OK]", app.Do("tap 2. icon_importantplace"));
+            }
+        }
+
+        [Fact]
+        public void AReceiverWhoMayAlwaysPickUpIsToldSoAndHasNoDays()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                RegisterAs(app, "5331112233");
+                var screen = app.Do("tap Receiver");
+                Assert.Contains("group \"Ayşe Yılmaz\"", screen);
+                screen = app.Do("row " + app.RowOf("Elif"));
+                Assert.Contains("label \"You may always pick up this student.\"", screen);
+                Assert.DoesNotContain("Days you pick up", screen);
+            }
+        }
+
+        [Fact]
+        public void AParentWhoIsNoReceiverSeesTheEmptyText()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                RegisterAs(app, "5364445566");
+                var screen = app.Do("tap Receiver");
+                Assert.Contains("label \"You are not a receiver for any student.\"", screen);
+                Assert.DoesNotContain("1. ", screen);
+            }
+        }
+
+        [Fact]
+        public void SettingsShowsMyInformationAndSavesANewEmail()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                app.Register();
+                var screen = app.Do("tap Settings");
+                Assert.Contains("entry EmailEntry \"ayse.yilmaz@example.com\"", screen);
+                Assert.Contains("label PhoneNumber \"5321234567\"", screen);
+                Assert.Contains("label NameLabel \"Ayşe Yılmaz\"", screen);
+
+                app.Do("type EmailEntry ayse.new@example.com");
+                Assert.Contains("alert: Your information has been updated. [OK]", app.Do("tap SAVE"));
+                Assert.Equal("ayse.new@example.com", (string)Get(app, "GetMyInformation")["Data"]["Email"]);
+            }
+        }
+
+        [Fact]
+        public void APhotoFromTheGalleryIsSavedAndTheNextStartShowsIt()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                app.Register();
+                app.Do("tap Settings");
+                Assert.Contains("image UserImage (picture)", app.Do("tap Change photo"));
+                Assert.Contains("alert: Your information has been updated. [OK]", app.Do("tap SAVE"));
+                app.Do("answer OK");
+                var photo = (string)Get(app, "GetMyInformation")["Data"]["Avatar"]["Contents"];
+                Assert.StartsWith(app.Api.BaseUrl + "/files/parent-1-", photo);
+
+                Assert.Contains("image UserPicture " + photo, app.Restart());
+            }
+        }
+
+        [Fact]
+        public void AMalformedEmailIsRefusedAndOfflineNothingIsSent()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                app.Register();
+                app.Do("tap Settings");
+                app.Do("type EmailEntry ayse@");
+                Assert.Contains("alert \"Warning\": Enter a valid e-mail address. [OK]", app.Do("tap SAVE"));
+                app.Do("answer OK");
+
+                app.Do("offline");
+                app.Do("type EmailEntry ayse.new@example.com");
+                Assert.Contains("alert \"Warning\": No internet connection. [OK]", app.Do("tap SAVE"));
+                app.Do("online");
+                Assert.Equal("ayse.yilmaz@example.com", (string)Get(app, "GetMyInformation")["Data"]["Email"]);
+            }
+        }
+
+        static void RegisterAs(AppUnderTest app, string phone)
+        {
+            app.Do("type AccessCodeEntry " + app.AskForCode(phone));
+            app.Do("tap APPROVE");
+            app.Wait("page CreatePinPage");
+            app.Do("type PinEntry " + AppUnderTest.Pin);
+            app.Do("type PinEntryControl " + AppUnderTest.Pin);
+            app.Do("tap SAVE");
+            app.Wait("page BottomBarMain");
+        }
+
+        /// <summary>
+        /// A call to the backend with the token the app keeps.
+        /// </summary>
+        static JObject Get(AppUnderTest app, string pathAndQuery)
+        {
+            var token = (string)JObject.Parse(File.ReadAllText(Path.Combine(app.DeviceDir, "properties.json")))["access_token"]["Value"];
+            using (var client = new HttpClient())
+            {
+                client.DefaultRequestHeaders.Add("Authorization", "Bearer " + token);
+                return JObject.Parse(client.GetStringAsync(app.Api.BaseUrl + "/api/" + pathAndQuery).Result);
+            }
+        }
+    }
+}
