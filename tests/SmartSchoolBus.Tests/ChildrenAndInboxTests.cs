@@ -67,7 +67,8 @@ namespace SmartSchoolBus.Tests
         {
             using (var app = AppUnderTest.Start())
             {
-                Assert.Contains("label \"3\" (tap)", app.Register());
+                app.Register();
+                Assert.Contains("label \"3\" (tap)", app.Wait("label \"3\" (tap)"));
                 var screen = app.Do("tap bell75.png");
                 var newest = Messages(app).First();
                 Assert.Contains("page NotificationPageWithNoMVVM \"Notifications\"", screen);
@@ -75,11 +76,13 @@ namespace SmartSchoolBus.Tests
                 Assert.Contains("10. ", screen);
                 Assert.DoesNotContain("11. ", screen);
 
-                screen = app.Do("row " + app.RowOf("Elif will be picked up soon"));
+                app.Do("row " + app.RowOf("Elif will be picked up soon"));
+                screen = app.Wait("alert \"Elif will be picked up soon\"");
                 Assert.Contains("alert \"Elif will be picked up soon\": Bus K-7 is two stops away from Göztepe Parkı. [OK]", screen);
                 app.Do("answer OK");
                 Assert.True((bool)Messages(app).Single(m => (int)m["Id"] == 11)["IsRead"]);
-                Assert.Contains("label \"2\" (tap)", app.Do("back"));
+                app.Do("back");
+                Assert.Contains("label \"2\" (tap)", app.Wait("label \"2\" (tap)"));
             }
         }
 
@@ -90,7 +93,8 @@ namespace SmartSchoolBus.Tests
             {
                 app.Register();
                 app.Do("tap bell75.png");
-                var screen = app.Do("tap Load more");
+                app.Do("tap Load more");
+                var screen = app.Wait("12. ");
                 Assert.Contains("1. " + DateText(Messages(app).First()["CreatedOn"]) + " | Change request created", screen);
                 Assert.Contains("11. " + DateText(Messages(app, 3).First()["CreatedOn"]) + " | Ali got on the bus", screen);
                 Assert.Contains("12. " + DateText(Messages(app, 3).Last()["CreatedOn"]) + " | Welcome", screen);

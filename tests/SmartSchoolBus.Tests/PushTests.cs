@@ -16,6 +16,7 @@ namespace SmartSchoolBus.Tests
             using (var app = AppUnderTest.Start())
             {
                 app.Register();
+                app.Do("screen");
                 var device = ((JArray)Get(app, "Devices")["Data"]).Single();
                 Assert.Equal(OneSignalIds(app)["playerId"], device["PushNotificationIdentifier"]);
                 Assert.Equal(Property(app, "device_identifier"), device["DeviceIdentifier"]);
@@ -50,7 +51,8 @@ namespace SmartSchoolBus.Tests
                 var screen = app.Do("push Ali's evening request was cancelled");
                 Assert.Contains("alert: Ali's evening request was cancelled [OK]", screen);
                 Assert.Contains("Evening bus cancelled | Pending", screen);
-                Assert.Contains("Evening bus cancelled | Cancelled", app.Do("answer OK"));
+                app.Do("answer OK");
+                Assert.Contains("Evening bus cancelled | Cancelled", app.Wait("Evening bus cancelled | Cancelled"));
             }
         }
 
@@ -61,7 +63,8 @@ namespace SmartSchoolBus.Tests
             {
                 app.Register();
                 Assert.Contains("page LoginPage", app.Do("tap-push Another stop is offered Type=ChangeRequest Param=1 MessageId=10"));
-                var screen = Unlock(app);
+                var screen = Unlock(app, "Another stop offered");
+                app.Do("screen");
                 var detail = Get(app, "GetChangeRequestDetail?changeRequestId=1")["Data"];
                 Assert.Contains("page ChangeRequestDetailsPage", screen);
                 Assert.Contains("toolbar: [Home]", screen);
@@ -73,7 +76,7 @@ namespace SmartSchoolBus.Tests
 
                 Assert.Contains("page BottomBarMain > StudentsListPage", app.Do("tap Home"));
                 app.Restart();
-                Assert.Contains("page BottomBarMain > StudentsListPage", Unlock(app));
+                Assert.Contains("page BottomBarMain > StudentsListPage", Unlock(app, "page BottomBarMain"));
             }
         }
 
@@ -84,20 +87,21 @@ namespace SmartSchoolBus.Tests
             {
                 app.Register();
                 app.Do("tap-push Ali was delivered Type=STUDENT_DELIVERED Param=0 MessageId=11");
-                Assert.Contains("page BottomBarMain > StudentsListPage", Unlock(app));
+                Assert.Contains("page BottomBarMain > StudentsListPage", Unlock(app, "page BottomBarMain"));
 
                 app.Do("tap-push Approved Type=ChangeRequest Param=99 MessageId=12");
-                Assert.Contains("alert: The notification could not be opened. [OK]", Unlock(app));
+                Assert.Contains("alert: The notification could not be opened. [OK]", Unlock(app, "could not be opened"));
                 var screen = app.Do("answer OK");
                 Assert.Contains("page ChangeRequestDetailsPage", screen);
                 Assert.Contains("label \"The notification could not be opened.\"", screen);
             }
         }
 
-        static string Unlock(AppUnderTest app)
+        static string Unlock(AppUnderTest app, string shown)
         {
             app.Do("type PasswordEntry " + AppUnderTest.Pin);
-            return app.Do("tap GoNextPageLabel");
+            app.Do("tap GoNextPageLabel");
+            return app.Wait(shown);
         }
 
         static string ShortDate(JToken date) => ((DateTime)date).ToString("d", CultureInfo.GetCultureInfo("en-US"));

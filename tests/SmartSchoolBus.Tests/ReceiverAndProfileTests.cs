@@ -15,10 +15,12 @@ namespace SmartSchoolBus.Tests
             using (var app = AppUnderTest.Start())
             {
                 app.Register();
-                var screen = app.Do("tap Receiver");
+                app.Do("tap Receiver");
+                var screen = app.Wait("Deniz");
                 Assert.Contains("group \"Emre Demir\"\n    1. " + app.Api.BaseUrl + "/files/deniz.png | Deniz | Demir | Kadıköy Bilim Koleji", screen);
 
-                screen = app.Do("row 1");
+                app.Do("row 1");
+                screen = app.Wait("after school.");
                 var day = (DateTime)Get(app, "GetAssignedDaysAsReceiver?studentId=13")["Data"][0]["Date"];
                 Assert.Contains("page RelatedStudentsIntermediatePage", screen);
                 Assert.Contains("label \"Deniz\"\n  label \"Demir\"", screen);
@@ -52,9 +54,10 @@ namespace SmartSchoolBus.Tests
             using (var app = AppUnderTest.Start())
             {
                 RegisterAs(app, "5331112233");
-                var screen = app.Do("tap Receiver");
-                Assert.Contains("group \"Ayşe Yılmaz\"", screen);
-                screen = app.Do("row " + app.RowOf("Elif"));
+                app.Do("tap Receiver");
+                Assert.Contains("group \"Ayşe Yılmaz\"", app.Wait("Elif"));
+                app.Do("row " + app.RowOf("Elif"));
+                var screen = app.Wait("You may always");
                 Assert.Contains("label \"You may always pick up this student.\"", screen);
                 Assert.DoesNotContain("Days you pick up", screen);
             }
@@ -66,7 +69,8 @@ namespace SmartSchoolBus.Tests
             using (var app = AppUnderTest.Start())
             {
                 RegisterAs(app, "5364445566");
-                var screen = app.Do("tap Receiver");
+                app.Do("tap Receiver");
+                var screen = app.Wait("You are not a receiver");
                 Assert.Contains("label \"You are not a receiver for any student.\"", screen);
                 Assert.DoesNotContain("1. ", screen);
             }
@@ -78,13 +82,15 @@ namespace SmartSchoolBus.Tests
             using (var app = AppUnderTest.Start())
             {
                 app.Register();
-                var screen = app.Do("tap Settings");
+                app.Do("tap Settings");
+                var screen = app.Wait("NameLabel");
                 Assert.Contains("entry EmailEntry \"ayse.yilmaz@example.com\"", screen);
                 Assert.Contains("label PhoneNumber \"5321234567\"", screen);
                 Assert.Contains("label NameLabel \"Ayşe Yılmaz\"", screen);
 
                 app.Do("type EmailEntry ayse.new@example.com");
-                Assert.Contains("alert: Your information has been updated. [OK]", app.Do("tap SAVE"));
+                app.Do("tap SAVE");
+                Assert.Contains("alert: Your information has been updated. [OK]", app.Wait("Your information has been updated."));
                 Assert.Equal("ayse.new@example.com", (string)Get(app, "GetMyInformation")["Data"]["Email"]);
             }
         }
@@ -96,8 +102,10 @@ namespace SmartSchoolBus.Tests
             {
                 app.Register();
                 app.Do("tap Settings");
-                Assert.Contains("image UserImage (picture)", app.Do("tap Change photo"));
-                Assert.Contains("alert: Your information has been updated. [OK]", app.Do("tap SAVE"));
+                app.Do("tap Change photo");
+                Assert.Contains("image UserImage (picture)", app.Wait("(picture)"));
+                app.Do("tap SAVE");
+                Assert.Contains("alert: Your information has been updated. [OK]", app.Wait("Your information has been updated."));
                 app.Do("answer OK");
                 var photo = (string)Get(app, "GetMyInformation")["Data"]["Avatar"]["Contents"];
                 Assert.StartsWith(app.Api.BaseUrl + "/files/parent-1-", photo);
