@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Net.Http;
 using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 using SmartSchoolBus.Device;
 using SmartSchoolBusApi;
 using Xunit;
@@ -65,17 +67,35 @@ namespace SmartSchoolBus.Tests
         }
 
         /// <summary>
-        /// Registers the seed's parent (SMS code, then a PIN) and returns the first tab's screen.
+        /// Registers a parent (SMS code, then a PIN) and returns the first tab's screen once it shows
+        /// the text (the seed's parent's first child by default).
         /// </summary>
-        public string Register()
+        public string Register(string phone = ParentPhone, string shown = "Ali")
         {
-            Do("type AccessCodeEntry " + AskForCode());
+            Do("type AccessCodeEntry " + AskForCode(phone));
             Do("tap APPROVE");
             Wait("page CreatePinPage");
             Do("type PinEntry " + Pin);
             Do("type PinEntryControl " + Pin);
             Do("tap SAVE");
-            return Wait("Ali");
+            return Wait(shown);
+        }
+
+        /// <summary>
+        /// A value the app keeps in Application.Properties.
+        /// </summary>
+        public string Property(string key) => (string)JObject.Parse(File.ReadAllText(Path.Combine(DeviceDir, "properties.json")))[key]["Value"];
+
+        /// <summary>
+        /// What the backend answers the signed-in parent, with the token the app keeps.
+        /// </summary>
+        public JObject Get(string pathAndQuery)
+        {
+            using (var client = new HttpClient())
+            {
+                client.DefaultRequestHeaders.Add("Authorization", "Bearer " + Property("access_token"));
+                return JObject.Parse(client.GetStringAsync(Api.BaseUrl + "/api/" + pathAndQuery).Result);
+            }
         }
 
         /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Net.Http;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -50,13 +48,7 @@ namespace SmartSchoolBus.Tests
         {
             using (var app = AppUnderTest.Start())
             {
-                app.Do("type AccessCodeEntry " + app.AskForCode("5364445566"));
-                app.Do("tap APPROVE");
-                app.Wait("page CreatePinPage");
-                app.Do("type PinEntry " + AppUnderTest.Pin);
-                app.Do("type PinEntryControl " + AppUnderTest.Pin);
-                app.Do("tap SAVE");
-                var screen = app.Wait("No student yet.");
+                var screen = app.Register("5364445566", "No student yet.");
                 Assert.Contains("page BottomBarMain > StudentsListPage", screen);
                 Assert.DoesNotContain("1. ", screen);
             }
@@ -117,15 +109,6 @@ namespace SmartSchoolBus.Tests
         /// <summary>
         /// The parent's messages on the backend, newest first, older than the given id (0: the newest).
         /// </summary>
-        static JArray Messages(AppUnderTest app, int lastSeenMessageId = 0)
-        {
-            var token = (string)JObject.Parse(File.ReadAllText(Path.Combine(app.DeviceDir, "properties.json")))["access_token"]["Value"];
-            using (var client = new HttpClient())
-            {
-                client.DefaultRequestHeaders.Add("Authorization", "Bearer " + token);
-                var box = JObject.Parse(client.GetStringAsync(app.Api.BaseUrl + "/api/GetMyMessages?lastSeenMessageId=" + lastSeenMessageId).Result);
-                return (JArray)box["Data"]["Messages"];
-            }
-        }
+        static JArray Messages(AppUnderTest app, int lastSeenMessageId = 0) => (JArray)app.Get("GetMyMessages?lastSeenMessageId=" + lastSeenMessageId)["Data"]["Messages"];
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -17,9 +16,9 @@ namespace SmartSchoolBus.Tests
             {
                 app.Register();
                 app.Do("screen");
-                var device = ((JArray)Get(app, "Devices")["Data"]).Single();
+                var device = ((JArray)app.Get("Devices")["Data"]).Single();
                 Assert.Equal(OneSignalIds(app)["playerId"], device["PushNotificationIdentifier"]);
-                Assert.Equal(Property(app, "device_identifier"), device["DeviceIdentifier"]);
+                Assert.Equal(app.Property("device_identifier"), device["DeviceIdentifier"]);
                 Assert.Equal(1, (int)device["OperatingSystem"]); // ANDROID
             }
         }
@@ -33,7 +32,7 @@ namespace SmartSchoolBus.Tests
                 File.WriteAllText(Path.Combine(app.DeviceDir, "onesignal.json"), "{ \"playerId\": null, \"pushToken\": null }");
                 app.Restart();
                 Assert.Contains("alert \"Warning\": Something went wrong. Please try again. [OK]", app.Register());
-                Assert.Empty(Get(app, "Devices")["Data"]);
+                Assert.Empty(app.Get("Devices")["Data"]);
             }
         }
 
@@ -46,7 +45,7 @@ namespace SmartSchoolBus.Tests
                 app.Do("row " + app.RowOf("Ali"));
                 app.Do("tap Change requests");
                 app.Wait("Evening bus cancelled | Pending");
-                Get(app, "CancelChangeRequest?changeRequestId=2");
+                app.Get("CancelChangeRequest?changeRequestId=2");
 
                 var screen = app.Do("push Ali's evening request was cancelled");
                 Assert.Contains("alert: Ali's evening request was cancelled [OK]", screen);
@@ -65,14 +64,14 @@ namespace SmartSchoolBus.Tests
                 Assert.Contains("page LoginPage", app.Do("tap-push Another stop is offered Type=ChangeRequest Param=1 MessageId=10"));
                 var screen = Unlock(app, "Another stop offered");
                 app.Do("screen");
-                var detail = Get(app, "GetChangeRequestDetail?changeRequestId=1")["Data"];
+                var detail = app.Get("GetChangeRequestDetail?changeRequestId=1")["Data"];
                 Assert.Contains("page ChangeRequestDetailsPage", screen);
                 Assert.Contains("toolbar: [Home]", screen);
                 Assert.Contains("label \"Morning stop change\"", screen);
                 Assert.Contains("label \"Requested date\"\n  label \"" + ShortDate(detail["RequestedDate"]) + "\"", screen);
                 Assert.Contains("label \"Created on\"\n  label \"" + ShortDate(detail["CreatedOn"]) + "\"", screen);
                 Assert.Contains("label \"Another stop offered\"", screen);
-                Assert.True((bool)Get(app, "GetMyMessages?lastSeenMessageId=0")["Data"]["Messages"].Single(m => (int)m["Id"] == 10)["IsRead"]);
+                Assert.True((bool)app.Get("GetMyMessages?lastSeenMessageId=0")["Data"]["Messages"].Single(m => (int)m["Id"] == 10)["IsRead"]);
 
                 Assert.Contains("page BottomBarMain > StudentsListPage", app.Do("tap Home"));
                 app.Restart();
@@ -108,18 +107,6 @@ namespace SmartSchoolBus.Tests
 
         static JObject OneSignalIds(AppUnderTest app) => JObject.Parse(File.ReadAllText(Path.Combine(app.DeviceDir, "onesignal.json")));
 
-        static string Property(AppUnderTest app, string key) => (string)JObject.Parse(File.ReadAllText(Path.Combine(app.DeviceDir, "properties.json")))[key]["Value"];
 
-        /// <summary>
-        /// A call to the backend with the token the app keeps.
-        /// </summary>
-        static JObject Get(AppUnderTest app, string pathAndQuery)
-        {
-            using (var client = new HttpClient())
-            {
-                client.DefaultRequestHeaders.Add("Authorization", "Bearer " + Property(app, "access_token"));
-                return JObject.Parse(client.GetStringAsync(app.Api.BaseUrl + "/api/" + pathAndQuery).Result);
-            }
-        }
     }
 }

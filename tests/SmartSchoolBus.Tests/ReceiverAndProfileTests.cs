@@ -1,7 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
-using System.Net.Http;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -21,7 +19,7 @@ namespace SmartSchoolBus.Tests
 
                 app.Do("row 1");
                 screen = app.Wait("after school.");
-                var day = (DateTime)Get(app, "GetAssignedDaysAsReceiver?studentId=13")["Data"][0]["Date"];
+                var day = (DateTime)app.Get("GetAssignedDaysAsReceiver?studentId=13")["Data"][0]["Date"];
                 Assert.Contains("page RelatedStudentsIntermediatePage", screen);
                 Assert.Contains("label \"Deniz\"\n  label \"Demir\"", screen);
                 Assert.Contains("label \"Kadıköy Bilim Koleji\"", screen);
@@ -53,7 +51,7 @@ namespace SmartSchoolBus.Tests
         {
             using (var app = AppUnderTest.Start())
             {
-                RegisterAs(app, "5331112233");
+                app.Register("5331112233", "page BottomBarMain");
                 app.Do("tap Receiver");
                 Assert.Contains("group \"Ayşe Yılmaz\"", app.Wait("Elif"));
                 app.Do("row " + app.RowOf("Elif"));
@@ -68,7 +66,7 @@ namespace SmartSchoolBus.Tests
         {
             using (var app = AppUnderTest.Start())
             {
-                RegisterAs(app, "5364445566");
+                app.Register("5364445566", "page BottomBarMain");
                 app.Do("tap Receiver");
                 var screen = app.Wait("You are not a receiver");
                 Assert.Contains("label \"You are not a receiver for any student.\"", screen);
@@ -91,7 +89,7 @@ namespace SmartSchoolBus.Tests
                 app.Do("type EmailEntry ayse.new@example.com");
                 app.Do("tap SAVE");
                 Assert.Contains("alert: Your information has been updated. [OK]", app.Wait("Your information has been updated."));
-                Assert.Equal("ayse.new@example.com", (string)Get(app, "GetMyInformation")["Data"]["Email"]);
+                Assert.Equal("ayse.new@example.com", (string)app.Get("GetMyInformation")["Data"]["Email"]);
             }
         }
 
@@ -107,7 +105,7 @@ namespace SmartSchoolBus.Tests
                 app.Do("tap SAVE");
                 Assert.Contains("alert: Your information has been updated. [OK]", app.Wait("Your information has been updated."));
                 app.Do("answer OK");
-                var photo = (string)Get(app, "GetMyInformation")["Data"]["Avatar"]["Contents"];
+                var photo = (string)app.Get("GetMyInformation")["Data"]["Avatar"]["Contents"];
                 Assert.StartsWith(app.Api.BaseUrl + "/files/parent-1-", photo);
 
                 Assert.Contains("image UserPicture " + photo, app.Restart());
@@ -129,32 +127,9 @@ namespace SmartSchoolBus.Tests
                 app.Do("type EmailEntry ayse.new@example.com");
                 Assert.Contains("alert \"Warning\": No internet connection. [OK]", app.Do("tap SAVE"));
                 app.Do("online");
-                Assert.Equal("ayse.yilmaz@example.com", (string)Get(app, "GetMyInformation")["Data"]["Email"]);
+                Assert.Equal("ayse.yilmaz@example.com", (string)app.Get("GetMyInformation")["Data"]["Email"]);
             }
         }
 
-        static void RegisterAs(AppUnderTest app, string phone)
-        {
-            app.Do("type AccessCodeEntry " + app.AskForCode(phone));
-            app.Do("tap APPROVE");
-            app.Wait("page CreatePinPage");
-            app.Do("type PinEntry " + AppUnderTest.Pin);
-            app.Do("type PinEntryControl " + AppUnderTest.Pin);
-            app.Do("tap SAVE");
-            app.Wait("page BottomBarMain");
-        }
-
-        /// <summary>
-        /// A call to the backend with the token the app keeps.
-        /// </summary>
-        static JObject Get(AppUnderTest app, string pathAndQuery)
-        {
-            var token = (string)JObject.Parse(File.ReadAllText(Path.Combine(app.DeviceDir, "properties.json")))["access_token"]["Value"];
-            using (var client = new HttpClient())
-            {
-                client.DefaultRequestHeaders.Add("Authorization", "Bearer " + token);
-                return JObject.Parse(client.GetStringAsync(app.Api.BaseUrl + "/api/" + pathAndQuery).Result);
-            }
-        }
     }
 }

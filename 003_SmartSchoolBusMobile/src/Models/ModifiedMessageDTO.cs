@@ -27,6 +27,22 @@ namespace SmartSchoolBusMobile.Models
             set { fontIfBold = value; OnPropertyChanged(); }
         }
 
+        /// <summary>
+        /// A row for a message as the service sends it.
+        /// </summary>
+        public static ModifiedMessageDTO From(MessageDTO message)
+        {
+            return new ModifiedMessageDTO
+            {
+                Body = message.Body,
+                CreatedOn = message.CreatedOn,
+                Id = message.Id,
+                IsRead = message.IsRead,
+                Title = message.Title,
+                Type = message.Type,
+            };
+        }
+
         public string DateString => new ShortDateStringCreator(CreatedOn).CreateShortDateString() + " " + CreatedOn.ToString("HH:mm");
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -73,15 +73,7 @@ namespace SmartSchoolBusMobile.ViewModels
             var response = await parentService.GetMyMessages(0);
             if (response?.Data == null)
                 return;
-            messages = new ObservableCollection<ModifiedMessageDTO>(response.Data.Messages.Select(message => new ModifiedMessageDTO
-            {
-                Body = message.Body,
-                CreatedOn = message.CreatedOn,
-                Id = message.Id,
-                IsRead = message.IsRead,
-                Title = message.Title,
-                Type = message.Type,
-            }));
+            messages = new ObservableCollection<ModifiedMessageDTO>(response.Data.Messages.Select(ModifiedMessageDTO.From));
             UnReadNotificationCount = response.Data.UnreadMessageCount;
             IsThereAnyNotification = UnReadNotificationCount > 0;
             IsNotPageClickEnabled = true;

@@ -63,17 +63,7 @@ namespace SmartSchoolBusMobile.ViewModels
                 return;
             }
             foreach (var message in response.Data.Messages)
-            {
-                NotificationList.Add(new ModifiedMessageDTO
-                {
-                    Body = message.Body,
-                    CreatedOn = message.CreatedOn,
-                    Id = message.Id,
-                    IsRead = message.IsRead,
-                    Title = message.Title,
-                    Type = message.Type,
-                });
-            }
+                NotificationList.Add(ModifiedMessageDTO.From(message));
             OnPropertyChanged(nameof(IsListNotEmpty));
         }
     }
