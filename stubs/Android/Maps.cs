@@ -277,11 +277,38 @@ namespace Xamarin.Forms.Maps.Android
     using global::Android.Gms.Maps;
 
     /// <summary>
-    /// Gives each Forms map a MapView; what it draws is up to the subclass.
+    /// Gives each Forms map a MapView; on its first layout once NativeMap is set, it draws the Forms
+    /// pins as markers; the rest is up to the subclass.
     /// </summary>
     public class MapRenderer : ViewRenderer<Map, MapView>
     {
-        public GoogleMap NativeMap { get; protected set; }
+        GoogleMap nativeMap;
+        bool laidOut;
+
+        public GoogleMap NativeMap
+        {
+            get => nativeMap;
+            protected set
+            {
+                nativeMap = value;
+                // The view is laid out on the main thread's next turn.
+                Activities.MainThread.Post(OnFirstLayout);
+            }
+        }
+
+        void OnFirstLayout()
+        {
+            if (laidOut || nativeMap == null || Element == null)
+            {
+                return;
+            }
+            laidOut = true;
+            foreach (var pin in Element.Pins)
+            {
+                var options = new global::Android.Gms.Maps.Model.MarkerOptions().SetPosition(new global::Android.Gms.Maps.Model.LatLng(pin.Position.Latitude, pin.Position.Longitude)).SetTitle(pin.Label);
+                nativeMap.AddMarker(options).Snippet = pin.Address;
+            }
+        }
 
         protected override void OnElementChanged(ElementChangedEventArgs<Map> e)
         {

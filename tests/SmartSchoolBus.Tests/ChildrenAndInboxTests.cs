@@ -90,6 +90,7 @@ namespace SmartSchoolBus.Tests
                 Assert.Contains("1. " + DateText(Messages(app).First()["CreatedOn"]) + " | Change request created", screen);
                 Assert.Contains("11. " + DateText(Messages(app, 3).First()["CreatedOn"]) + " | Ali got on the bus", screen);
                 Assert.Contains("12. " + DateText(Messages(app, 3).Last()["CreatedOn"]) + " | Welcome", screen);
+                Assert.Contains("toolbar: [Read all]\n", screen.Replace("\r", ""));
 
                 app.Do("offline");
                 Assert.Contains("alert \"Warning\": No internet connection. [OK]", app.Do("row 1"));

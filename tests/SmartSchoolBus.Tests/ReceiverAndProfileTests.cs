@@ -30,6 +30,7 @@ namespace SmartSchoolBus.Tests
                 screen = app.Do("answer Show on the map");
                 Assert.Contains("page ShowLocationPage", screen);
                 Assert.Contains("region 41.012,29.038", screen);
+                Assert.Matches("marker \"[^\n]+\" at 41\\.012,29\\.038\r?\n", screen);
             }
         }
 

@@ -73,6 +73,7 @@ namespace SmartSchoolBus.Tests
                 screen = app.Do("tap icon_map2");
                 Assert.Contains("page ShowLocationPage", screen);
                 Assert.Contains("region 40.9868,29.0362 radius 1609 m", screen);
+                Assert.Matches("marker \"[^\n]+\" at 40\\.9868,29\\.0362\r?\n", screen);
             }
         }
 

@@ -162,6 +162,7 @@ namespace SmartSchoolBusMobile.Views
                     }
                     if (isAllRead == false)
                     {
+                        ToolbarItems.Clear();
                         ToolbarItems.Add(new ToolbarItem { Text = AppResources.ReadAll, Command = new Command(() => ReadAllNotifications()) });
                     }
                     else
