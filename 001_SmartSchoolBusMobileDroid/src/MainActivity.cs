@@ -154,12 +154,12 @@ namespace SmartSchoolBusMobile.Droid
         {
             var payload = result.notification.payload;
             var additionalData = payload.additionalData;
-            var id = additionalData.GetValueOrDefault("Id");
-            var type = additionalData.GetValueOrDefault("Type");
-            var messageBody = additionalData.GetValueOrDefault("Body");
-            var messageTitle = additionalData.GetValueOrDefault("Title");
-            var param = additionalData.GetValueOrDefault("Param");
-            var messageId = additionalData.GetValueOrDefault("MessageId");
+            var id = additionalData?.GetValueOrDefault("Id");
+            var type = additionalData?.GetValueOrDefault("Type");
+            var messageBody = additionalData?.GetValueOrDefault("Body");
+            var messageTitle = additionalData?.GetValueOrDefault("Title");
+            var param = additionalData?.GetValueOrDefault("Param");
+            var messageId = additionalData?.GetValueOrDefault("MessageId");
 
             string messageContent = payload.body;
             string actionId = result.action.actionID;
@@ -181,11 +181,11 @@ namespace SmartSchoolBusMobile.Droid
             var prefManager = Android.Preferences.PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context);
             var editor = prefManager.Edit();
             editor.PutString("is_notification_received", "true");
-            // Throws if the payload lacks Param, MessageId or Type, as GetValueOrDefault returns
-            // null for them.
-            editor.PutString("notification_parameter", param.ToString());
-            editor.PutString("notification_messageId", messageId.ToString());
-            editor.PutString("notification_type", type.ToString());
+            // A missing Param, MessageId or Type puts null, which removes the key, so OnCreate
+            // reads its default.
+            editor.PutString("notification_parameter", param?.ToString());
+            editor.PutString("notification_messageId", messageId?.ToString());
+            editor.PutString("notification_type", type?.ToString());
             editor.Apply();
         }
         private void InitializeUI()

@@ -377,9 +377,12 @@ namespace Android.Content
         {
             readonly List<(string Key, string Value, bool Remove)> changes = new List<(string, string, bool)>();
 
+            /// <summary>
+            /// As on Android, a null value removes the key.
+            /// </summary>
             public ISharedPreferencesEditor PutString(string key, string value)
             {
-                changes.Add((key, value, false));
+                changes.Add((key, value, value == null));
                 return this;
             }
 

@@ -266,7 +266,7 @@ namespace SmartSchoolBus.Device
 
         /// <summary>
         /// push|tap-push body words [Key=value ...]: the trailing Key=value words are the
-        /// notification's additional data.
+        /// notification's additional data; without any, OneSignal gives none (null).
         /// </summary>
         static OSNotificationPayload Payload(string rest)
         {
@@ -282,7 +282,7 @@ namespace SmartSchoolBus.Device
             {
                 body = string.Join(" ", words),
                 title = data.TryGetValue("Title", out var title) ? title.ToString() : null,
-                additionalData = data
+                additionalData = data.Count > 0 ? data : null
             };
         }
 

@@ -96,6 +96,20 @@ namespace SmartSchoolBus.Tests
             }
         }
 
+        [Fact]
+        public void APushTappedWithoutDataOrWithItsTypeAloneOpensTheTabsAfterThePin()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                app.Register();
+                Assert.Contains("page LoginPage", app.Do("tap-push Ali got on the bus"));
+                Assert.Contains("page BottomBarMain > StudentsListPage", Unlock(app, "page BottomBarMain"));
+
+                Assert.Contains("page LoginPage", app.Do("tap-push Ali was delivered Type=STUDENT_DELIVERED"));
+                Assert.Contains("page BottomBarMain > StudentsListPage", Unlock(app, "page BottomBarMain"));
+            }
+        }
+
         static string Unlock(AppUnderTest app, string shown)
         {
             app.Do("type PasswordEntry " + AppUnderTest.Pin);
