@@ -32,8 +32,7 @@ namespace SmartSchoolBusMobile.Droid
         private List<CustomPin> routePins;
         List<Marker> markerList = new List<Marker>();
         /// <summary>
-        /// A field kept across redraws, so each draw appends to the markers of the earlier ones and
-        /// adds them all again.
+        /// Emptied at the start of each draw, so a redraw adds only its own markers.
         /// </summary>
         private List<MarkerOptions> markerText = new List<MarkerOptions>();
 
@@ -61,7 +60,9 @@ namespace SmartSchoolBusMobile.Droid
 
         void IOnMapReadyCallback.OnMapReady(GoogleMap googleMap)
         {
+            InvokeOnMapReadyBaseClassHack(googleMap);
             map = googleMap;
+            map.SetInfoWindowAdapter(this);
             map.UiSettings.ZoomControlsEnabled = true;
             map.SetOnMapClickListener(this);
             // routePins is captured here; the draw loops read it, so a draw before OnMapReady or a
@@ -94,6 +95,7 @@ namespace SmartSchoolBusMobile.Droid
 
         private async Task DrawRouteOnMap()
         {
+            markerText.Clear();
             PolylineOptions polylineOptions = new PolylineOptions();
             polylineOptions.InvokeColor(global::Android.Graphics.Color.Blue.ToArgb());
             CustomPin StudentPin = new CustomPin();

@@ -184,6 +184,7 @@ namespace Android.Database
         bool MoveToNext();
         int GetColumnIndex(string columnName);
         string GetString(int columnIndex);
+        void Close();
     }
 
     internal sealed class ListCursor : ICursor
@@ -218,6 +219,10 @@ namespace Android.Database
         public string GetString(int columnIndex)
         {
             return rows[position][columnIndex];
+        }
+
+        public void Close()
+        {
         }
 
         public void Dispose()

@@ -223,6 +223,21 @@ namespace Android.Views.InputMethods
             device.Event(device.KeyboardShown ? "keyboard shown" : "keyboard hidden");
         }
 
+        public bool ShowSoftInput(Android.Views.View view, ShowFlags flags)
+        {
+            var device = DeviceState.Current;
+            if (view == null)
+            {
+                return false;
+            }
+            if (!device.KeyboardShown)
+            {
+                device.KeyboardShown = true;
+                device.Event("keyboard shown");
+            }
+            return true;
+        }
+
         public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags)
         {
             var device = DeviceState.Current;

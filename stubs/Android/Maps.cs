@@ -192,6 +192,8 @@ namespace Android.Gms.Maps
 
         internal IOnMarkerClickListener MarkerClickListener { get; private set; }
 
+        internal IInfoWindowAdapter InfoWindowAdapter { get; private set; }
+
         public void SetOnMapClickListener(IOnMapClickListener listener)
         {
             MapClickListener = listener;
@@ -200,6 +202,11 @@ namespace Android.Gms.Maps
         public void SetOnMarkerClickListener(IOnMarkerClickListener listener)
         {
             MarkerClickListener = listener;
+        }
+
+        public void SetInfoWindowAdapter(IInfoWindowAdapter adapter)
+        {
+            InfoWindowAdapter = adapter;
         }
 
         public Marker AddMarker(MarkerOptions options)

@@ -34,11 +34,11 @@ namespace SmartSchoolBusMobile.Droid.CustomRenderers
 
             if (e.NewElement != null)
             {
-                // Markers are built only when the page sends the PaintStops message.
+                // Markers are built only when the page sends the PaintStops message, once.
                 MessagingCenter.Subscribe<ShowLocationPage>(this, "PaintStops", async (sender) =>
                 {
                     await DrawRouteOnMap();
-                    MessagingCenter.Unsubscribe<ShowLocationPage>(this, "DrawRoute");
+                    MessagingCenter.Unsubscribe<ShowLocationPage>(this, "PaintStops");
                 });
 
                 formsMap = (ShowLocationMap)e.NewElement;
@@ -54,8 +54,9 @@ namespace SmartSchoolBusMobile.Droid.CustomRenderers
 
             this.NativeMap = googleMap;
 
-            // Only options already in the list when the map becomes ready are drawn. Google Maps
-            // shows one info window at a time, so the last marker's stays open.
+            // Options already in the list when the map becomes ready are drawn here; later ones
+            // are drawn as they are built. Google Maps shows one info window at a time, so the
+            // last marker's stays open.
             if (markerOptionsList != null)
             {
                 foreach (var markerOptions in markerOptionsList)
@@ -86,7 +87,6 @@ namespace SmartSchoolBusMobile.Droid.CustomRenderers
             markerOptions.SetTitle(requestedLocationPin.Pin.Label);
             // Requested location is green, offered location blue.
             markerOptions.SetIcon(BitmapDescriptorFactory.DefaultMarker(BitmapDescriptorFactory.HueGreen));
-            // The list is never cleared, so each PaintStops message appends two more options.
             markerOptionsList.Add(markerOptions);
 
             var offeredMarkerOptions = new MarkerOptions();
@@ -95,6 +95,13 @@ namespace SmartSchoolBusMobile.Droid.CustomRenderers
             offeredMarkerOptions.SetTitle(offeredLocationPin.Pin.Label);
             offeredMarkerOptions.SetIcon(BitmapDescriptorFactory.DefaultMarker(BitmapDescriptorFactory.HueBlue));
             markerOptionsList.Add(offeredMarkerOptions);
+
+            // A map that is ready already gets the markers now.
+            if (NativeMap != null)
+            {
+                NativeMap.AddMarker(markerOptions).ShowInfoWindow();
+                NativeMap.AddMarker(offeredMarkerOptions).ShowInfoWindow();
+            }
         }
     }
 }

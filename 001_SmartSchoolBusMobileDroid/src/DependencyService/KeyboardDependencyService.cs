@@ -19,9 +19,8 @@ namespace SmartSchoolBusMobile.Droid.DependencyService
             {
                 var activity = ctx as Android.App.Activity;
                 var token = activity.CurrentFocus?.WindowToken;
-                // This toggles the keyboard, so calling it while the keyboard is already open can
-                // close it.
-                inputMethodManager.ToggleSoftInput(ShowFlags.Forced, HideSoftInputFlags.ImplicitOnly);
+                // Shows the keyboard for the focused view; one already open stays open.
+                inputMethodManager.ShowSoftInput(activity.CurrentFocus, ShowFlags.Forced);
             }
         }
 

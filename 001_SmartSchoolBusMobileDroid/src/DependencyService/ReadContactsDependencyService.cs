@@ -52,6 +52,7 @@ namespace SmartSchoolBusMobile.Droid.DependencyService
 
                 } while (cursor.MoveToNext());
             }
+            cursor.Close();
             return emergencyPersonList;
         });
 

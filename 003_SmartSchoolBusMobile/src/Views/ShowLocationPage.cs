@@ -154,8 +154,8 @@ namespace SmartSchoolBusMobile.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            // Sent on every appearance, not just the first, so receivers redraw the stops each
-            // time the page comes back into view.
+            // Sent on every appearance, not just the first; the Android map renderer draws the
+            // stops on the first and keeps them.
             MessagingCenter.Send<ShowLocationPage>(this, "PaintStops");
         }
     }
