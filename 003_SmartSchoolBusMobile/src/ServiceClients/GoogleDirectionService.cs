@@ -62,7 +62,7 @@ namespace SmartSchoolBusMobile.ServiceClients
 
                 string jsonRequestOrigin = "origin=" + origin.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + origin.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 string jsonRequestDestination = "destination=" + destination.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + destination.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
-                string jsonRequestModeDriving = "mode:driving";
+                string jsonRequestModeDriving = "mode=driving";
                 string jsonRequestWaypoints = "";
                 string APIKey = "key=YOUR_GOOGLE_MAPS_API_KEY";
 

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
 using System;
+using System.Globalization;
 using SmartSchoolBus.Contract.Enums;
 using SmartSchoolBus.Contract.DataTransferObjects.CompanyOfficerManagement;
 using SmartSchoolBus.Contract.DataTransferObjects.ParentManagement;
@@ -83,16 +84,16 @@ namespace SmartSchoolBusMobile.ServiceClients
         {
             try
             {
-                // The username is appended to the query exactly as given.
-                var request = new HttpRequestMessage(HttpMethod.Get, DoesParentExistUrl + "?username=" + username);
+                // The username is URL-encoded into the query.
+                var request = new HttpRequestMessage(HttpMethod.Get, DoesParentExistUrl + "?username=" + Uri.EscapeDataString(username));
                 request.Headers.Add("Authorization", string.Format("Bearer {0}", InDevicePropertyManager.GetProperty(InDevicePropertyManager.ACCESS_TOKEN)));
                 // There is no status check on the GET calls. Whatever body the server returns is
                 // deserialized, so an error body comes back as whatever fields it happens to
-                // match.
+                // match. An empty body goes to the catch, which shows the alert.
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse<ParentDTO>>(respondStr);
+                var projectStructure = JsonConvert.DeserializeObject<APIResponse<ParentDTO>>(respondStr) ?? throw new JsonSerializationException("The response body is empty.");
 
                 return projectStructure;
             }
@@ -320,7 +321,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 // returns null.
                 var tokenModel = await GetToken("ANONYMOUS", "ANONYMOUS", "<anonymous-client-id>");
 
-                var request = new HttpRequestMessage(HttpMethod.Get, SendAccountActivationCodeUrl + "?username=" + username + "&captcha=" + captcha);
+                var request = new HttpRequestMessage(HttpMethod.Get, SendAccountActivationCodeUrl + "?username=" + Uri.EscapeDataString(username) + "&captcha=" + Uri.EscapeDataString(captcha));
                 // If GetToken returned null, reading access_token throws here. The catch below
                 // then shows the alert and returns null.
                 request.Headers.Add("Authorization", "Bearer " + tokenModel.access_token);
@@ -473,9 +474,9 @@ namespace SmartSchoolBusMobile.ServiceClients
         {
             try
             {
-                // The DateTime is interpolated with the current culture's default format. The text
-                // the server receives therefore depends on the device's locale settings.
-                var request = new HttpRequestMessage(HttpMethod.Get, GetSchoolBusInfoUrl + $"?studentId={studentId}&requestedDate={requestedDate}");
+                // The DateTime is written in the invariant sortable format (yyyy-MM-ddTHH:mm:ss), so
+                // the text the server receives does not depend on the device's locale settings.
+                var request = new HttpRequestMessage(HttpMethod.Get, GetSchoolBusInfoUrl + $"?studentId={studentId}&requestedDate={Uri.EscapeDataString(requestedDate.ToString("s", CultureInfo.InvariantCulture))}");
                 request.Headers.Add("Authorization", string.Format("Bearer {0}", InDevicePropertyManager.GetProperty(InDevicePropertyManager.ACCESS_TOKEN)));
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
@@ -493,13 +494,13 @@ namespace SmartSchoolBusMobile.ServiceClients
 
         /// <summary>
         /// The direction enum interpolates as its member name, not its number. The date is
-        /// formatted the same culture-dependent way as in GetSchoolBusInfo.
+        /// formatted the same culture-invariant way as in GetSchoolBusInfo.
         /// </summary>
         public async override Task<APIResponse<GetSchoolBusStopsResponseDTO>> GetSchoolBusStops(int schoolBusId, DateTime requestedDate, EDirection direction)
         {
             try
             {
-                var request = new HttpRequestMessage(HttpMethod.Get, GetSchoolBusStopsUrl + $"?schoolBusId={schoolBusId}&requestedDate={requestedDate}&direction={direction}");
+                var request = new HttpRequestMessage(HttpMethod.Get, GetSchoolBusStopsUrl + $"?schoolBusId={schoolBusId}&requestedDate={Uri.EscapeDataString(requestedDate.ToString("s", CultureInfo.InvariantCulture))}&direction={direction}");
                 request.Headers.Add("Authorization", string.Format("Bearer {0}", InDevicePropertyManager.GetProperty(InDevicePropertyManager.ACCESS_TOKEN)));
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
@@ -551,13 +552,13 @@ namespace SmartSchoolBusMobile.ServiceClients
 
         /// <summary>
         /// Requests a student's change requests, passing lastSeenChangeRequestDate. The date is
-        /// formatted using the device culture.
+        /// formatted the same culture-invariant way as in GetSchoolBusInfo.
         /// </summary>
         public async override Task<APIResponse<GetMyStudentChangeRequestResponseDTO[]>> GetMyStudentChangeRequest(int studentId, DateTime lastSeenChangeRequestDate)
         {
             try
             {
-                var request = new HttpRequestMessage(HttpMethod.Get, GetMyStudentChangeRequestUrl + $"?studentId={studentId}&lastSeenChangeRequestDate={lastSeenChangeRequestDate}");
+                var request = new HttpRequestMessage(HttpMethod.Get, GetMyStudentChangeRequestUrl + $"?studentId={studentId}&lastSeenChangeRequestDate={Uri.EscapeDataString(lastSeenChangeRequestDate.ToString("s", CultureInfo.InvariantCulture))}");
                 request.Headers.Add("Authorization", string.Format("Bearer {0}", InDevicePropertyManager.GetProperty(InDevicePropertyManager.ACCESS_TOKEN)));
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
@@ -629,9 +630,9 @@ namespace SmartSchoolBusMobile.ServiceClients
         {
             try
             {
-                // The phone number is appended to the query as given. A leading "+" in it is sent
-                // as a literal character.
-                var request = new HttpRequestMessage(HttpMethod.Get, AddTrustedPersonUrl + $"?studentId={studentId}&cellPhoneNumber={cellPhoneNumber}&canPickAllTime={canPickAllTime}");
+                // The phone number is URL-encoded, so a leading "+" in it reaches the server as a
+                // plus, not as a space.
+                var request = new HttpRequestMessage(HttpMethod.Get, AddTrustedPersonUrl + $"?studentId={studentId}&cellPhoneNumber={Uri.EscapeDataString(cellPhoneNumber)}&canPickAllTime={canPickAllTime}");
                 request.Headers.Add("Authorization", string.Format("Bearer {0}", InDevicePropertyManager.GetProperty(InDevicePropertyManager.ACCESS_TOKEN)));
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
@@ -676,7 +677,7 @@ namespace SmartSchoolBusMobile.ServiceClients
         {
             try
             {
-                var request = new HttpRequestMessage(HttpMethod.Get, AddTrustedPersonUrl + $"?studentId={studentId}&cellPhoneNumber={cellPhoneNumber}");
+                var request = new HttpRequestMessage(HttpMethod.Get, AddTrustedPersonUrl + $"?studentId={studentId}&cellPhoneNumber={Uri.EscapeDataString(cellPhoneNumber)}");
                 request.Headers.Add("Authorization", string.Format("Bearer {0}", InDevicePropertyManager.GetProperty(InDevicePropertyManager.ACCESS_TOKEN)));
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
@@ -842,7 +843,7 @@ namespace SmartSchoolBusMobile.ServiceClients
         {
             try
             {
-                var request = new HttpRequestMessage(HttpMethod.Get, ActivateMyAccountUrl + $"?username={username}&passCode={passCode}");
+                var request = new HttpRequestMessage(HttpMethod.Get, ActivateMyAccountUrl + $"?username={Uri.EscapeDataString(username)}&passCode={Uri.EscapeDataString(passCode)}");
                 var respond = httpClient.SendAsync(request).Result;
                 var respondStr = respond.Content.ReadAsStringAsync().Result;
 

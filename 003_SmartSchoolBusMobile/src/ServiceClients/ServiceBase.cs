@@ -30,7 +30,7 @@ namespace SmartSchoolBusMobile.ServiceClients
             {
                 if (IN_PRODUCTION_MODE)
                 {
-                        return Environment.GetEnvironmentVariable("SMARTSCHOOLBUS_API_URL") ?? "http://transit-service.example/api";
+                        return Environment.GetEnvironmentVariable("SMARTSCHOOLBUS_API_URL") ?? "https://transit-service.example/api";
                 }
                 else
                 {
