@@ -158,6 +158,12 @@ namespace SmartSchoolBus.Tests
                 app.Do("toggle TrustedPersonSwitch");
                 app.Do("answer Yes");
                 app.Wait("There is already a change request for this date.");
+                var screen = app.Do("answer Cancel");
+                Assert.Contains("page GroupedReceiversPage", screen);
+                Assert.Contains("switch TrustedPersonSwitch off", screen);
+                app.Do("toggle TrustedPersonSwitch");
+                app.Do("answer Yes");
+                app.Wait("There is already a change request for this date.");
                 app.Do("answer OK");
                 app.Wait("Your request has been created.");
                 app.Do("answer OK");

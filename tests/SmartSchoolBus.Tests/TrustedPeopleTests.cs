@@ -123,6 +123,11 @@ namespace SmartSchoolBus.Tests
                 Assert.Contains("alert: The phone number must have 10 digits. [OK]", app.Do("tap Continue"));
                 app.Do("answer OK");
 
+                app.Do("type PhoneNumber " + AppUnderTest.ParentPhone);
+                app.Do("tap Continue");
+                Assert.Contains("alert: Something went wrong. Please try again. [OK]", app.Do("tap Continue"));
+                Assert.Contains("page ControlAddedPersonPage2", app.Do("answer OK"));
+
                 app.Do("type PhoneNumber 5331112233");
                 app.Do("tap Continue");
                 Assert.Contains("alert: This person has already been added. [OK]", app.Do("tap Continue"));
@@ -149,6 +154,47 @@ namespace SmartSchoolBus.Tests
                 var screen = app.Do("row 1");
                 Assert.Contains("page ControlAddedPersonPage2", screen);
                 Assert.Contains("entry PhoneNumber \"5364445566\"", screen);
+            }
+        }
+
+        [Fact]
+        public void APickedContactReachesOnlyTheOpenPage()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                File.WriteAllText(Path.Combine(app.DeviceDir, "contacts.tsv"), "Kısa Numara\t0532 12\n");
+                OpenAlisPeople(app);
+                app.Do("tap fab");
+                app.Do("back");
+                app.Do("tap fab");
+                app.Do("tap Choose from contacts");
+                app.Wait("Kısa Numara");
+                Assert.Contains("alert: Something went wrong. Please try again. [OK]", app.Do("row 1"));
+                var screen = app.Do("answer OK");
+                Assert.Contains("page ControlAddedPersonPage2", screen);
+                Assert.DoesNotContain("alert", screen);
+            }
+        }
+
+        [Fact]
+        public void TheNumberIsLookedUpAgainAfterNoConnectionOrTheContactList()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                OpenAlisPeople(app);
+                app.Do("tap fab");
+                app.Do("type PhoneNumber 5364445566");
+                app.Do("offline");
+                Assert.Contains("alert: No internet connection. [OK]", app.Do("tap Continue"));
+                app.Do("answer OK");
+                app.Do("online");
+                Assert.Contains("entry Name2 \"Can\" placeholder \"Name\" (disabled)", app.Do("tap Continue"));
+
+                app.Do("tap Choose from contacts");
+                app.Do("back");
+                var screen = app.Do("tap Continue");
+                Assert.Contains("entry Name2 \"Can\" placeholder \"Name\" (disabled)", screen);
+                Assert.DoesNotContain("alert", screen);
             }
         }
     }

@@ -82,8 +82,8 @@ namespace SmartSchoolBusMobile.Views
                     {
                         contactList.Add(contact);
                     }
-                    LoadingIndicator.IsRunning = false;
                 }
+                LoadingIndicator.IsRunning = false;
             }
             else
             {
@@ -152,7 +152,7 @@ namespace SmartSchoolBusMobile.Views
             }
             catch (Exception)
             {
-
+                await DisplayAlert("", AppResources.ErrorText, AppResources.OK);
             }
         }
 

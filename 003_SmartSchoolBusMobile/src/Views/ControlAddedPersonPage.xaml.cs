@@ -1,5 +1,6 @@
 using SmartSchoolBus.Contract.DataTransferObjects;
 using System;
+using System.Globalization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -40,8 +41,8 @@ namespace SmartSchoolBusMobile.Views
                 return "Lütfen geçerli bir telefon numarası giriniz";
             }
             long number;
-            // Parsing catches letters that a numeric keyboard may still allow.
-            bool result = long.TryParse(phoneNumber, out number);
+            // Parsing catches letters, signs and spaces that a numeric keyboard may still allow.
+            bool result = long.TryParse(phoneNumber, NumberStyles.None, CultureInfo.InvariantCulture, out number);
             if(result)
             {
                 return null;

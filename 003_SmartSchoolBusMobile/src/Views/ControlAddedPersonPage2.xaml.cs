@@ -2,6 +2,8 @@ using SmartSchoolBus.Contract.DataTransferObjects.CompanyOfficerManagement;
 using SmartSchoolBusMobile.ServiceClients;
 using SmartSchoolBusMobile.Utils;
 using System;
+using System.Globalization;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -28,10 +30,10 @@ namespace SmartSchoolBusMobile.Views
 
         public void SubscribeToNextPage()
         {
-            // Contact numbers arrive by message with the key "PhoneNumber" from a sender typed as
-            // string. The subscription is made once per page instance and is never removed in the
-            // code shown.
-            MessagingCenter.Subscribe<string, string>("PhoneNumber", "PhoneNumberHandler", async (sender, args) =>
+            // Contact numbers arrive by message with the key "PhoneNumberHandler" from a sender
+            // typed as string. The subscription is made once per page instance and removed when
+            // the page is closed.
+            MessagingCenter.Subscribe<string, string>(this, "PhoneNumberHandler", async (sender, args) =>
             {
                 string s1 = args;
 
@@ -81,8 +83,9 @@ namespace SmartSchoolBusMobile.Views
                 return Resx.AppResources.PhoneValidator_ValidCheck;
             }
             long number;
-            // Parsing only confirms the text is numeric; the parsed value is discarded.
-            if (Int64.TryParse(phoneNumber, out number))
+            // Parsing only confirms the text is digits alone, with no sign or spaces; the parsed
+            // value is discarded.
+            if (Int64.TryParse(phoneNumber, NumberStyles.None, CultureInfo.InvariantCulture, out number))
             {
                 return null;
             }
@@ -93,9 +96,15 @@ namespace SmartSchoolBusMobile.Views
         {
             base.OnDisappearing();
             // Hiding the name section on leave means the fields show again only after the next
-            // lookup. APIPhone is kept, however, so an unchanged number skips the lookup when the
-            // page returns.
+            // lookup. APIPhone is cleared with it, so the next tap looks the number up again.
             UserEntryLayout.IsVisible = false;
+            APIPhone = "";
+            // Under ContactListPage the page stays in the stack and still takes the picked
+            // number; once closed it is out of the stack and stops listening.
+            if (!Navigation.NavigationStack.Contains(this))
+            {
+                MessagingCenter.Unsubscribe<string, string>(this, "PhoneNumberHandler");
+            }
         }
 
         private async void GoContactsPage(object sender, EventArgs e)
@@ -183,10 +192,10 @@ namespace SmartSchoolBusMobile.Views
                         else
                         {
                             await DisplayAlert("", Resx.AppResources.InternetConnectionWarning, Resx.AppResources.OK);
+                            return;
                         }
-                        // Set even when there was no connection, so the next tap skips the lookup;
-                        // isUserExist then keeps its previous value, which is false on a fresh
-                        // page.
+                        // Set only after a lookup, so the next tap with the same number goes to the
+                        // second step.
                         APIPhone = PhoneNumberText;
                     }
                     else
@@ -221,15 +230,16 @@ namespace SmartSchoolBusMobile.Views
                                 {
                                     if (ApiResponse.MessageId != null)
                                     {
-                                        // MessageId 1 only stops the spinner with no message and
-                                        // keeps the page open; MessageId 2 is treated as already
-                                        // added and closes the page. A null MessageId leaves the
-                                        // spinner running.
-                                        if (ApiResponse.MessageId == 1)
+                                        // MessageId 2 is treated as already added and closes the
+                                        // page. Any other failure, with another MessageId or none,
+                                        // stops the spinner, shows the error and keeps the page
+                                        // open.
+                                        if (ApiResponse.MessageId != 2)
                                         {
                                             MyActivityIndicator.IsRunning = false;
+                                            await DisplayAlert("", Resx.AppResources.ErrorText, Resx.AppResources.OK);
                                         }
-                                        else if (ApiResponse.MessageId == 2)
+                                        else
                                         {
                                             MyActivityIndicator.IsRunning = false;
                                             await DisplayAlert("", Resx.AppResources.ControlAddedPersonPage2_UserExistsMessage, Resx.AppResources.OK);
@@ -239,6 +249,11 @@ namespace SmartSchoolBusMobile.Views
                                             // persons.
                                             MessagingCenter.Send(this, "Hi");
                                         }
+                                    }
+                                    else
+                                    {
+                                        MyActivityIndicator.IsRunning = false;
+                                        await DisplayAlert("", Resx.AppResources.ErrorText, Resx.AppResources.OK);
                                     }
                                 }
                                 else

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using System.Linq;
 using System.Threading.Tasks;
 using SmartSchoolBus.Contract.DataTransferObjects;
 using SmartSchoolBus.Contract.DataTransferObjects.CompanyOfficerManagement;
@@ -46,7 +47,7 @@ namespace SmartSchoolBusMobile.Views
             HeaderLayout.IsVisible = true;
 
             // Adding a person on ControlAddedPersonPage2 sends "Hi", which reloads the list. The
-            // subscription is never removed, so it lasts as long as this page.
+            // subscription lasts until the page is closed.
             MessagingCenter.Subscribe<ControlAddedPersonPage2>(this, "Hi", (sender) =>
             {
                 GetTrustedPeople();
@@ -56,6 +57,12 @@ namespace SmartSchoolBusMobile.Views
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            // Under ControlAddedPersonPage2 the page stays in the stack and keeps listening; once
+            // closed it is out of the stack and stops.
+            if (!Navigation.NavigationStack.Contains(this))
+            {
+                MessagingCenter.Unsubscribe<ControlAddedPersonPage2>(this, "Hi");
+            }
         }
 
         async void GetTrustedPeople()
@@ -180,9 +187,17 @@ namespace SmartSchoolBusMobile.Views
                 if (response)
                 {
                     switchItem.IsToggled = true;
-                    await CreateNewChangeRequest(EChangeRequest.AccompanyPermission, SelectedParent, false);
-                    Navigation.RemovePage(Navigation.NavigationStack[Navigation.NavigationStack.Count-2]);
-                    await Navigation.PopAsync();
+                    // Only a created request leaves the page; otherwise the switch goes back off
+                    // and the user stays to try again.
+                    if (await CreateNewChangeRequest(EChangeRequest.AccompanyPermission, SelectedParent, false))
+                    {
+                        Navigation.RemovePage(Navigation.NavigationStack[Navigation.NavigationStack.Count-2]);
+                        await Navigation.PopAsync();
+                    }
+                    else
+                    {
+                        switchItem.IsToggled = false;
+                    }
 
                 }
                 else
@@ -192,7 +207,7 @@ namespace SmartSchoolBusMobile.Views
             }
         }
 
-        private async Task CreateNewChangeRequest(EChangeRequest ChangeType, TrustedPersonDTO selectedTrusted, bool isChecked)
+        private async Task<bool> CreateNewChangeRequest(EChangeRequest ChangeType, TrustedPersonDTO selectedTrusted, bool isChecked)
         {
             if (InternetConnectionController.IsConnectionEstablished())
             {
@@ -242,16 +257,19 @@ namespace SmartSchoolBusMobile.Views
                     {
                         // The retry always sends AccompanyPermission, whatever ChangeType was
                         // passed in.
-                        await CreateNewChangeRequest(EChangeRequest.AccompanyPermission, selectedTrusted, true);
+                        return await CreateNewChangeRequest(EChangeRequest.AccompanyPermission, selectedTrusted, true);
                     }
                     else
                     {
-                        return;
+                        return false;
                     }
                 }
-                else
+                else if (response.Status == EStatus.Success)
                 {
+                    // Only Success counts: a non-success HTTP reply comes back from the service
+                    // client with status 0, already reported there.
                     await DisplayAlert("", Resx.AppResources.ChangeRequestSuccesful, Resx.AppResources.OK);
+                    return true;
                 }
 
             }
@@ -259,7 +277,7 @@ namespace SmartSchoolBusMobile.Views
             {
                 await DisplayAlert("", Resx.AppResources.InternetConnectionWarning, Resx.AppResources.OK);
             }
-
+            return false;
         }
 
         /// <summary>

@@ -136,10 +136,10 @@ namespace SmartSchoolBusMobile.Views
                     if (newRequest.Type == EChangeRequest.URGENT_MOVING)
                     {
                         // Each index is read after the previous removal, so the second removal
-                        // works on the already shortened stack. The stack must hold at least two
-                        // pages for Count - 2 to be valid.
+                        // takes the next page beneath this one (this page stays last), and the pop
+                        // lands three levels back.
                         this.Navigation.RemovePage(this.Navigation.NavigationStack[this.Navigation.NavigationStack.Count - 2]);
-                        this.Navigation.RemovePage(this.Navigation.NavigationStack[this.Navigation.NavigationStack.Count - 1]);
+                        this.Navigation.RemovePage(this.Navigation.NavigationStack[this.Navigation.NavigationStack.Count - 2]);
                         await Navigation.PopAsync();
                     }
                     else
@@ -170,7 +170,7 @@ namespace SmartSchoolBusMobile.Views
                     {
                         await DisplayAlert("", Resx.AppResources.ChangeRequestedSendedConfirmation, Resx.AppResources.OK);
                         this.Navigation.RemovePage(this.Navigation.NavigationStack[this.Navigation.NavigationStack.Count - 2]);
-                        this.Navigation.RemovePage(this.Navigation.NavigationStack[this.Navigation.NavigationStack.Count - 1]);
+                        this.Navigation.RemovePage(this.Navigation.NavigationStack[this.Navigation.NavigationStack.Count - 2]);
                         await Navigation.PopAsync();
                     }
                     else

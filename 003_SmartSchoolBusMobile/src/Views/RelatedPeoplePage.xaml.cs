@@ -1,6 +1,7 @@
 using SmartSchoolBus.Contract.DataTransferObjects.CompanyOfficerManagement;
 using SmartSchoolBusMobile.ViewModels;
 using System;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -68,10 +69,21 @@ namespace SmartSchoolBusMobile.Views
             base.OnAppearing();
         }
 
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            // Under a person's page the page stays in the stack and keeps listening; once closed,
+            // by any way, it is out of the stack and stops.
+            if (!Navigation.NavigationStack.Contains(this))
+            {
+                MessagingCenter.Unsubscribe<ControlAddedPersonPage2>(this, "Hi");
+                MessagingCenter.Unsubscribe<RelatedPersonDetailsPage>(this, "Hi2");
+            }
+        }
+
         protected override bool OnBackButtonPressed()
         {
-            // The subscriptions are removed only on hardware back; leaving the page any other way
-            // keeps them registered.
+            // Hardware back removes the subscriptions here as well.
             MessagingCenter.Unsubscribe<ControlAddedPersonPage2>(this, "Hi");
             MessagingCenter.Unsubscribe<RelatedPersonDetailsPage>(this, "Hi2");
 

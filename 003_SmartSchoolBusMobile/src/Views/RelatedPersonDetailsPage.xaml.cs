@@ -133,6 +133,12 @@ namespace SmartSchoolBusMobile.Views
 
         private async void CallTrusted_Tapped(object sender, EventArgs e)
         {
+            // A person with no number shows the no-info text, which is not dialled.
+            if (trustedPerson.CellphoneNumber == null)
+            {
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.PhoneNumber_NotFound, AppResources.OK);
+                return;
+            }
             // A "0" is put in front of the displayed number, both in the prompt and in the number
             // dialled.
             var result = await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.CALL + "0" + TrustedPerson_Phone.Text + " ?", AppResources.YES, AppResources.NO);
@@ -189,6 +195,12 @@ namespace SmartSchoolBusMobile.Views
                         {
                             MyActivityIndicator.IsRunning = false;
                             await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.ErrorText, AppResources.OK);
+                        }
+                        // A change the server did not make puts the switch back without a prompt.
+                        if (changeResult.Status != SmartSchoolBus.Contract.Enums.EStatus.Success)
+                        {
+                            isNotified = true;
+                            CanPickAllTimeSwitch.IsToggled = false;
                         }
                         #endregion
 
@@ -248,6 +260,11 @@ namespace SmartSchoolBusMobile.Views
                         {
                             MyActivityIndicator.IsRunning = false;
                             await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.ErrorText, AppResources.OK);
+                        }
+                        if (changeResult.Status != SmartSchoolBus.Contract.Enums.EStatus.Success)
+                        {
+                            isNotified = true;
+                            CanPickAllTimeSwitch.IsToggled = true;
                         }
                         #endregion
 
