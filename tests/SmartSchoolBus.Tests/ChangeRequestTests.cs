@@ -164,6 +164,32 @@ namespace SmartSchoolBus.Tests
                 Assert.Contains(Requests.Row(day) + " | Picked up by a trusted person | Pending", app.Wait("Picked up by a trusted person"));
             }
         }
+
+        /// <summary>
+        /// A list the user has closed no longer reloads on a push (offline it warned from the page
+        /// left behind); a list shown again after a new request still reloads on one.
+        /// </summary>
+        [Fact]
+        public void APushReloadsOnlyTheListInView()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                Requests.Open(app);
+                app.Do("back");
+                app.Do("push Ali's evening request was cancelled");
+                app.Do("offline");
+                Assert.DoesNotContain("No internet connection.", app.Do("answer OK"));
+                app.Do("online");
+                app.Do("tap Change requests");
+                app.Do("tap fab");
+                app.Do("back");
+                app.Wait("Evening bus cancelled | Pending");
+                app.Get("CancelChangeRequest?changeRequestId=2");
+                app.Do("push Ali's evening request was cancelled");
+                app.Do("answer OK");
+                Assert.Contains("Evening bus cancelled | Cancelled", app.Wait("Evening bus cancelled | Cancelled"));
+            }
+        }
     }
 
     /// <summary>

@@ -7,13 +7,14 @@ namespace SmartSchoolBusMobile.Utils
     public static class StudentListHelper
     {
         public static ObservableCollection<Grouping<string, GetMyStudentsResponseDTO.StudentDTO>> StudentsGrouped { get; set; }
-        public static ObservableCollection<GetMyStudentsResponseDTO.StudentDTO> AllStudents { get; set; }
+        private static ObservableCollection<GetMyStudentsResponseDTO.StudentDTO> allStudents;
+        public static ObservableCollection<GetMyStudentsResponseDTO.StudentDTO> AllStudents { get { return allStudents; } set { allStudents = value; GroupStudents(); } }
 
         /// <summary>
-        /// Runs once on first use of the class. AllStudents must already be non-null by then, and
-        /// every Name non-empty, or the initializer throws.
+        /// Runs each time AllStudents is set, so StudentsGrouped follows the list. Every Name must
+        /// be non-empty, or it throws.
         /// </summary>
-        static StudentListHelper()
+        static void GroupStudents()
         {
             // Groups are keyed by the first character of the name, in name order. Example: "Ali"
             // and "Ayşe" fall under "A".

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
@@ -33,9 +34,11 @@ namespace SmartSchoolBusMobile.Utils
                 while (_countDown >= 0)
                 {
                     _callBackEverySecondMethod(ToString());
-                    _countDown--;
+                    // Atomic, so a Cancel from the UI thread is not overwritten by this decrement.
+                    Interlocked.Decrement(ref _countDown);
                     Task.Delay(1000).Wait();
                 }
+                isTimerFinished = true;
 
                 // Cancel sets the count to -2, so the completion callback runs only on a natural
                 // finish, and it runs on the UI thread.

@@ -46,14 +46,6 @@ namespace SmartSchoolBusMobile.Views
             }
 
             this.student = student;
-            // The handler only fires for a string sender with a bool argument under this message
-            // name. The argument is ignored, and the subscription is never removed.
-            MessagingCenter.Subscribe<string, bool>("RefreshFromNotification", "RefreshContent", async (sender, args) =>
-            {
-                var color = base.BackgroundColor;
-                BindingContext = new ViewModels.ChangeRequestsListViewModel(student, color);
-
-            });
         }
 
         protected override void OnAppearing()
@@ -63,6 +55,20 @@ namespace SmartSchoolBusMobile.Views
             // Each appearance builds a new view model, so returning from the new-request page
             // reloads the list.
             BindingContext = new ViewModels.ChangeRequestsListViewModel(student, color);
+            // While the page is shown a push reloads it too. The handler only fires for a string
+            // sender with a bool argument under this message name. The argument is ignored.
+            MessagingCenter.Subscribe<string, bool>(this, "RefreshContent", async (sender, args) =>
+            {
+                BindingContext = new ViewModels.ChangeRequestsListViewModel(student, color);
+
+            });
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            // A covered or closed page stops reloading on pushes; OnAppearing subscribes again.
+            MessagingCenter.Unsubscribe<string, bool>(this, "RefreshContent");
         }
 
         async void AddItemClicked(object sender, EventArgs e)

@@ -1,6 +1,7 @@
 using SmartSchoolBusMobile.Localization;
 using SmartSchoolBusMobile.Models;
 using SmartSchoolBusMobile.Resx;
+using SmartSchoolBusMobile.Utils;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -85,7 +86,7 @@ namespace SmartSchoolBusMobile.Views
             // passes this check and is posted.
             if (!string.IsNullOrEmpty(ReplyMessage.Text))
             {
-                // Uses the date of the incoming message, not the time of the reply.
+                // Uses the date of the reply, in the app's short date format.
                 StackLayout layout = new StackLayout
                 {
                     Orientation = StackOrientation.Horizontal,
@@ -93,7 +94,7 @@ namespace SmartSchoolBusMobile.Views
                     Children =
                     {
                     new BoxView() {HorizontalOptions = LayoutOptions.FillAndExpand,Color = Color.Orange, HeightRequest = 0.1, Opacity = 0.2},
-                    new Label { Text = messagedPerson.MessageDate, HorizontalOptions = LayoutOptions.CenterAndExpand},
+                    new Label { Text = new ShortDateStringCreator(DateTime.Now).CreateShortDateString(), HorizontalOptions = LayoutOptions.CenterAndExpand},
                     new BoxView() {HorizontalOptions = LayoutOptions.FillAndExpand,Color = Color.Orange, HeightRequest = 0.1, Opacity = 0.2}
                     }
                 };
@@ -123,9 +124,8 @@ namespace SmartSchoolBusMobile.Views
                 ReplyMessage.Unfocus();
                 ReplyMessage.Text = "";
 
-                // Scroll.Height is the viewport height, not the height of the content, so with a
-                // long thread this may stop short of the newest block.
-                await Scroll.ScrollToAsync(0, Scroll.Height, true);
+                // Scrolls to the end of the newest block, however long the thread is.
+                await Scroll.ScrollToAsync(itemLayout, ScrollToPosition.End, true);
             }
             else
             {

@@ -218,6 +218,7 @@ namespace SmartSchoolBusMobile.Views
                 }
                 else
                 {
+                    MyActivityIndicator.IsRunning = false;
                     await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.NO_ROUTE_TEXT, AppResources.OK);
                 }
             }
@@ -418,7 +419,8 @@ namespace SmartSchoolBusMobile.Views
             {
                 // Stops are appended to the shared BusStopsList, so callers must clear it between
                 // uses. The callers clear it after pushing ChangeStation.
-                await Task.Run(async () => {
+                // Runs on the UI thread, where its alerts can be shown.
+                await Device.InvokeOnMainThreadAsync(async () => {
                     APIResponse<GetSchoolBusStopsResponseDTO> response = await parentManagementService.GetSchoolBusStops(SchoolBusId, requestedDate, direction);
                     if (response != null && response.Status == EStatus.Fail)
                     {

@@ -100,6 +100,7 @@ namespace SmartSchoolBusMobile.Views
                         newTrustedPerson.Name = Name2.Text;
                         newTrustedPerson.Surname = Surname2.Text;
                         newTrustedPerson.CellPhoneNumber = PhoneNumber2.Text;
+                        newTrustedPerson.SSN = IdentityNumber2.Text;
 
                         if (InternetConnectionController.IsConnectionEstablished())
                         {

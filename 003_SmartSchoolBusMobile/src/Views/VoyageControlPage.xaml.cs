@@ -91,18 +91,20 @@ namespace SmartSchoolBusMobile.Views
         {
             base.OnBackButtonPressed();
 
-            // Removes the subscription made in the constructor. Returning false lets the back
-            // navigation go ahead.
+            // Removes the subscriptions made in the constructor and in OnAppearing. Returning false
+            // lets the back navigation go ahead.
             MessagingCenter.Unsubscribe<ChangeStation, string>(this, "NotifyAddedStation");
+            MessagingCenter.Unsubscribe<SaveUser, string>(this, "OpenIfNewTrustedAdded");
             return false;
         }
 
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            // The subscriber key is the string "NightSwitchControl", not this page, and a new
-            // subscription is added each time the page appears.
-            MessagingCenter.Subscribe<SaveUser, string>("NightSwitchControl", "OpenIfNewTrustedAdded", (sender, args) =>
+            // The page itself is the subscriber, and the subscription of an earlier appearance is
+            // removed first, so the page holds one that does not keep it alive.
+            MessagingCenter.Unsubscribe<SaveUser, string>(this, "OpenIfNewTrustedAdded");
+            MessagingCenter.Subscribe<SaveUser, string>(this, "OpenIfNewTrustedAdded", (sender, args) =>
             {
                 isNightSwitchOpen = true;
             });
