@@ -107,6 +107,16 @@ namespace SmartSchoolBus.Tests
 
         static JObject OneSignalIds(AppUnderTest app) => JObject.Parse(File.ReadAllText(Path.Combine(app.DeviceDir, "onesignal.json")));
 
-
+        [Fact]
+        public void AChangeRequestPushWhileTheServiceIsDownSaysItCouldNotBeOpened()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                app.Register();
+                app.Do("tap-push Approved Type=ChangeRequest Param=1 MessageId=10");
+                app.Api.StopAsync().Wait();
+                Assert.Contains("alert: The notification could not be opened. [OK]", Unlock(app, "could not be opened"));
+            }
+        }
     }
 }

@@ -132,5 +132,40 @@ namespace SmartSchoolBus.Tests
             }
         }
 
+        [Fact]
+        public void APhotoLeftUnsavedIsNotSentWithALaterEmailChange()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                app.Register();
+                app.Do("tap Settings");
+                app.Wait("NameLabel");
+                app.Do("tap Change photo");
+                app.Wait("(picture)");
+                app.Do("tap Receiver");
+                app.Do("tap Settings");
+                app.Do("type EmailEntry ayse.new@example.com");
+                app.Do("tap SAVE");
+                Assert.Contains("alert: Your information has been updated. [OK]", app.Wait("Your information has been updated."));
+                var me = app.Get("GetMyInformation")["Data"];
+                Assert.Equal("ayse.new@example.com", (string)me["Email"]);
+                Assert.EndsWith("/files/ayse.png", (string)me["Avatar"]["Contents"]);
+            }
+        }
+
+        [Fact]
+        public void WithTheServiceDownSavingSaysItWentWrong()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                app.Register();
+                app.Do("tap Settings");
+                app.Wait("NameLabel");
+                app.Api.StopAsync().Wait();
+                app.Do("type EmailEntry ayse.new@example.com");
+                app.Do("tap SAVE");
+                Assert.Contains("alert \"Warning\": Something went wrong. Please try again. [OK]", app.Wait("Something went wrong"));
+            }
+        }
     }
 }

@@ -125,5 +125,41 @@ namespace SmartSchoolBus.Tests
                 }
             }
         }
+
+        [Fact]
+        public void SchoolInfoThatCouldNotBeFetchedHasNoPlaceOrWebsiteToOpen()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                app.Register();
+                app.Do("row " + app.RowOf("Ali"));
+                app.Api.StopAsync().Wait();
+                app.Do("tap School");
+                // The service can't be reached: two alerts say so.
+                app.Wait("[OK]");
+                app.Do("answer OK");
+                app.Wait("[OK]");
+                app.Do("answer OK");
+                Assert.Contains("alert: The address was not found. [OK]", app.Do("tap icon_map2"));
+                app.Do("answer OK");
+                Assert.Contains("alert: No website is known. [OK]", app.Do("tap SchoolWebAddress"));
+            }
+        }
+
+        [Fact]
+        public void APhotoThatCouldNotBeSentStopsTheSpinner()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                OpenAli(app, "Student");
+                app.Wait("1024");
+                app.Api.StopAsync().Wait();
+                app.Do("tap StudentProfilePic");
+                Assert.Contains("alert: Something went wrong. Please try again. [OK]", app.Wait("Something went wrong"));
+                var screen = app.Do("answer OK");
+                Assert.DoesNotContain("alert", screen);
+                Assert.DoesNotContain("busy", screen);
+            }
+        }
     }
 }

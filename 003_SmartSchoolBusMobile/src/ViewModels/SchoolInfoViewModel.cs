@@ -166,12 +166,12 @@ namespace SmartSchoolBusMobile.ViewModels
                     // continuation skips the field assignments.
                     if(response == null)
                     {
-                        await Application.Current.MainPage.DisplayAlert("", Resx.AppResources.ServiceConnectionErrorText, Resx.AppResources.OK);
+                        Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", Resx.AppResources.ServiceConnectionErrorText, Resx.AppResources.OK));
                         return;
                     }
                     else if(response.Status == EStatus.Error)
                     {
-                        await Application.Current.MainPage.DisplayAlert("", Resx.AppResources.ErrorText, Resx.AppResources.OK);
+                        Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", Resx.AppResources.ErrorText, Resx.AppResources.OK));
                         return;
                     }
                     school = response.Data;
@@ -257,23 +257,24 @@ namespace SmartSchoolBusMobile.ViewModels
 
 		private async Task GoSchoolWebsite()
 		{
-            // Matches the placeholder set by CheckIfEmpty when the school has no website.
-            if(SchoolWebsite == Resx.AppResources.WebInfo_NotFound)
+            // Matches the placeholder set by CheckIfEmpty when the school has no website, or no
+            // website at all when the fetch failed.
+            if(SchoolWebsite == Resx.AppResources.WebInfo_NotFound || string.IsNullOrWhiteSpace(SchoolWebsite))
             {
                 await Application.Current.MainPage.DisplayAlert("", Resx.AppResources.WebInfo_NotFound, Resx.AppResources.OK);
             }
             else 
             {
-			    Device.OpenUri(new Uri(SchoolWebsite ?? ""));
+			    Device.OpenUri(new Uri(SchoolWebsite.Contains("://") ? SchoolWebsite : "http://" + SchoolWebsite));
             }
 		}
 
 		private async Task GoSchoolAddress()
 		{
-			Position position = new Position(school.Location.Latitude, school.Location.Longitude);
+			Position position = new Position(school?.Location?.Latitude ?? 0, school?.Location?.Longitude ?? 0);
 
-            // A zero latitude or longitude is treated as "no location stored".
-            if(school.Location.Latitude == 0 || school.Location.Longitude == 0)
+            // No fetched location, or a zero latitude or longitude, is treated as "no location stored".
+            if(position.Latitude == 0 || position.Longitude == 0)
             {
                 await Application.Current.MainPage.DisplayAlert("", Resx.AppResources.AdressInfo_NotFound, Resx.AppResources.OK);
             }
@@ -294,8 +295,9 @@ namespace SmartSchoolBusMobile.ViewModels
 
 		private async Task CallSchoolClicked()
 		{
-            // Matches the placeholder CheckIfEmpty sets when the school has no phone number.
-            if(SchoolPhone == Resx.AppResources.NO_INFO_TEXT)
+            // Matches the placeholder CheckIfEmpty sets when the school has no phone number, or no
+            // number at all when the fetch failed.
+            if(SchoolPhone == Resx.AppResources.NO_INFO_TEXT || SchoolPhone == null)
             {
                 await Application.Current.MainPage.DisplayAlert("", Resx.AppResources.BusInfoViewModel_PhoneNotFoundText, Resx.AppResources.OK);
             }

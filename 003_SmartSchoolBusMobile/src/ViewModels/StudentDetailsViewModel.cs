@@ -144,10 +144,10 @@ namespace SmartSchoolBusMobile.ViewModels
 				// stays null and the continuation only stops the spinner.
 				if (response.Status == EStatus.Error)
 				{
-					await App.Current.MainPage.DisplayAlert(AppResources.WARNING, AppResources.ErrorText, AppResources.OK);
+					Device.BeginInvokeOnMainThread(async () => await App.Current.MainPage.DisplayAlert(AppResources.WARNING, AppResources.ErrorText, AppResources.OK));
 				}else if (response.Data == null)
 				{
-					await App.Current.MainPage.DisplayAlert(AppResources.WARNING, AppResources.ErrorText, AppResources.OK);
+					Device.BeginInvokeOnMainThread(async () => await App.Current.MainPage.DisplayAlert(AppResources.WARNING, AppResources.ErrorText, AppResources.OK));
 				}
 				else
 				{
@@ -203,7 +203,8 @@ namespace SmartSchoolBusMobile.ViewModels
 
 				APIResponse response = await parentService.UpdateMyStudentInformation(request);
 
-				if (response.Status == EStatus.Error)
+				// A null response has already been reported by ParentService.
+				if (response?.Status == EStatus.Error)
 				{
 					await App.Current.MainPage.DisplayAlert(AppResources.WARNING, AppResources.ErrorText, AppResources.OK);
 				}
@@ -229,14 +230,15 @@ namespace SmartSchoolBusMobile.ViewModels
 				}
 				// Small size lets the plugin downscale the picture, which keeps the base64 upload
 				// body smaller.
-				file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
+				MediaFile pickedFile = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
 				{
 					PhotoSize = PhotoSize.Small,
 				});
 
 				// Null when the user cancels the picker. The current picture then stays as it is.
-				if (file == null)
+				if (pickedFile == null)
 					return;
+				file = pickedFile;
 				// The preview is set before the upload, so it shows the new picture even if the
 				// upload then fails.
 				StudentProfilePic = ImageSource.FromStream(() =>
@@ -247,7 +249,9 @@ namespace SmartSchoolBusMobile.ViewModels
 
 				// A second GetStream call, separate from the one the preview reads, so the two
 				// reads don't share a position.
-				var bytes = ReadFully(file.GetStream());
+				byte[] bytes;
+				using (var stream = file.GetStream())
+					bytes = ReadFully(stream);
 				ImageContentBase64 = Convert.ToBase64String(bytes);
 				await SaveNewInfoForStudent();
 

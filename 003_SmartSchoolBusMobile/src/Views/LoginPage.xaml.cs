@@ -109,7 +109,7 @@ namespace SmartSchoolBusMobile.Views
                                     if (ENotificationTypeString == ENotificationType.ChangeRequest.ToString()) // Eğer bildirim talep bildirimi ise
                                     {
                                         var response = await parentService.GetChangeRequestDetail(notificationId);
-                                        if (response.Status == EStatus.BusinessError)
+                                        if (response == null || response.Status == EStatus.BusinessError)
                                         {
                                             await DisplayAlert("", Resx.AppResources.NotificationDetailError, Resx.AppResources.OK);
                                         }

@@ -87,8 +87,8 @@ namespace SmartSchoolBusMobile.Views
 		}
 
 		/// <summary>
-		/// Leaving the page puts the e-mail field and photo back to the last saved values, so
-		/// unsaved edits are thrown away.
+		/// Leaving the page puts the e-mail field and photo back to the last saved values and
+		/// drops a picked photo, so unsaved edits are thrown away.
 		/// </summary>
 		protected override void OnDisappearing()
 		{
@@ -97,6 +97,8 @@ namespace SmartSchoolBusMobile.Views
 			// Update Locals
 			EmailEntry.Text = UserEmail;
 			UserImage.Source = UserImageUrl;
+			ImageContentBase64 = "";
+			IsSaveButtonEnabled = false;
 		}
 
 		private async void ClearNotificationLocal()
@@ -133,7 +135,7 @@ namespace SmartSchoolBusMobile.Views
 
 				APIResponse<GetParentInformationDTO> Response = await parentManagementService.GetMyInformation ();
 
-				if (Response.Status == EStatus.Faulted) {
+				if (Response == null || Response.Status == EStatus.Faulted) {
 					await DisplayAlert(AppResources.WARNING, AppResources.ErrorText, AppResources.OK);
 				} else {
 					PhoneNumber.Text = Response.Data.CellPhone;
@@ -213,7 +215,7 @@ namespace SmartSchoolBusMobile.Views
 						
 						APIResponse<ParentDTO> UpdateInfoResponse = await parentManagementService.UpdateMyInformation (parentInfo);
 
-						if (UpdateInfoResponse.Status == EStatus.Faulted) {
+						if (UpdateInfoResponse == null || UpdateInfoResponse.Status == EStatus.Faulted) {
 						
 							if (EmailEntry.IsFocused)
 								EmailEntry.Unfocus ();
@@ -273,7 +275,9 @@ namespace SmartSchoolBusMobile.Views
 			});
 
 			// Details
-			Byte[] bytes = ReadFully (file.GetStream ());
+			Byte[] bytes;
+			using (var stream = file.GetStream ())
+				bytes = ReadFully (stream);
 
 			ImageContentBase64 = Convert.ToBase64String (bytes);
 
