@@ -197,5 +197,22 @@ namespace SmartSchoolBus.Tests
                 Assert.DoesNotContain("alert", screen);
             }
         }
+
+        [Fact]
+        public void WithTheServiceDownTheNumberIsNeitherKnownNorNew()
+        {
+            using (var app = AppUnderTest.Start())
+            {
+                OpenAlisPeople(app);
+                app.Do("tap fab");
+                app.Do("type PhoneNumber 5364445566");
+                app.Api.StopAsync().Wait();
+                Assert.DoesNotContain("crash", app.Do("tap Continue"));
+                var screen = app.Do("answer OK");
+                Assert.Contains("page ControlAddedPersonPage2", screen);
+                Assert.DoesNotContain("busy", screen);
+                Assert.DoesNotContain("entry Name2", screen);
+            }
+        }
     }
 }

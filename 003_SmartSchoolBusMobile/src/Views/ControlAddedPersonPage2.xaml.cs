@@ -166,6 +166,13 @@ namespace SmartSchoolBusMobile.Views
                             // Any status other than Success is treated as "person not found" and
                             // opens empty, editable name fields for creating a new person.
                             var ApiResponse = await parentManagementBaseService.DoesParentExist(PhoneNumberText);
+                            // A null response was already reported by the service; the number is
+                            // looked up again on the next tap.
+                            if (ApiResponse == null)
+                            {
+                                MyActivityIndicator.IsRunning = false;
+                                return;
+                            }
                             if (ApiResponse.Status == SmartSchoolBus.Contract.Enums.EStatus.Success)
                             {
                                 UserEntryLayout.IsVisible = true;
@@ -226,9 +233,9 @@ namespace SmartSchoolBusMobile.Views
                             {
                                 MyActivityIndicator.IsRunning = true;
                                 var ApiResponse = await parentManagementBaseService.AddTrustedPerson(student.Id, PhoneNumberText, EveryTimeAuthorizationSwitch.IsToggled);
-                                if (ApiResponse.Status == SmartSchoolBus.Contract.Enums.EStatus.Fail)
+                                if (ApiResponse == null || ApiResponse.Status == SmartSchoolBus.Contract.Enums.EStatus.Fail)
                                 {
-                                    if (ApiResponse.MessageId != null)
+                                    if (ApiResponse?.MessageId != null)
                                     {
                                         // MessageId 2 is treated as already added and closes the
                                         // page. Any other failure, with another MessageId or none,
@@ -309,7 +316,7 @@ namespace SmartSchoolBusMobile.Views
                                 MyActivityIndicator.IsRunning = true;
                                 var ApiResponse = await parentManagementBaseService.CreateAndAddTrustedPerson(student.Id, newTrustedPerson);
 
-                                if (ApiResponse.Status == SmartSchoolBus.Contract.Enums.EStatus.Fail)
+                                if (ApiResponse == null || ApiResponse.Status == SmartSchoolBus.Contract.Enums.EStatus.Fail)
                                 {
                                     MyActivityIndicator.IsRunning = false;
                                     await DisplayAlert("", Resx.AppResources.ErrorText, Resx.AppResources.OK);

@@ -73,7 +73,7 @@ namespace SmartSchoolBusMobile.Views
 
                 var response = await parentManagementBaseService.GetTrustedPeople(CurrentStudent.Id);
 
-                if (response.Status ==  EStatus.Error)
+                if (response?.Status ==  EStatus.Error)
                 {
                     // Only the first message of an error reply is shown, so the reply needs at
                     // least one message.
@@ -83,7 +83,7 @@ namespace SmartSchoolBusMobile.Views
                 {
                     // A non-error reply with no data is treated as a connection failure, and the
                     // list is left as it was.
-                    if (response.Data == null)
+                    if (response?.Data == null)
                     {
                         await Application.Current.MainPage.DisplayAlert("", Resx.AppResources.ServiceConnectionErrorText, Resx.AppResources.OK);
                         return;
@@ -243,11 +243,11 @@ namespace SmartSchoolBusMobile.Views
 
                 var response = await parentManagementBaseService.CreateChangeRequest(inputDTO);
 
-                if (response.Status == EStatus.Error)
+                if (response?.Status == EStatus.Error)
                 {
                     await DisplayAlert("", response.Messages[0].ToString(), Resx.AppResources.OK);
                 }
-                else if (response.Status == EStatus.Warning)
+                else if (response?.Status == EStatus.Warning)
                 {
                     // A warning reply lets the user confirm; on OK the same request is sent again
                     // with IsChecked true, which is how the confirmation reaches the service. A
@@ -264,7 +264,7 @@ namespace SmartSchoolBusMobile.Views
                         return false;
                     }
                 }
-                else if (response.Status == EStatus.Success)
+                else if (response?.Status == EStatus.Success)
                 {
                     // Only Success counts: a non-success HTTP reply comes back from the service
                     // client with status 0, already reported there.

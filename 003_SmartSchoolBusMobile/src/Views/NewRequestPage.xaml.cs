@@ -371,6 +371,12 @@ namespace SmartSchoolBusMobile.Views
                 else
                 {
                     APIResponse response = await parentManagementService.CreateChangeRequest(newRequest);
+                    // A null response was already reported by the service and is no success.
+                    if (response == null)
+                    {
+                        MyActivityIndicator.IsRunning = false;
+                        return;
+                    }
                     // Only the first server message is shown, so Messages must hold at least one
                     // entry on Fail or Warn.
                     if (response.Status == EStatus.Fail)

@@ -58,12 +58,12 @@ namespace SmartSchoolBusMobile.Views
                 var accessToken = InDevicePropertyManager.GetProperty(InDevicePropertyManager.ACCESS_TOKEN);
                 var serviceResult = await parentManagementBaseService.GetTrustedPeople(ChoosenStudent.Id);
 
-                if (serviceResult.Status == EStatus.FAIL)
+                if (serviceResult?.Status == EStatus.FAIL)
                 {
                     // A failure is only reported. The method then ends without filling the list.
                     await Application.Current.MainPage.DisplayAlert("", serviceResult.Messages[0], Resx.AppResources.OK);
                 }
-                else if (serviceResult.Data == null)
+                else if (serviceResult?.Data == null)
                 {
                     await Application.Current.MainPage.DisplayAlert("", Resx.AppResources.ServiceConnectionErrorText, Resx.AppResources.OK);
                     return;
@@ -130,7 +130,7 @@ namespace SmartSchoolBusMobile.Views
                 var serviceResult = await parentManagementBaseService.CreateChangeRequest(newRequest);
                 // FAIL and WARNING are handled alike, and both read Messages[0], so the server
                 // must send at least one message with these statuses.
-                if (serviceResult.Status == EStatus.FAIL || serviceResult.Status ==  EStatus.WARNING)
+                if (serviceResult?.Status == EStatus.FAIL || serviceResult?.Status ==  EStatus.WARNING)
                 {
                     await DisplayAlert(Resx.AppResources.WARNING, serviceResult.Messages[0].ToString(), Resx.AppResources.OK);
                     if (newRequest.Type == EChangeRequest.URGENT_MOVING)
@@ -149,7 +149,7 @@ namespace SmartSchoolBusMobile.Views
                         await Navigation.PopAsync();
                     }
                 }
-                else if (serviceResult.Status == EStatus.CONFIRM)
+                else if (serviceResult?.Status == EStatus.CONFIRM)
                 {
                     var result = await DisplayAlert("", serviceResult.Messages[0], Resx.AppResources.OK, Resx.AppResources.CANCEL);
                     if (result)
@@ -164,7 +164,7 @@ namespace SmartSchoolBusMobile.Views
                         switchItem.IsToggled = false;
                     }
                 }
-                else if (serviceResult.Status == EStatus.SUCCESS)
+                else if (serviceResult?.Status == EStatus.SUCCESS)
                 {
                     if (newRequest.Type == EChangeRequest.URGENT_MOVING)
                     {

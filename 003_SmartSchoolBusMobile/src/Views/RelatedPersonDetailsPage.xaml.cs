@@ -101,17 +101,17 @@ namespace SmartSchoolBusMobile.Views
                 SmartSchoolBus.Contract.DataTransferObjects.APIResponse isSuccess = await parentService.RemoveTrustedPerson(student.Id, trustedPerson.Id);
                 // Error and InternetError responses are expected to carry at least one message,
                 // because Messages[0] is shown.
-                if (isSuccess.Status == EStatus.Error)
+                if (isSuccess?.Status == EStatus.Error)
                 {
                     MyActivityIndicator.IsRunning = false;
                     await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", isSuccess.Messages[0], AppResources.OK);
                 }
-                else if (isSuccess.Status == EStatus.InternetError)
+                else if (isSuccess?.Status == EStatus.InternetError)
                 {
                     MyActivityIndicator.IsRunning = false;
                     await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", isSuccess.Messages[0], AppResources.OK);
                 }
-                else if (isSuccess.Status == EStatus.Success)
+                else if (isSuccess?.Status == EStatus.Success)
                 {
                     MyActivityIndicator.IsRunning = false;
                     await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.DeletingReceiverSuccessful, AppResources.OK);
@@ -170,17 +170,17 @@ namespace SmartSchoolBusMobile.Views
                         MyActivityIndicator.IsRunning = true;
                         var changeResult = await parentService.ChangePickAllTheTimeForTrustedPerson(student.Id, trustedPerson.Id, true);
                         
-                        if (changeResult.Status == SmartSchoolBus.Contract.Enums.EStatus.Error)
+                        if (changeResult?.Status == SmartSchoolBus.Contract.Enums.EStatus.Error)
                         {
                             MyActivityIndicator.IsRunning = false;
                             await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", changeResult.Messages[0], AppResources.OK);
                         }
-                        else if (changeResult.Status == SmartSchoolBus.Contract.Enums.EStatus.InternetError)
+                        else if (changeResult?.Status == SmartSchoolBus.Contract.Enums.EStatus.InternetError)
                         {
                             MyActivityIndicator.IsRunning = false;
                             await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", changeResult.Messages[0], AppResources.OK);
                         }
-                        else if (changeResult.Status == SmartSchoolBus.Contract.Enums.EStatus.Success)
+                        else if (changeResult?.Status == SmartSchoolBus.Contract.Enums.EStatus.Success)
                         {
                             MyActivityIndicator.IsRunning = false;
                             await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.ChangeRequestSuccesful, AppResources.OK);
@@ -197,7 +197,7 @@ namespace SmartSchoolBusMobile.Views
                             await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.ErrorText, AppResources.OK);
                         }
                         // A change the server did not make puts the switch back without a prompt.
-                        if (changeResult.Status != SmartSchoolBus.Contract.Enums.EStatus.Success)
+                        if (changeResult?.Status != SmartSchoolBus.Contract.Enums.EStatus.Success)
                         {
                             isNotified = true;
                             CanPickAllTimeSwitch.IsToggled = false;
@@ -239,17 +239,17 @@ namespace SmartSchoolBusMobile.Views
                         MyActivityIndicator.IsRunning = true;
                         var changeResult = await parentService.ChangePickAllTheTimeForTrustedPerson(student.Id, trustedPerson.Id, false);
                         
-                        if (changeResult.Status == SmartSchoolBus.Contract.Enums.EStatus.Error)
+                        if (changeResult?.Status == SmartSchoolBus.Contract.Enums.EStatus.Error)
                         {
                             MyActivityIndicator.IsRunning = false;
                             await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", changeResult.Messages[0], AppResources.OK);
                         }
-                        else if (changeResult.Status == SmartSchoolBus.Contract.Enums.EStatus.InternetError)
+                        else if (changeResult?.Status == SmartSchoolBus.Contract.Enums.EStatus.InternetError)
                         {
                             MyActivityIndicator.IsRunning = false;
                             await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", changeResult.Messages[0], AppResources.OK);
                         }
-                        else if (changeResult.Status == SmartSchoolBus.Contract.Enums.EStatus.Success)
+                        else if (changeResult?.Status == SmartSchoolBus.Contract.Enums.EStatus.Success)
                         {
                             MyActivityIndicator.IsRunning = false;
                             await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.ChangeRequestSuccesful, AppResources.OK);
@@ -261,7 +261,7 @@ namespace SmartSchoolBusMobile.Views
                             MyActivityIndicator.IsRunning = false;
                             await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.ErrorText, AppResources.OK);
                         }
-                        if (changeResult.Status != SmartSchoolBus.Contract.Enums.EStatus.Success)
+                        if (changeResult?.Status != SmartSchoolBus.Contract.Enums.EStatus.Success)
                         {
                             isNotified = true;
                             CanPickAllTimeSwitch.IsToggled = true;
