@@ -207,8 +207,7 @@ namespace Android.Views.InputMethods
 
     public enum HideSoftInputFlags
     {
-        None = 0,
-        ImplicitOnly = 1
+        None = 0
     }
 
     /// <summary>
@@ -216,13 +215,6 @@ namespace Android.Views.InputMethods
     /// </summary>
     public sealed class InputMethodManager : Java.Lang.Object
     {
-        public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags)
-        {
-            var device = DeviceState.Current;
-            device.KeyboardShown = !device.KeyboardShown;
-            device.Event(device.KeyboardShown ? "keyboard shown" : "keyboard hidden");
-        }
-
         public bool ShowSoftInput(Android.Views.View view, ShowFlags flags)
         {
             var device = DeviceState.Current;

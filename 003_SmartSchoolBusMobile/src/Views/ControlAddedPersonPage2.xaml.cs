@@ -235,32 +235,23 @@ namespace SmartSchoolBusMobile.Views
                                 var ApiResponse = await parentManagementBaseService.AddTrustedPerson(student.Id, PhoneNumberText, EveryTimeAuthorizationSwitch.IsToggled);
                                 if (ApiResponse == null || ApiResponse.Status == SmartSchoolBus.Contract.Enums.EStatus.Fail)
                                 {
-                                    if (ApiResponse?.MessageId != null)
+                                    // MessageId 2 is treated as already added and closes the
+                                    // page. Any other failure, with another MessageId or none,
+                                    // stops the spinner, shows the error and keeps the page open.
+                                    if (ApiResponse?.MessageId != 2)
                                     {
-                                        // MessageId 2 is treated as already added and closes the
-                                        // page. Any other failure, with another MessageId or none,
-                                        // stops the spinner, shows the error and keeps the page
-                                        // open.
-                                        if (ApiResponse.MessageId != 2)
-                                        {
-                                            MyActivityIndicator.IsRunning = false;
-                                            await DisplayAlert("", Resx.AppResources.ErrorText, Resx.AppResources.OK);
-                                        }
-                                        else
-                                        {
-                                            MyActivityIndicator.IsRunning = false;
-                                            await DisplayAlert("", Resx.AppResources.ControlAddedPersonPage2_UserExistsMessage, Resx.AppResources.OK);
-                                            await Navigation.PopAsync();
-                                            // "Hi" is sent after the pop, so a listener on the
-                                            // previous page can refresh its list of trusted
-                                            // persons.
-                                            MessagingCenter.Send(this, "Hi");
-                                        }
+                                        MyActivityIndicator.IsRunning = false;
+                                        await DisplayAlert("", Resx.AppResources.ErrorText, Resx.AppResources.OK);
                                     }
                                     else
                                     {
                                         MyActivityIndicator.IsRunning = false;
-                                        await DisplayAlert("", Resx.AppResources.ErrorText, Resx.AppResources.OK);
+                                        await DisplayAlert("", Resx.AppResources.ControlAddedPersonPage2_UserExistsMessage, Resx.AppResources.OK);
+                                        await Navigation.PopAsync();
+                                        // "Hi" is sent after the pop, so a listener on the
+                                        // previous page can refresh its list of trusted
+                                        // persons.
+                                        MessagingCenter.Send(this, "Hi");
                                     }
                                 }
                                 else
