@@ -35,10 +35,10 @@ namespace SmartSchoolBusMobile.Views
             // the page is closed.
             MessagingCenter.Subscribe<string, string>(this, "PhoneNumberHandler", async (sender, args) =>
             {
-                string s1 = args;
+                string phoneNumber = args;
 
-                s1 = s1.Replace(" ", string.Empty);
-                var array = s1.ToCharArray();
+                phoneNumber = phoneNumber.Replace(" ", string.Empty);
+                var digits = phoneNumber.ToCharArray();
                 string clearPhone = "";
 
                 // A spaceless number shorter than 10 characters makes GetValue throw; the alert is
@@ -47,12 +47,12 @@ namespace SmartSchoolBusMobile.Views
                 try
                 {
                     // Keeps only the last 10 characters of the spaceless number, in order: at i =
-                    // 9 it reads array[Length - 10], at i = 0 the final character. For "+90 532
+                    // 9 it reads digits[Length - 10], at i = 0 the final character. For "+90 532
                     // 123 45 67" the spaceless 13 characters give "5321234567", so a country
                     // prefix or leading zero is dropped.
                     for (int i = 9; i >= 0; i--)
                     {
-                        clearPhone = clearPhone + array.GetValue(array.Length - 1 - i);
+                        clearPhone = clearPhone + digits.GetValue(digits.Length - 1 - i);
                     }
                 }
                 catch (Exception)
