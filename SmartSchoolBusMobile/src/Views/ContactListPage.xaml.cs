@@ -123,7 +123,7 @@ namespace SmartSchoolBusMobile.Views
                     return;
 
                 // Contacts without a display name or with no phones are dropped before sorting, so
-                // isCellPhone only sees non-empty phone lists.
+                // FirstCellPhoneNumber only sees non-empty phone lists.
                 contacts = CrossContacts.Current.Contacts.ToList().Where(c => !string.IsNullOrWhiteSpace(c.DisplayName) && c.Phones.Count > 0).ToList();
 
                 if (contacts == null)
@@ -135,7 +135,7 @@ namespace SmartSchoolBusMobile.Views
 
                 foreach (Contact con in contacts)
                 {
-                    string phoneNumber = isCellPhone(con.Phones);
+                    string phoneNumber = FirstCellPhoneNumber(con.Phones);
 
                     if (con.DisplayName != null && phoneNumber != null)
                     {
@@ -176,14 +176,14 @@ namespace SmartSchoolBusMobile.Views
         /// Returns the first number in the list that passes the prefix test, or null when the list
         /// is null, empty or has no match. Contacts without a match are left out of the list.
         /// </summary>
-        private string isCellPhone(List<Phone> phoneNumberList)
+        private string FirstCellPhoneNumber(List<Phone> phoneNumberList)
         {
             if (phoneNumberList == null)
                 return null;
 
-            foreach (Phone number in phoneNumberList)
+            foreach (Phone phoneEntry in phoneNumberList)
             {
-                string phone = number.Number;
+                string phone = phoneEntry.Number;
                 if (phone != null)
                 {
                     // Whitespace and parentheses are removed before the prefix test. Dashes and
