@@ -20,13 +20,13 @@ namespace SmartSchoolBusMobile.Views
         bool isDrawn;
         readonly GoogleDirectionService directionService = new GoogleDirectionService();
         Position schoolPosition;
-        CustomPin CustomPinCopy;
-        public MapPage(List<Position> waypoints, CustomPin CustomPin)
+        CustomPin schoolPin;
+        public MapPage(List<Position> waypoints, CustomPin schoolPin)
         {
             InitializeComponent();
-            CustomPinCopy = CustomPin;
-            schoolPosition = CustomPin.Pin.Position;
-            MyMap.SchoolPin = new CustomPin() { Pin = new Pin() { Position = CustomPinCopy.Pin.Position, Address = CustomPinCopy.Pin.Address, Label = CustomPinCopy.Pin.Label }, Id = CustomPinCopy.Id };
+            this.schoolPin = schoolPin;
+            schoolPosition = schoolPin.Pin.Position;
+            MyMap.SchoolPin = new CustomPin() { Pin = new Pin() { Position = schoolPin.Pin.Position, Address = schoolPin.Pin.Address, Label = schoolPin.Pin.Label }, Id = schoolPin.Id };
             if (Device.RuntimePlatform == Device.iOS)
             {
                 MyMap.Pins.Add(MyMap.SchoolPin.Pin);
@@ -61,22 +61,22 @@ namespace SmartSchoolBusMobile.Views
             }
         }
 
-        void AddBusStopPinsToMap(List<Position> position)
+        void AddBusStopPinsToMap(List<Position> positions)
         {
             var index = 1;
-            var removeDuplicates = new List<Position>();
+            var distinctPositions = new List<Position>();
 
             // Repeated positions keep only their first occurrence, and stops are numbered 1, 2, …
             // in that order.
-            foreach (var current in position)
+            foreach (var current in positions)
             {
-                if (!removeDuplicates.Contains(current))
-                    removeDuplicates.Add(current);
+                if (!distinctPositions.Contains(current))
+                    distinctPositions.Add(current);
             }
-            foreach (var position2 in removeDuplicates)
+            foreach (var position in distinctPositions)
             {
-                var pinPosition = new Position(position2.Latitude, position2.Longitude);
-                var playerLocationPin = new CustomPin
+                var pinPosition = new Position(position.Latitude, position.Longitude);
+                var stopPin = new CustomPin
                 {
                     Id = index.ToString(),
                     Pin = new Pin()
@@ -88,10 +88,10 @@ namespace SmartSchoolBusMobile.Views
                 // On iOS the pin is also added to Pins, not only CustomPins.
                 if (Device.RuntimePlatform == Device.iOS)
                 {
-                    MyMap.Pins.Add(playerLocationPin.Pin);
+                    MyMap.Pins.Add(stopPin.Pin);
                 }
                 index++;
-                MyMap.CustomPins.Add(playerLocationPin);
+                MyMap.CustomPins.Add(stopPin);
             }
         }
         async Task GetRouteAndCurrentLocation()
