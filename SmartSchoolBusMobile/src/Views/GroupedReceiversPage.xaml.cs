@@ -90,7 +90,7 @@ namespace SmartSchoolBusMobile.Views
                     }
 
                     TrustedPersonModifiedModel everyDayTrustedPeopleList = new TrustedPersonModifiedModel();
-                    TrustedPersonModifiedModel trustedPeopleList2 = new TrustedPersonModifiedModel();
+                    TrustedPersonModifiedModel partialTimeTrustedPeopleList = new TrustedPersonModifiedModel();
 
                     for (int i = 0; i < response.Data.Length; i++)
                     {
@@ -125,19 +125,19 @@ namespace SmartSchoolBusMobile.Views
                                 Name = response.Data[i].Name,
                                 Surname = response.Data[i].Surname
                             };
-                            trustedPeopleList2.Add(model);
+                            partialTimeTrustedPeopleList.Add(model);
                         }
                     }
 
                     everyDayTrustedPeopleList.Heading = Resx.AppResources.EveryTime;
-                    trustedPeopleList2.Heading = Resx.AppResources.PartialTime;
+                    partialTimeTrustedPeopleList.Heading = Resx.AppResources.PartialTime;
 
                     // Each group gets one placeholder row holding only a name, so its heading
                     // still shows when it has no people. Placeholders have no Id and keep the
                     // default switch visibility.
-                    if (trustedPeopleList2.Count == 0)
+                    if (partialTimeTrustedPeopleList.Count == 0)
                     {
-                        trustedPeopleList2.Add(new ModifiedTrustedPersonDTO(){Name = Resx.AppResources.NoPartialReceiver});
+                        partialTimeTrustedPeopleList.Add(new ModifiedTrustedPersonDTO(){Name = Resx.AppResources.NoPartialReceiver});
                     }
                     if (everyDayTrustedPeopleList.Count == 0)
                     {
@@ -147,13 +147,13 @@ namespace SmartSchoolBusMobile.Views
                     // The occasional group is added first so it shows at the top, above the
                     // always-allowed group.
                     var trustedLists = new ObservableCollection<TrustedPersonModifiedModel>();
-                    trustedLists.Add(trustedPeopleList2);
+                    trustedLists.Add(partialTimeTrustedPeopleList);
                     trustedLists.Add(everyDayTrustedPeopleList);
 
                     TrustedPeopleList.ItemsSource = trustedLists;
                     // Roughly 100 units per row, placeholders included; two people and one
                     // placeholder give 300.
-                    TrustedPeopleList.HeightRequest = (everyDayTrustedPeopleList.Count + trustedPeopleList2.Count) * 100;
+                    TrustedPeopleList.HeightRequest = (everyDayTrustedPeopleList.Count + partialTimeTrustedPeopleList.Count) * 100;
                     // Both groups are always added above, so this list is never empty at this
                     // point.
                     if (trustedLists.Count == 0)
