@@ -29,14 +29,14 @@ namespace SmartSchoolBusMobile.Views
         string notificationMessageId = "";
         string ENotificationTypeString = "";
 
-        public LoginPage(bool IsFromNotification, int NotificationId, string eNotificationType, string notMessageId)
+        public LoginPage(bool IsFromNotification, int NotificationId, string eNotificationType, string notificationMessageId)
         {
             InitializeComponent();
             InitXaml();
             isFromNotification = IsFromNotification;
             parentService = new ParentService();
             notificationId = NotificationId;
-            notificationMessageId = notMessageId;
+            this.notificationMessageId = notificationMessageId;
             ENotificationTypeString = eNotificationType;
         }
 
