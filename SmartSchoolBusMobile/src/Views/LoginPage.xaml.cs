@@ -100,7 +100,7 @@ namespace SmartSchoolBusMobile.Views
                     await Task.Delay(700); //for keyboard close effect
                     if (ValidatePassword(enteredPassw))
                     {
-                        if (enteredPassw == (string)App.Current.Properties["pin"])
+                        if (enteredPassw == (string)App.Current.Properties[InDevicePropertyManager.PIN])
                         {
                             if (InternetConnectionController.IsConnectionEstablished())
                             {

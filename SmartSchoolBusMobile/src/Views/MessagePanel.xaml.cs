@@ -19,7 +19,7 @@ namespace SmartSchoolBusMobile.Views
             InitializeComponent();         
 
             // iOS gets a toolbar button; other platforms get a floating action button instead.
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 ToolbarItem sendDMItem = new ToolbarItem();
                 sendDMItem.Icon = "icon_addnew.png";

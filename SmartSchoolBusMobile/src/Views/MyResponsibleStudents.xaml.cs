@@ -14,7 +14,7 @@ namespace SmartSchoolBusMobile.Views
 
             PageTitle.Text = AppResources.MyResponsibleStudents_PageTitle;
 
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 Padding = new Thickness(0, 12, 0, 0);
                 BackgroundColor = Color.FromHex("3A9BD5");
