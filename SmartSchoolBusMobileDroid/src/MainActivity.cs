@@ -72,15 +72,15 @@ namespace SmartSchoolBusMobile.Droid
 
             // The launching Intent is kept in a static so the static OneSignal handlers can add
             // extras to it.
-            ofof = Intent;
+            launchIntent = Intent;
 
-            if (ofof.Extras != null)
+            if (launchIntent.Extras != null)
             {
-                foreach (var key in ofof.Extras.KeySet())
+                foreach (var key in launchIntent.Extras.KeySet())
                 {
                     if (key != null)
                     {
-                        strNotification = ofof.Extras.GetString(key);
+                        strNotification = launchIntent.Extras.GetString(key);
                         observableCollectionNotification.Add(strNotification);
                     }
                 }
@@ -115,7 +115,7 @@ namespace SmartSchoolBusMobile.Droid
         private async static void HandleNotificationReceived(OSNotification notification)
         {
             var body = notification.payload.body;
-            ofof.PutExtra("Key", "true");
+            launchIntent.PutExtra("Key", "true");
 
             CultureInfo culture = new CultureInfo(CultureInfo.CurrentUICulture.ToString());
             var ok = TranslationManager.Translate("OK", culture);
@@ -140,12 +140,12 @@ namespace SmartSchoolBusMobile.Droid
             SendNotificationInfoToPortable(id, PushNotificationIdentifier, "Android");
         }
 
-        public void SendNotificationInfoToPortable(string deviceID, string pushNotID, string os)
+        public void SendNotificationInfoToPortable(string deviceID, string pushNotificationID, string os)
         {
-            MessagingCenter.Send<string, NotificationIdentifierObject>("Notification", "HandleNotification", new NotificationIdentifierObject() { DeviceIdentifier = deviceID, PushNotificationIdentifier = pushNotID, OS = os });
+            MessagingCenter.Send<string, NotificationIdentifierObject>("Notification", "HandleNotification", new NotificationIdentifierObject() { DeviceIdentifier = deviceID, PushNotificationIdentifier = pushNotificationID, OS = os });
         }
-        public static bool launchFromNot = false;
-        public static Intent ofof = new Intent();
+        public static bool launchedFromNotification = false;
+        public static Intent launchIntent = new Intent();
         /// <summary>
         /// Saves the tapped notification's data in shared preferences so the next OnCreate can open
         /// the matching content.
@@ -177,7 +177,7 @@ namespace SmartSchoolBusMobile.Droid
                 _ = string.Concat("Pressed ButtonId: ", actionId);
             }
 
-            ofof.PutExtra("Key", "true");
+            launchIntent.PutExtra("Key", "true");
             var prefManager = Android.Preferences.PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context);
             var editor = prefManager.Edit();
             editor.PutString("is_notification_received", "true");
@@ -198,10 +198,10 @@ namespace SmartSchoolBusMobile.Droid
                     Window.DecorView.SetFitsSystemWindows(true);
                     // Sets a private Forms field by reflection; the catch block hides any failure,
                     // leaving the default layout.
-                    var statusBarHeight = typeof(FormsAppCompatActivity).GetField("_statusBarHeight", global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance);
-                    if (statusBarHeight != null)
+                    var statusBarHeightField = typeof(FormsAppCompatActivity).GetField("_statusBarHeight", global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance);
+                    if (statusBarHeightField != null)
                     {
-                        statusBarHeight.SetValue(this, 0);
+                        statusBarHeightField.SetValue(this, 0);
                     }
                     this.Window.SetStatusBarColor(new global::Android.Graphics.Color(global::Android.Support.V4.Content.ContextCompat.GetColor(this, Resource.Color.colorPrimary)));
 
