@@ -193,7 +193,7 @@ namespace SmartSchoolBusMobile.Droid
             try
             {
                 this.Window.DecorView.SystemUiVisibility = 0;
-                if ((int)Build.VERSION.SdkInt >= 21)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
                 {
                     Window.DecorView.SetFitsSystemWindows(true);
                     // Sets a private Forms field by reflection; the catch block hides any failure,
