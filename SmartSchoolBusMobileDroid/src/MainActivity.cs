@@ -39,7 +39,7 @@ namespace SmartSchoolBusMobile.Droid
         /// Static copies used by the map renderers for decoding drawables and measuring text; set
         /// in OnCreate, so they are null before it runs.
         /// </summary>
-        public static new Resources resources { get; set; }
+        public static Resources resources { get; set; }
         public static TextView tV { get; set; }
 
         protected override void OnCreate(Bundle bundle)
