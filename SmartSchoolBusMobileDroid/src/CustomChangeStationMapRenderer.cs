@@ -34,7 +34,7 @@ namespace SmartSchoolBusMobile.Droid
         /// <summary>
         /// Emptied at the start of each draw, so a redraw adds only its own markers.
         /// </summary>
-        private List<MarkerOptions> markerText = new List<MarkerOptions>();
+        private List<MarkerOptions> markerOptionsList = new List<MarkerOptions>();
 
         protected override void OnElementChanged(Xamarin.Forms.Platform.Android.ElementChangedEventArgs<Map> e)
         {
@@ -95,16 +95,16 @@ namespace SmartSchoolBusMobile.Droid
 
         private async Task DrawRouteOnMap()
         {
-            markerText.Clear();
+            markerOptionsList.Clear();
             PolylineOptions polylineOptions = new PolylineOptions();
             polylineOptions.InvokeColor(global::Android.Graphics.Color.Blue.ToArgb());
-            CustomPin StudentPin = new CustomPin();
+            CustomPin currentStudentPin = new CustomPin();
 
             if (formsMap.CustomPins != null)
             {
                 if (formsMap.CurrentStudentId != null)
                 {
-                    using (Bitmap anotherBitmap = await BitmapFactory.DecodeResourceAsync(MainActivity.resources, Resource.Drawable.current))
+                    using (Bitmap currentIcon = await BitmapFactory.DecodeResourceAsync(MainActivity.resources, Resource.Drawable.current))
                     {
                         foreach (var r in routePins)
                         {
@@ -113,21 +113,21 @@ namespace SmartSchoolBusMobile.Droid
                             {
                                 // Only the current student's marker gets a title, which the add
                                 // loop uses to find the marker whose info window to open.
-                                markerText.Add(CombineTextAndBitmap(new global::Android.Gms.Maps.Model.LatLng(r.Pin.Position.Latitude, r.Pin.Position.Longitude), r.Pin.Label, Color.Red, 20, anotherBitmap).SetTitle(formsMap.CurrentStudentName));
-                                StudentPin = r;
+                                markerOptionsList.Add(CombineTextAndBitmap(new global::Android.Gms.Maps.Model.LatLng(r.Pin.Position.Latitude, r.Pin.Position.Longitude), r.Pin.Label, Color.Red, 20, currentIcon).SetTitle(formsMap.CurrentStudentName));
+                                currentStudentPin = r;
                                 break;
                             }
                         }
                     }
                 }
 
-                using (Bitmap anotherBitmap = await BitmapFactory.DecodeResourceAsync(MainActivity.resources, Resource.Drawable.student))
+                using (Bitmap studentIcon = await BitmapFactory.DecodeResourceAsync(MainActivity.resources, Resource.Drawable.student))
                 {
                     foreach (var r in routePins)
                     {
-                        if (StudentPin.Id == null || StudentPin.Id != r.Id)
+                        if (currentStudentPin.Id == null || currentStudentPin.Id != r.Id)
                         {
-                            markerText.Add(CombineTextAndBitmap(new global::Android.Gms.Maps.Model.LatLng(r.Pin.Position.Latitude, r.Pin.Position.Longitude), r.Pin.Label, Color.Black, 20, anotherBitmap));
+                            markerOptionsList.Add(CombineTextAndBitmap(new global::Android.Gms.Maps.Model.LatLng(r.Pin.Position.Latitude, r.Pin.Position.Longitude), r.Pin.Label, Color.Black, 20, studentIcon));
                         }
                     }
                 }                
@@ -143,15 +143,15 @@ namespace SmartSchoolBusMobile.Droid
 
             map.Clear();
 
-            if (markerText != null)
+            if (markerOptionsList != null)
             {
-                foreach (var mt in markerText)
+                foreach (var markerOptions in markerOptionsList)
                 {
-                    var markerAdded = map.AddMarker(mt);
+                    var markerAdded = map.AddMarker(markerOptions);
 
                     // A stop whose marker has no title matches too when CurrentStudentName is
                     // null.
-                    if (mt.Title == formsMap.CurrentStudentName)
+                    if (markerOptions.Title == formsMap.CurrentStudentName)
                     {
                         markerAdded.ShowInfoWindow();
                     }
@@ -174,14 +174,14 @@ namespace SmartSchoolBusMobile.Droid
             paint.GetTextBounds(text, 0, tV.Length(), rect);
             paint.Color = textColor;
 
-            int deltaHeight = (icon.Height) + 70;
-            int deltaWidth = (icon.Width) + 30;
+            int bitmapHeight = (icon.Height) + 70;
+            int bitmapWidth = (icon.Width) + 30;
 
             Bitmap.Config conf = Bitmap.Config.Argb8888;
-            Bitmap bitmap = Bitmap.CreateBitmap(deltaWidth, deltaHeight, conf);
+            Bitmap bitmap = Bitmap.CreateBitmap(bitmapWidth, bitmapHeight, conf);
             Canvas canvas = new Canvas(bitmap);
-            canvas.DrawBitmap(icon, deltaWidth / 8, deltaHeight - icon.Height, null);
-            canvas.DrawText(text, (icon.Width / 2 - (text.Length - 1) * fontSize), deltaHeight - icon.Height, paint);
+            canvas.DrawBitmap(icon, bitmapWidth / 8, bitmapHeight - icon.Height, null);
+            canvas.DrawText(text, (icon.Width / 2 - (text.Length - 1) * fontSize), bitmapHeight - icon.Height, paint);
 
             MarkerOptions markerOption = new MarkerOptions().SetPosition(location).SetIcon(BitmapDescriptorFactory.FromBitmap(bitmap));
             return markerOption;

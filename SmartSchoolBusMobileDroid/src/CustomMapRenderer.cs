@@ -73,40 +73,40 @@ namespace SmartSchoolBusMobile.Droid
         {
             PolylineOptions polylineOptions = new PolylineOptions();
             polylineOptions.InvokeColor(global::Android.Graphics.Color.Blue.ToArgb());
-            List<MarkerOptions> markerText = new List<MarkerOptions>();
+            List<MarkerOptions> markerOptionsList = new List<MarkerOptions>();
 
             List<CustomPin> routePins = formsMap.CustomPins;
-            CustomPin StudentPin = new CustomPin();
+            CustomPin currentStudentPin = new CustomPin();
 
             if (formsMap.CustomPins != null)
             {
                 // The current student's marker is added first so it is placed ahead of the other
-                // stops; StudentPin records it so the second loop skips it.
+                // stops; currentStudentPin records it so the second loop skips it.
                 if (formsMap.CurrentStudentId != null)
                 {
-                    using (Bitmap anotherBitmap = await BitmapFactory.DecodeResourceAsync(MainActivity.resources, Resource.Drawable.student))
+                    using (Bitmap studentIcon = await BitmapFactory.DecodeResourceAsync(MainActivity.resources, Resource.Drawable.student))
                     {
                         foreach (var r in routePins)
                         {
                             if (r.Id == formsMap.CurrentStudentId)
                             {
-                                markerText.Add(CombineTextAndBitmap(new global::Android.Gms.Maps.Model.LatLng(r.Pin.Position.Latitude, r.Pin.Position.Longitude), r.Pin.Label, Color.Black, 20, anotherBitmap));
-                                StudentPin = r;
+                                markerOptionsList.Add(CombineTextAndBitmap(new global::Android.Gms.Maps.Model.LatLng(r.Pin.Position.Latitude, r.Pin.Position.Longitude), r.Pin.Label, Color.Black, 20, studentIcon));
+                                currentStudentPin = r;
                                 break;
                             }
                         }
                     }
                 }
 
-                using (Bitmap anotherBitmap = await BitmapFactory.DecodeResourceAsync(MainActivity.resources, Resource.Drawable.student))
+                using (Bitmap studentIcon = await BitmapFactory.DecodeResourceAsync(MainActivity.resources, Resource.Drawable.student))
                 {
                     foreach (var r in routePins)
                     {
                         // A default CustomPin with a null Id means no current student was found,
                         // so every stop is added.
-                        if (StudentPin.Id == null || StudentPin.Id != r.Id)
+                        if (currentStudentPin.Id == null || currentStudentPin.Id != r.Id)
                         {
-                            markerText.Add(CombineTextAndBitmap(new global::Android.Gms.Maps.Model.LatLng(r.Pin.Position.Latitude, r.Pin.Position.Longitude), r.Pin.Label, Color.Black, 20, anotherBitmap));
+                            markerOptionsList.Add(CombineTextAndBitmap(new global::Android.Gms.Maps.Model.LatLng(r.Pin.Position.Latitude, r.Pin.Position.Longitude), r.Pin.Label, Color.Black, 20, studentIcon));
                         }
                     }
                 }
@@ -121,7 +121,7 @@ namespace SmartSchoolBusMobile.Droid
                 // Hue 210 on the 0-360 colour wheel gives a blue default marker for the school.
                 var combinedMarker = BitmapDescriptorFactory.DefaultMarker(210.0f);
                 schoolPin.SetIcon(combinedMarker);
-                markerText.Add(schoolPin);
+                markerOptionsList.Add(schoolPin);
             }
 
             if (formsMap.Route == null)
@@ -134,11 +134,11 @@ namespace SmartSchoolBusMobile.Droid
 
             map.Clear();
 
-            if (markerText != null)
+            if (markerOptionsList != null)
             {
-                foreach (var mt in markerText)
+                foreach (var markerOptions in markerOptionsList)
                 {
-                    map.AddMarker(mt);
+                    map.AddMarker(markerOptions);
                 }
             }
 
@@ -163,15 +163,15 @@ namespace SmartSchoolBusMobile.Droid
             paint.GetTextBounds(text, 0, tV.Length(), rect);
             paint.Color = textColor;
 
-            int deltaHeight = (icon.Height) + 70;
-            int deltaWidth = (icon.Width) + 30;
+            int bitmapHeight = (icon.Height) + 70;
+            int bitmapWidth = (icon.Width) + 30;
             Bitmap.Config conf = Bitmap.Config.Argb8888;
-            Bitmap bitmap = Bitmap.CreateBitmap(deltaWidth, deltaHeight, conf);
+            Bitmap bitmap = Bitmap.CreateBitmap(bitmapWidth, bitmapHeight, conf);
             Canvas canvas = new Canvas(bitmap);
-            canvas.DrawBitmap(icon, deltaWidth / 8, deltaHeight - icon.Height, null);
+            canvas.DrawBitmap(icon, bitmapWidth / 8, bitmapHeight - icon.Height, null);
             // Text x shifts left by fontSize per extra character, e.g. a 60 px icon and "12" at
             // size 20 start at 30 - 20 = 10; long labels start at negative x and get clipped.
-            canvas.DrawText(text, (icon.Width / 2 - (text.Length - 1) * fontSize), deltaHeight - icon.Height, paint);
+            canvas.DrawText(text, (icon.Width / 2 - (text.Length - 1) * fontSize), bitmapHeight - icon.Height, paint);
 
             MarkerOptions markerOption = new MarkerOptions().SetPosition(location).SetIcon(BitmapDescriptorFactory.FromBitmap(bitmap));
             return markerOption;
