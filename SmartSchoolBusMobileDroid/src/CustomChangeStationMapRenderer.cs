@@ -79,11 +79,11 @@ namespace SmartSchoolBusMobile.Droid
         /// </summary>
         private CustomPin GetCustomPin(Marker marker)
         {
-            var def = new Position(marker.Position.Latitude, marker.Position.Longitude);
+            var markerPosition = new Position(marker.Position.Latitude, marker.Position.Longitude);
 
             foreach (var pin in routePins)
             {
-                if (pin.Pin.Position == def)
+                if (pin.Pin.Position == markerPosition)
                 {
                     return pin;
                 }
@@ -194,15 +194,15 @@ namespace SmartSchoolBusMobile.Droid
         public async void OnMapClick(global::Android.Gms.Maps.Model.LatLng point)
         {
 
-            var students = await BitmapFactory.DecodeResourceAsync(MainActivity.resources, Resource.Drawable.student);
+            var studentIcon = await BitmapFactory.DecodeResourceAsync(MainActivity.resources, Resource.Drawable.student);
 
             var position = new Position(point.Latitude, point.Longitude);
             MessagingCenter.Send<string, Position>("SendPin", "SendNewPin", position);
         }
 
-        public bool OnMarkerClick(Marker mark)
+        public bool OnMarkerClick(Marker marker)
         {
-            var position = new Position(mark.Position.Latitude, mark.Position.Longitude);
+            var position = new Position(marker.Position.Latitude, marker.Position.Longitude);
             MessagingCenter.Send<string, Position>("ClickedPin", "pinClicked", position);
 
             // Returning true consumes the click, so the map neither centres on the marker nor
@@ -241,7 +241,7 @@ namespace SmartSchoolBusMobile.Droid
             LayoutInflater inflater = Android.App.Application.Context.GetSystemService(Context.LayoutInflaterService) as LayoutInflater;
             if (inflater != null)
             {
-                var info = GetCustomPin(marker);
+                var customPin = GetCustomPin(marker);
 
                 Android.Views.View view = inflater.Inflate(Resource.Layout.map_custom_info_window, null);
 

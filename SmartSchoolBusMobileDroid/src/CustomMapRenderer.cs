@@ -119,8 +119,8 @@ namespace SmartSchoolBusMobile.Droid
                 schoolPin.SetPosition(schoolLatLng);
                 schoolPin.SetTitle(formsMap.SchoolPin.Id);
                 // Hue 210 on the 0-360 colour wheel gives a blue default marker for the school.
-                var combinedMarker = BitmapDescriptorFactory.DefaultMarker(210.0f);
-                schoolPin.SetIcon(combinedMarker);
+                var schoolIcon = BitmapDescriptorFactory.DefaultMarker(210.0f);
+                schoolPin.SetIcon(schoolIcon);
                 markerOptionsList.Add(schoolPin);
             }
 
