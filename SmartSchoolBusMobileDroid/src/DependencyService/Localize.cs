@@ -18,32 +18,32 @@ namespace SmartSchoolBusMobile.Droid.DependencyService
 
         public void SetLocole()
         {
-            var ci = Java.Util.Locale.Default;
-            string str = ci.ToString();
+            var locale = Java.Util.Locale.Default;
+            string localeName = locale.ToString();
 
-            CultureInfo sci;
-            if (str.Contains("tr"))
+            CultureInfo culture;
+            if (localeName.Contains("tr"))
             {
                 // Java locale strings use an underscore and .NET culture names a hyphen: tr_TR
                 // becomes tr-TR.
-                sci = new System.Globalization.CultureInfo(ci.ToString().Replace("_", "-"));
-                sci.DateTimeFormat.ShortDatePattern = "MM/dd/yyyy";
+                culture = new System.Globalization.CultureInfo(locale.ToString().Replace("_", "-"));
+                culture.DateTimeFormat.ShortDatePattern = "MM/dd/yyyy";
             }
-            else if (str.Contains("fr"))
+            else if (localeName.Contains("fr"))
             {
-                sci = new System.Globalization.CultureInfo("fr-FR");
-                sci.DateTimeFormat.ShortDatePattern = "MM/dd/yyyy";
+                culture = new System.Globalization.CultureInfo("fr-FR");
+                culture.DateTimeFormat.ShortDatePattern = "MM/dd/yyyy";
             }
             else
             {
-                sci = new System.Globalization.CultureInfo("en-US");
-                sci.DateTimeFormat.ShortDatePattern = "MM/dd/yyyy";
+                culture = new System.Globalization.CultureInfo("en-US");
+                culture.DateTimeFormat.ShortDatePattern = "MM/dd/yyyy";
             }
 
             // Every branch forces month/day/four-digit-year short dates, for the calling thread
             // only.
-            Thread.CurrentThread.CurrentCulture = sci;
-            Thread.CurrentThread.CurrentUICulture = sci;
+            Thread.CurrentThread.CurrentCulture = culture;
+            Thread.CurrentThread.CurrentUICulture = culture;
         }
     }
 }
