@@ -93,9 +93,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse<ParentDTO>>(respondStr) ?? throw new JsonSerializationException("The response body is empty.");
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse<ParentDTO>>(respondStr) ?? throw new JsonSerializationException("The response body is empty.");
             }
             catch (Exception)
             {
@@ -117,9 +115,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse<ChangeRequestBoxDTO>>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse<ChangeRequestBoxDTO>>(respondStr);
             }
             catch (Exception)
             {
@@ -141,9 +137,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse>(respondStr);
             }
             catch (Exception)
             {
@@ -165,9 +159,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse<GetParentInformationDTO>>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse<GetParentInformationDTO>>(respondStr);
             }
             catch (Exception)
             {
@@ -189,9 +181,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse<GetMyStudentsResponseDTO>>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse<GetMyStudentsResponseDTO>>(respondStr);
             }
             catch (Exception)
             {
@@ -213,9 +203,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse<SchoolInfoDTO>>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse<SchoolInfoDTO>>(respondStr);
             }
             catch (Exception)
             {
@@ -236,9 +224,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse<StudentDetailInfoDTO>>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse<StudentDetailInfoDTO>>(respondStr);
             }
             catch (Exception)
             {
@@ -259,9 +245,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse<SmartSchoolBus.Contract.DataTransferObjects.CompanyOfficerManagement.TrustedPersonDTO[]>>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse<SmartSchoolBus.Contract.DataTransferObjects.CompanyOfficerManagement.TrustedPersonDTO[]>>(respondStr);
             }
             catch (Exception)
             {
@@ -297,9 +281,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse>(respondStr);
             }
             catch (Exception)
             {
@@ -330,9 +312,7 @@ namespace SmartSchoolBusMobile.ServiceClients
 
                 // The body is read as APIResponse<PassCodeDTO> but returned typed as APIResponse.
                 // Callers must cast back to the generic type to reach the pass-code data.
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse<PassCodeDTO>>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse<PassCodeDTO>>(respondStr);
             }
             catch (Exception)
             {
@@ -481,9 +461,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse<GetSchoolBusInfoResponseDTO>>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse<GetSchoolBusInfoResponseDTO>>(respondStr);
             }
             catch (Exception)
             {
@@ -505,9 +483,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse<GetSchoolBusStopsResponseDTO>>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse<GetSchoolBusStopsResponseDTO>>(respondStr);
             }
             catch (Exception)
             {
@@ -563,9 +539,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse<GetMyStudentChangeRequestResponseDTO[]>>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse<GetMyStudentChangeRequestResponseDTO[]>>(respondStr);
             }
             catch (Exception)
             {
@@ -588,9 +562,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse>(respondStr);
             }
             catch (Exception)
             {
@@ -611,9 +583,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse<GetChangeRequestDetailResponseDTO>>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse<GetChangeRequestDetailResponseDTO>>(respondStr);
             }
             catch (Exception)
             {
@@ -637,9 +607,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse>(respondStr);
             }
             catch (Exception)
             {
@@ -659,9 +627,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse<AssignedStudentResponseDTO>>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse<AssignedStudentResponseDTO>>(respondStr);
             }
             catch (Exception)
             {
@@ -682,9 +648,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse>(respondStr);
             }
             catch (Exception)
             {
@@ -774,9 +738,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse<GetAssignedDaysDTO[]>>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse<GetAssignedDaysDTO[]>>(respondStr);
             }
             catch (Exception)
             {
@@ -800,9 +762,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse<MessageBoxDTO>>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse<MessageBoxDTO>>(respondStr);
             }
             catch (Exception)
             {
@@ -824,9 +784,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var respond = await httpClient.SendAsync(request);
                 var respondStr = await respond.Content.ReadAsStringAsync();
 
-                var projectStructure = JsonConvert.DeserializeObject<APIResponse>(respondStr);
-
-                return projectStructure;
+                return JsonConvert.DeserializeObject<APIResponse>(respondStr);
             }
             catch (Exception)
             {
