@@ -50,12 +50,12 @@ namespace SmartSchoolBusMobile.ServiceClients
                     client.DefaultRequestHeaders.Add("Authorization", "Bearer " + InDevicePropertyManager.GetProperty(InDevicePropertyManager.ACCESS_TOKEN)?.ToString());
                     var json = JsonConvert.SerializeObject(newPerson);
                     var content = new StringContent(json, Encoding.UTF8, "application/json");
-                    var getRespond = await client.PostAsync(CreateAndAddTrustedPersonUrl + $"?studentId={studentId}", content);
-                    if (getRespond.IsSuccessStatusCode)
+                    var respond = await client.PostAsync(CreateAndAddTrustedPersonUrl + $"?studentId={studentId}", content);
+                    if (respond.IsSuccessStatusCode)
                     {
                         // Result blocks here, but the response has already arrived because
                         // PostAsync was awaited.
-                        model = JsonConvert.DeserializeObject<APIResponse<int>>(getRespond.Content.ReadAsStringAsync().Result);
+                        model = JsonConvert.DeserializeObject<APIResponse<int>>(respond.Content.ReadAsStringAsync().Result);
                     }
                     else
                     {
@@ -63,7 +63,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                         // does not return until the user dismisses the alert.
                         await Application.Current.MainPage.DisplayAlert("", AppResources.ErrorText, AppResources.OK);
                     }
-                    getRespond.Dispose();
+                    respond.Dispose();
                 }
                 return model;
             }
@@ -336,16 +336,16 @@ namespace SmartSchoolBusMobile.ServiceClients
                     var json = JsonConvert.SerializeObject(information);
                     var content = new StringContent(json, Encoding.UTF8, "application/json");
                     // No query string is used here. Everything travels in the JSON body.
-                    var getRespond = await client.PostAsync(UpdateMyInformationUrl, content);
-                    if (getRespond.IsSuccessStatusCode)
+                    var respond = await client.PostAsync(UpdateMyInformationUrl, content);
+                    if (respond.IsSuccessStatusCode)
                     {
-                        model = JsonConvert.DeserializeObject<APIResponse<ParentDTO>>(getRespond.Content.ReadAsStringAsync().Result);
+                        model = JsonConvert.DeserializeObject<APIResponse<ParentDTO>>(respond.Content.ReadAsStringAsync().Result);
                     }
                     else
                     {
                         await Application.Current.MainPage.DisplayAlert("", AppResources.ErrorText, AppResources.OK);
                     }
-                    getRespond.Dispose();
+                    respond.Dispose();
                 }
                 return model;
             }
@@ -370,16 +370,16 @@ namespace SmartSchoolBusMobile.ServiceClients
                     client.DefaultRequestHeaders.Add("Authorization", "Bearer " + InDevicePropertyManager.GetProperty(InDevicePropertyManager.ACCESS_TOKEN)?.ToString());
                     var json = JsonConvert.SerializeObject(information);
                     var content = new StringContent(json, Encoding.UTF8, "application/json");
-                    var getRespond = await client.PostAsync(UpdateMyStudentInformationUrl, content);
-                    if (getRespond.IsSuccessStatusCode)
+                    var respond = await client.PostAsync(UpdateMyStudentInformationUrl, content);
+                    if (respond.IsSuccessStatusCode)
                     {
-                        model = JsonConvert.DeserializeObject<APIResponse>(getRespond.Content.ReadAsStringAsync().Result);
+                        model = JsonConvert.DeserializeObject<APIResponse>(respond.Content.ReadAsStringAsync().Result);
                     }
                     else
                     {
                         await Application.Current.MainPage.DisplayAlert("", AppResources.ErrorText, AppResources.OK);
                     }
-                    getRespond.Dispose();
+                    respond.Dispose();
                 }
                 return model;
             }
@@ -506,16 +506,16 @@ namespace SmartSchoolBusMobile.ServiceClients
                     client.DefaultRequestHeaders.Add("Authorization", "Bearer " + InDevicePropertyManager.GetProperty(InDevicePropertyManager.ACCESS_TOKEN)?.ToString());
                     var json = JsonConvert.SerializeObject(changeRequest);
                     var content = new StringContent(json, Encoding.UTF8, "application/json");
-                    var getRespond = await client.PostAsync(CreateChangeRequestUrl, content);
-                    if (getRespond.IsSuccessStatusCode)
+                    var respond = await client.PostAsync(CreateChangeRequestUrl, content);
+                    if (respond.IsSuccessStatusCode)
                     {
-                        model = JsonConvert.DeserializeObject<APIResponse>(getRespond.Content.ReadAsStringAsync().Result);
+                        model = JsonConvert.DeserializeObject<APIResponse>(respond.Content.ReadAsStringAsync().Result);
                     }
                     else
                     {
                         await Application.Current.MainPage.DisplayAlert("", AppResources.ErrorText, AppResources.OK);
                     }
-                    getRespond.Dispose();
+                    respond.Dispose();
                 }
                 return model;
             }
@@ -670,16 +670,16 @@ namespace SmartSchoolBusMobile.ServiceClients
                     client.DefaultRequestHeaders.Add("Authorization", "Bearer " + InDevicePropertyManager.GetProperty(InDevicePropertyManager.ACCESS_TOKEN)?.ToString());
                     var json = JsonConvert.SerializeObject(reply);
                     var content = new StringContent(json, Encoding.UTF8, "application/json");
-                    var getRespond = await client.PostAsync(ReplyCompanyOfficerBusStopChangeRequestUrl, content);
-                    if (getRespond.IsSuccessStatusCode)
+                    var respond = await client.PostAsync(ReplyCompanyOfficerBusStopChangeRequestUrl, content);
+                    if (respond.IsSuccessStatusCode)
                     {
-                        model = JsonConvert.DeserializeObject<APIResponse>(getRespond.Content.ReadAsStringAsync().Result);
+                        model = JsonConvert.DeserializeObject<APIResponse>(respond.Content.ReadAsStringAsync().Result);
                     }
                     else
                     {
                         await Application.Current.MainPage.DisplayAlert("", AppResources.ErrorText, AppResources.OK);
                     }
-                    getRespond.Dispose();
+                    respond.Dispose();
                 }
                 return model;
             }
@@ -706,16 +706,16 @@ namespace SmartSchoolBusMobile.ServiceClients
                     client.DefaultRequestHeaders.Add("Authorization", "Bearer " + InDevicePropertyManager.GetProperty(InDevicePropertyManager.ACCESS_TOKEN)?.ToString());
                     var json = JsonConvert.SerializeObject(updateDevice);
                     var content = new StringContent(json, Encoding.UTF8, "application/json");
-                    var getRespond = await client.PostAsync(SaveDeviceUrl, content);
-                    if (getRespond.IsSuccessStatusCode)
+                    var respond = await client.PostAsync(SaveDeviceUrl, content);
+                    if (respond.IsSuccessStatusCode)
                     {
-                        model = JsonConvert.DeserializeObject<APIResponse<bool>>(getRespond.Content.ReadAsStringAsync().Result);
+                        model = JsonConvert.DeserializeObject<APIResponse<bool>>(respond.Content.ReadAsStringAsync().Result);
                     }
                     else
                     {
                         await Application.Current.MainPage.DisplayAlert("", AppResources.ErrorText, AppResources.OK);
                     }
-                    getRespond.Dispose();
+                    respond.Dispose();
                 }
                 return model;
             }
