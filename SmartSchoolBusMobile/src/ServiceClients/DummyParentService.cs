@@ -115,7 +115,7 @@ namespace SmartSchoolBusMobile.ServiceClients
             throw new NotImplementedException();
         }
 
-        public override Task<APIResponse> RemoveTrustedPerson(int studentId, int id)
+        public override Task<APIResponse> RemoveTrustedPerson(int studentId, int trustedPersonId)
         {
             throw new NotImplementedException();
         }

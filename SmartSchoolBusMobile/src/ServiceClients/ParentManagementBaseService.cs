@@ -60,7 +60,7 @@ namespace SmartSchoolBusMobile.ServiceClients
 
         public abstract Task<APIResponse> CancelChangeRequest(int changeRequestId);
 
-        public abstract Task<APIResponse> RemoveTrustedPerson(int studentId, int id);
+        public abstract Task<APIResponse> RemoveTrustedPerson(int studentId, int trustedPersonId);
 
         public abstract Task<APIResponse<GetChangeRequestDetailResponseDTO>> GetChangeRequestDetail(int changeRequestId);
 
