@@ -135,7 +135,7 @@ namespace SmartSchoolBusMobile.ViewModels
 		String _currentAnimation = "loading_1.json";
 
         GetMyStudentsResponseDTO.StudentDTO CurrentStudent = new GetMyStudentsResponseDTO.StudentDTO();
-        ParentService userServiceClient = new ParentService();
+        ParentService parentService = new ParentService();
 
 
 		#region Construct
@@ -159,7 +159,7 @@ namespace SmartSchoolBusMobile.ViewModels
                  Task.Run(async () =>
                 {
                     APIResponse<SchoolInfoDTO> response =
-                        await userServiceClient.GetSchoolInfo(student.SchoolId);
+                        await parentService.GetSchoolInfo(student.SchoolId);
 
                     // A null response means the service could not be reached, and an error status
                     // gets its own message. Both return early, so school stays null and the
