@@ -176,7 +176,7 @@ namespace SmartSchoolBusMobile.ViewModels
                     }
                     school = response.Data;
 
-                }).ContinueWith((Task) =>
+                }).ContinueWith((task) =>
                 {
                     if(school != null)
                     {

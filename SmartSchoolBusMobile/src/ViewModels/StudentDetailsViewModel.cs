@@ -154,7 +154,7 @@ namespace SmartSchoolBusMobile.ViewModels
 					studentDetail = response.Data;
 				}
 				})
-				.ContinueWith((Task) =>
+				.ContinueWith((task) =>
 				{
 
 					if (studentDetail != null)
