@@ -243,8 +243,7 @@ namespace SmartSchoolBusMobile.ViewModels
 				// upload then fails.
 				StudentProfilePic = ImageSource.FromStream(() =>
 				{
-					var stream = file.GetStream();
-					return stream;
+					return file.GetStream();
 				});
 
 				// A second GetStream call, separate from the one the preview reads, so the two
