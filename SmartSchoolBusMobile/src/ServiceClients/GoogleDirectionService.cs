@@ -26,9 +26,7 @@ namespace SmartSchoolBusMobile.ServiceClients
 
             if (tempList.Count == 1)
             {
-                List<Position> wp = new List<Position>();
-                wp = tempList;
-                return wp;
+                return tempList;
             }
 
             List<Position> UnifiedRoute = new List<Position>();
@@ -91,7 +89,6 @@ namespace SmartSchoolBusMobile.ServiceClients
                         {
                             foreach (var step in leg.steps)
                             {
-                                var strRoutePoints = step.polyline.points;
                                 positions.AddRange(DecodePolylinePoints(step.polyline.points));
                             }
                         }
