@@ -49,7 +49,7 @@ namespace SmartSchoolBusMobile.ServiceClients
 
         public async Task<List<Position>> getFragmentPositions(Position origin, Position destination, List<Position> waypoints)
         {
-            GoogleDirectionClass googleDirectionList = null;
+            GoogleDirectionClass googleDirection = null;
             List<Route> result = new List<Route>();
             var positions = new List<Position>();
 
@@ -76,12 +76,12 @@ namespace SmartSchoolBusMobile.ServiceClients
 
                 string apiRequestUrl = "json?" + jsonRequestOrigin + "&" + jsonRequestDestination + "&" + jsonRequestModeDriving + "&" + APIKey + "&" + jsonRequestWaypoints;
 
-                HttpResponseMessage postResponse = await client.GetAsync(apiRequestUrl);
+                HttpResponseMessage response = await client.GetAsync(apiRequestUrl);
 
-                if (postResponse.IsSuccessStatusCode)
+                if (response.IsSuccessStatusCode)
                 {
-                    googleDirectionList = JsonConvert.DeserializeObject<GoogleDirectionClass>(postResponse.Content.ReadAsStringAsync().Result);
-                    result = googleDirectionList.routes.ToList();
+                    googleDirection = JsonConvert.DeserializeObject<GoogleDirectionClass>(response.Content.ReadAsStringAsync().Result);
+                    result = googleDirection.routes.ToList();
 
                     foreach (var route in result)
                     {
@@ -94,7 +94,7 @@ namespace SmartSchoolBusMobile.ServiceClients
                         }
                     }
                 }
-                postResponse.Dispose();
+                response.Dispose();
             }
 
             return positions;
