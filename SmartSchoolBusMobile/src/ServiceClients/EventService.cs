@@ -25,8 +25,8 @@ namespace SmartSchoolBusMobile.ServiceClients
                 var response = await client.GetAsync(strBuild.ToString());
                 // .Result below blocks on the read. The HTTP status is not checked, so an error
                 // body is deserialized too.
-                var customerJsonString = response.Content.ReadAsStringAsync();
-                var searchResult = JsonConvert.DeserializeObject<SearchObject>(customerJsonString.Result);
+                var jsonString = response.Content.ReadAsStringAsync();
+                var searchResult = JsonConvert.DeserializeObject<SearchObject>(jsonString.Result);
                 response.Dispose();
                 return searchResult;
             }
@@ -43,8 +43,8 @@ namespace SmartSchoolBusMobile.ServiceClients
             using (HttpClient client = new HttpClient())
             {
                 var response = await client.GetAsync(strBuild.ToString());
-                var customerJsonString = response.Content.ReadAsStringAsync();
-                var searchResult = JsonConvert.DeserializeObject<SearchLocationObject>(customerJsonString.Result);
+                var jsonString = response.Content.ReadAsStringAsync();
+                var searchResult = JsonConvert.DeserializeObject<SearchLocationObject>(jsonString.Result);
                 response.Dispose();
                 return searchResult;
             }
