@@ -14,7 +14,7 @@ namespace SmartSchoolBusMobile
     {
         public App(bool isFromNotification, string notificationParam, string notificationType, string notificationMessageId)
         {
-            DependencyService.Get<ILocalize>().SetLocole();
+            DependencyService.Get<ILocalize>().SetLocale();
 
             MessagingCenter.Subscribe<string, NotificationIdentifierObject>(this, "HandleNotification", async (sender, identifiers) =>
             {

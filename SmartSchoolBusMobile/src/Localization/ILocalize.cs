@@ -8,6 +8,6 @@ namespace SmartSchoolBusMobile.Localization
     public interface ILocalize
     {
         CultureInfo GetCurrentCultureInfo();
-        void SetLocole();
+        void SetLocale();
     }
 }

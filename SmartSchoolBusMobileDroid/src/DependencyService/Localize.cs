@@ -11,12 +11,12 @@ namespace SmartSchoolBusMobile.Droid.DependencyService
     {
         public CultureInfo GetCurrentCultureInfo()
         {
-            // This builds a new culture from the name, so the short-date pattern set in SetLocole
+            // This builds a new culture from the name, so the short-date pattern set in SetLocale
             // is not on the returned object.
             return new CultureInfo(CultureInfo.CurrentUICulture.ToString());
         }
 
-        public void SetLocole()
+        public void SetLocale()
         {
             var ci = Java.Util.Locale.Default;
             string str = ci.ToString();
