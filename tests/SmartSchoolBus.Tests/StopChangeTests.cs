@@ -31,7 +31,7 @@ namespace SmartSchoolBus.Tests
                 app.Do("answer OK");
                 app.Wait("Morning stop change | Pending");
                 app.Do("row " + app.RowOf(Requests.Row(day) + " | Morning stop change | Pending"));
-                Assert.Contains("label \"Requested stop\"\n  label \"Bağdat Cd. No:200, Suadiye, Kadıköy, İstanbul\"", app.Wait("Requested stop").Replace("\r", ""));
+                Assert.Contains("label \"Requested stop\"\n  label \"Bağdat Cd. No:200, Suadiye, Kadıköy, İstanbul\"", app.Wait("Bağdat Cd. No:200").Replace("\r", ""));
             }
         }
 
