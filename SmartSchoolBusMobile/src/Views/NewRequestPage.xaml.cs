@@ -243,15 +243,15 @@ namespace SmartSchoolBusMobile.Views
                 // Replaces this page with a fresh copy instead of resetting the switch in place.
                 // The new page's switches start off, so no Toggled handler runs again on this
                 // page.
-                NewRequestPage nerSayfa = new NewRequestPage(student, MyDatePicker.Date);
-                this.Navigation.InsertPageBefore(nerSayfa, this);
+                NewRequestPage newPage = new NewRequestPage(student, MyDatePicker.Date);
+                this.Navigation.InsertPageBefore(newPage, this);
                 await this.Navigation.PopAsync();
                 return;
             }
             if (e.Value == true)
             {
-                var dialog = await DisplayAlert("", new ShortDateStringCreator(this.MyDatePicker.Date).CreateShortDateString() + " " + AppResources.NewRequestPage_MorningUsageAlertText, AppResources.YES, AppResources.NO);
-                if (dialog==true)
+                var answer = await DisplayAlert("", new ShortDateStringCreator(this.MyDatePicker.Date).CreateShortDateString() + " " + AppResources.NewRequestPage_MorningUsageAlertText, AppResources.YES, AppResources.NO);
+                if (answer==true)
                 {
                     await CreateNewChangeRequest(EChangeRequest.MorningChange,false);
                     isNotified = false;
@@ -285,15 +285,15 @@ namespace SmartSchoolBusMobile.Views
             if (DateTime.Now.Hour >= NightTimeLimit.Hour && DateTime.Now.Minute >= NightTimeLimit.Minute && MyDatePicker.Date.Date.ToString("dd/MM/yyyy") == DateTime.Now.ToString("dd/MM/yyyy"))
             {
                 await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.CantCreateChangeRequestToPast, AppResources.OK);
-                NewRequestPage nerSayfa = new NewRequestPage(student, MyDatePicker.Date);
-                this.Navigation.InsertPageBefore(nerSayfa, this);
+                NewRequestPage newPage = new NewRequestPage(student, MyDatePicker.Date);
+                this.Navigation.InsertPageBefore(newPage, this);
                 await this.Navigation.PopAsync();
                 return;
             }
             if (e.Value == true)
             {
-                var dialog = await DisplayAlert("", new ShortDateStringCreator(this.MyDatePicker.Date).CreateShortDateString() + " " + AppResources.NewRequestPage_NightUsageAlertText, AppResources.YES, AppResources.NO);
-                if (dialog==true)
+                var answer = await DisplayAlert("", new ShortDateStringCreator(this.MyDatePicker.Date).CreateShortDateString() + " " + AppResources.NewRequestPage_NightUsageAlertText, AppResources.YES, AppResources.NO);
+                if (answer==true)
                 {
                     await CreateNewChangeRequest(EChangeRequest.NightChange,false);
                     isNotified = false;
@@ -319,8 +319,8 @@ namespace SmartSchoolBusMobile.Views
             // switches.
             if (e.Value == true)
             {
-                var dialog = await DisplayAlert("", new ShortDateStringCreator(this.MyDatePicker.Date).CreateShortDateString() + " " + AppResources.NewRequestPage_AllDayUsageAlertText, AppResources.YES, AppResources.NO);
-                if (dialog==true)
+                var answer = await DisplayAlert("", new ShortDateStringCreator(this.MyDatePicker.Date).CreateShortDateString() + " " + AppResources.NewRequestPage_AllDayUsageAlertText, AppResources.YES, AppResources.NO);
+                if (answer==true)
                 {
                     await CreateNewChangeRequest(EChangeRequest.AllDayCancel,false);
                     isNotified = false;
@@ -384,23 +384,23 @@ namespace SmartSchoolBusMobile.Views
                         await this.DisplayAlert("", (response.Messages[0]).ToString(), AppResources.OK);
                         // Rebuilding the page clears the switch the user just turned on, since the
                         // request was rejected.
-                        NewRequestPage nerSayfa = new NewRequestPage(student, MyDatePicker.Date);
-                        this.Navigation.InsertPageBefore(nerSayfa, this);
+                        NewRequestPage newPage = new NewRequestPage(student, MyDatePicker.Date);
+                        this.Navigation.InsertPageBefore(newPage, this);
                         await this.Navigation.PopAsync();
                     }
                     else if (response.Status == EStatus.Warn)
                     {
                         // On a warning, confirming resends the same type with IsChecked true. The
                         // server's reply to that call decides whether another round follows.
-                        var dialog = await DisplayAlert("", (response.Messages[0]).ToString(), AppResources.OK, AppResources.CANCEL);
-                        if (dialog==true)
+                        var answer = await DisplayAlert("", (response.Messages[0]).ToString(), AppResources.OK, AppResources.CANCEL);
+                        if (answer==true)
                         {
                             await CreateNewChangeRequest(newRequest.Type, true);
                         }
                         else
                         {
-                            NewRequestPage nerSayfa = new NewRequestPage(student, MyDatePicker.Date);
-                            this.Navigation.InsertPageBefore(nerSayfa, this);
+                            NewRequestPage newPage = new NewRequestPage(student, MyDatePicker.Date);
+                            this.Navigation.InsertPageBefore(newPage, this);
                             await this.Navigation.PopAsync();
                         }
                     }
@@ -444,11 +444,11 @@ namespace SmartSchoolBusMobile.Views
                         // Assumes Stops is non-null whenever Data is.
                         for (int i = 0; i < schoolBusStopsInfo.Stops.Length; i++)
                         {
-                            Position myPos = new Position(schoolBusStopsInfo.Stops[i].Location.Latitude, schoolBusStopsInfo.Stops[i].Location.Longitude);
-                            BusStopsList.Add(myPos);
+                            Position stopPosition = new Position(schoolBusStopsInfo.Stops[i].Location.Latitude, schoolBusStopsInfo.Stops[i].Location.Longitude);
+                            BusStopsList.Add(stopPosition);
                         }
                     }
-                }).ContinueWith((Task) => { });
+                }).ContinueWith((task) => { });
             }
                 else
                 {
