@@ -353,13 +353,13 @@ namespace SmartSchoolBusMobile.Views
                 if(CultureInfo.CurrentCulture.Name.Contains("tr"))
                 {
                     // Sends the picked day with the current time of day added. For example, 12 May
-                    // picked at 09:41 gives 12 May 09:41. Culture "1" goes with any culture name
-                    // containing "tr", and "2" with all others.
-                    newRequest = new CreateChangeRequestDTO { Date = (MyDatePicker.Date.AddHours(DateTime.Now.Hour)).AddMinutes(DateTime.Now.Minute), Type = ChangeType, StudentId = student.Id, Culture = "1",IsChecked=isChecked};//turkish
+                    // picked at 09:41 gives 12 May 09:41. ECulture.TR goes with any culture name
+                    // containing "tr", and ECulture.ENG with all others.
+                    newRequest = new CreateChangeRequestDTO { Date = (MyDatePicker.Date.AddHours(DateTime.Now.Hour)).AddMinutes(DateTime.Now.Minute), Type = ChangeType, StudentId = student.Id, Culture = ECulture.TR,IsChecked=isChecked};//turkish
                 }
                 else
                 {
-                    newRequest = new CreateChangeRequestDTO { Date = (MyDatePicker.Date.AddHours(DateTime.Now.Hour)).AddMinutes(DateTime.Now.Minute), Type = ChangeType, StudentId = student.Id, Culture = "2", IsChecked=isChecked };//english
+                    newRequest = new CreateChangeRequestDTO { Date = (MyDatePicker.Date.AddHours(DateTime.Now.Hour)).AddMinutes(DateTime.Now.Minute), Type = ChangeType, StudentId = student.Id, Culture = ECulture.ENG, IsChecked=isChecked };//english
 
                 }
                 // Evening changes are not sent here. The prepared request goes to

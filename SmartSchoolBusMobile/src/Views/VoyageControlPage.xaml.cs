@@ -253,8 +253,8 @@ namespace SmartSchoolBusMobile.Views
             if (InternetConnectionController.IsConnectionEstablished())
             {
                 CreateChangeRequestDTO createChangeRequestDTO;
-                // Matches any culture name that contains "tr". Those send Culture "1". All others
-                // send "2".
+                // Matches any culture name that contains "tr". Those send ECulture.TR. All others
+                // send ECulture.ENG.
                 if (CultureInfo.CurrentCulture.Name.Contains("tr"))
                 {
                     createChangeRequestDTO = new CreateChangeRequestDTO()
@@ -264,7 +264,7 @@ namespace SmartSchoolBusMobile.Views
                         StudentId = this.CurrentStudent.Id,
                         TrustedPersonId = selectedTrusted.Id,
                         IsChecked = isChecked,
-                        Culture = "1"
+                        Culture = ECulture.TR
                     };
                 }
                 else
@@ -276,7 +276,7 @@ namespace SmartSchoolBusMobile.Views
                         StudentId = this.CurrentStudent.Id,
                         TrustedPersonId = selectedTrusted.Id,
                         IsChecked = isChecked,
-                        Culture = "2"
+                        Culture = ECulture.ENG
                     };
 
                 }
