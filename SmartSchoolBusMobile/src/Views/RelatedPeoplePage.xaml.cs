@@ -19,7 +19,7 @@ namespace SmartSchoolBusMobile.Views
 
             // iOS has no floating action button here, so the add action goes in the toolbar
             // instead.
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 ToolbarItem addItem = new ToolbarItem
                 {

@@ -114,7 +114,7 @@ namespace SmartSchoolBusMobile.Views
 		public void InitXaml()
 		{
 			PageTitle.Text = AppResources.StudentsListPage_Settings;
-			if (Device.RuntimePlatform == "iOS")
+			if (Device.RuntimePlatform == Device.iOS)
 			{
 				this.Padding = new Thickness(0, 12, 0, 0);
 				this.BackgroundColor = Color.FromHex("3A9BD5");
