@@ -270,8 +270,7 @@ namespace SmartSchoolBusMobile.Views
 			// stream with the byte copy below.
 			UserImage.Source = ImageSource.FromStream(() =>
 			{
-				var stream = file.GetStream();
-				return stream;
+				return file.GetStream();
 			});
 
 			// Details
