@@ -173,7 +173,7 @@ namespace SmartSchoolBusMobile.Views
 				Margin = new Thickness(0, 0, 0, 10),
 				Children = { SelectedDateLabel, MyDatePicker, changeDateLabel }
 			};
-			var dateInfoStackLayout1 = new StackLayout
+			var dateInfoContentStackLayout = new StackLayout
 			{
 				BackgroundColor = Color.White,
 				Spacing = 20,
@@ -188,7 +188,7 @@ namespace SmartSchoolBusMobile.Views
 				Margin = new Thickness(10),
 				VerticalOptions = LayoutOptions.FillAndExpand,
 				HasShadow = false,
-				Content = dateInfoStackLayout1
+				Content = dateInfoContentStackLayout
 			};
 
 			// Morning bus

@@ -23,7 +23,7 @@ namespace SmartSchoolBusMobile.Views
         StudentVoyageScheduleSummaryDTO DailyInfo;
         private bool isEnable = true;
         bool isDatePickerEnabled;
-        ParentService UserService = new ParentService();
+        ParentService parentService = new ParentService();
         public DatePicker ServiceInfoDatePicker;
         public SchoolBusInfoPage(GetMyStudentsResponseDTO.StudentDTO student)
         {
@@ -67,8 +67,8 @@ namespace SmartSchoolBusMobile.Views
         {
             // DisplayAlert resolves to true only when the YES button is chosen. Dismissing the
             // alert dials nothing.
-            var check = await DisplayAlert(AppResources.CALL, CompanyStaff.Text + "\n" + AppResources.SchoolBusInfoPage_CompanyOfficer + "\n05550000001", AppResources.YES, AppResources.NO);
-            if (check)
+            var answer = await DisplayAlert(AppResources.CALL, CompanyStaff.Text + "\n" + AppResources.SchoolBusInfoPage_CompanyOfficer + "\n05550000001", AppResources.YES, AppResources.NO);
+            if (answer)
             {
                 // DependencyService.Get returns null when the platform has no registered dialer
                 // implementation.
@@ -92,8 +92,8 @@ namespace SmartSchoolBusMobile.Views
         }
         public async void CallHostessTapped(System.Object sender, EventArgs e)
         {
-            var check = await DisplayAlert("ARA", HostessName.Text + "\n" + AppResources.Hostess + "\n05550000001", AppResources.YES, AppResources.NO);
-            if (check)
+            var answer = await DisplayAlert("ARA", HostessName.Text + "\n" + AppResources.Hostess + "\n05550000001", AppResources.YES, AppResources.NO);
+            if (answer)
             {
                 DependencyService.Get<IDialarDependencyService>().MakeCall("05550000002");
             }
@@ -105,8 +105,8 @@ namespace SmartSchoolBusMobile.Views
 
         public async void CallNightHostessTapped(System.Object sender, EventArgs e)
         {
-            var check = await DisplayAlert(AppResources.CALL, NightHostessName.Text + "\n" + AppResources.Hostess + "\n05000000000", AppResources.YES, AppResources.NO);
-            if (check)
+            var answer = await DisplayAlert(AppResources.CALL, NightHostessName.Text + "\n" + AppResources.Hostess + "\n05000000000", AppResources.YES, AppResources.NO);
+            if (answer)
             {
                 DependencyService.Get<IDialarDependencyService>().MakeCall("05000000000");
             }
@@ -117,8 +117,8 @@ namespace SmartSchoolBusMobile.Views
         }
         public async void CallDriverTapped(System.Object sender, EventArgs e)
         {
-            var check = await DisplayAlert(AppResources.CALL, DriverName.Text + "\n" + AppResources.Driver + "\n05550000001", AppResources.YES, AppResources.NO);
-            if (check)
+            var answer = await DisplayAlert(AppResources.CALL, DriverName.Text + "\n" + AppResources.Driver + "\n05550000001", AppResources.YES, AppResources.NO);
+            if (answer)
             {
                 DependencyService.Get<IDialarDependencyService>().MakeCall("05550000002");
             }
@@ -130,8 +130,8 @@ namespace SmartSchoolBusMobile.Views
 
         public async void CallNightDriverTapped(System.Object sender, EventArgs e)
         {
-            var check = await DisplayAlert(AppResources.CALL, NightDriverName.Text + "\n" + AppResources.Driver + "\n050000000", AppResources.YES, AppResources.NO);
-            if (check)
+            var answer = await DisplayAlert(AppResources.CALL, NightDriverName.Text + "\n" + AppResources.Driver + "\n050000000", AppResources.YES, AppResources.NO);
+            if (answer)
             {
                 DependencyService.Get<IDialarDependencyService>().MakeCall("05550000002");
             }
