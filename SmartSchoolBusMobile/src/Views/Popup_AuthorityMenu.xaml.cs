@@ -14,14 +14,14 @@ namespace SmartSchoolBusMobile.Views
 		/// <summary>
 		/// Parent whose name heads the popup; the same instance is kept for the page's lifetime.
 		/// </summary>
-		ParentDTO tp;
-		bool isToggledd;
+		ParentDTO trustedPerson;
+		bool hasAppeared;
 		string TrustedName = "";
-		public Popup_AuthorityMenu (ParentDTO tp)
+		public Popup_AuthorityMenu (ParentDTO trustedPerson)
 		{
 			InitializeComponent ();
-            this.tp = tp;
-            TrustedPersonsName.Text = tp.Name + " " + tp.Surname;
+            this.trustedPerson = trustedPerson;
+            TrustedPersonsName.Text = trustedPerson.Name + " " + trustedPerson.Surname;
             TrustedName = TrustedPersonsName.Text;
             
         }
@@ -32,7 +32,7 @@ namespace SmartSchoolBusMobile.Views
             // Toggle handlers do nothing until the page appears, so the XAML setting
             // IsToggled="True" on NightNoneSwitch during InitializeComponent raises no alert or
             // linked change.
-            isToggledd = true;
+            hasAppeared = true;
         }
 
         protected override void OnDisappearing()
@@ -58,7 +58,7 @@ namespace SmartSchoolBusMobile.Views
 
         private async void NightEverydaySwitch_Toggled(object sender, ToggledEventArgs e)
         {
-            if (isToggledd)
+            if (hasAppeared)
             {
                 if (NightEverydaySwitch.IsToggled)
                 {
@@ -81,7 +81,7 @@ namespace SmartSchoolBusMobile.Views
 
         private async void NightNoneSwitch_Toggled(object sender, ToggledEventArgs e)
         {
-            if (isToggledd)
+            if (hasAppeared)
             {
                 if (NightNoneSwitch.IsToggled)
                 {
