@@ -18,7 +18,7 @@ namespace SmartSchoolBusMobile.Views
         private ObservableCollection<TrustedPersonDTO> _relatedPeopleList = new ObservableCollection<TrustedPersonDTO>();
         private ObservableCollection<TrustedPersonDTO> RelatedParents { get; set; }
         ParentManagementBaseService parentManagementBaseService { get; set; }
-        string MyChoosenDate;
+        string selectedDateText;
         GetMyStudentsResponseDTO.StudentDTO ChoosenStudent { get; set; }
         private CreateChangeRequestDTO secondPartOfChangeRequest;
         public bool IsRelated = true;
@@ -95,17 +95,17 @@ namespace SmartSchoolBusMobile.Views
         public async void TrustedPersonSwitchToggled(Object sender, ToggledEventArgs e)
         {
             Switch switchItem = (Switch)sender;
-            TrustedPersonDTO SelectedParent = (TrustedPersonDTO)switchItem.BindingContext;
+            TrustedPersonDTO selectedTrustedPerson = (TrustedPersonDTO)switchItem.BindingContext;
             // Only switching a person on does anything. Switching off sends no request.
             if (e.Value)
             {
-                var result = await DisplayAlert("", SelectedParent.Name + " " + SelectedParent.Surname + Resx.AppResources.GiveAuthorization, Resx.AppResources.YES, Resx.AppResources.NO);
+                var result = await DisplayAlert("", selectedTrustedPerson.Name + " " + selectedTrustedPerson.Surname + Resx.AppResources.GiveAuthorization, Resx.AppResources.YES, Resx.AppResources.NO);
                 if (result)
                 {
                     // Toggled is raised only when the value changes, so setting true on an
                     // already-on switch does not re-enter this handler.
                     switchItem.IsToggled = true;
-                    await CreateNewChangeRequest(secondPartOfChangeRequest, SelectedParent, false, switchItem);
+                    await CreateNewChangeRequest(secondPartOfChangeRequest, selectedTrustedPerson, false, switchItem);
                 }
                 else
                 {
@@ -189,10 +189,10 @@ namespace SmartSchoolBusMobile.Views
 
         private void TrustedPeopleList_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            var myItem = (ListView)sender;
+            var listView = (ListView)sender;
             // Clearing the selection keeps rows from staying highlighted. It raises ItemSelected
             // again with null, which only clears it again.
-            myItem.SelectedItem = null;
+            listView.SelectedItem = null;
         }
     }
 }

@@ -28,8 +28,8 @@ namespace SmartSchoolBusMobile.Views
         ObservableCollection<TrustedPersonDTO> RelatedParents;
         ParentManagementBaseService parentManagementBaseService;
         StudentVoyageScheduleSummaryDTO studentSpecificDateVoyageScheduleDTO;
-        string MyChoosenDate;
-        DateTime myDate;
+        string selectedDateText;
+        DateTime selectedDate;
         public bool isNightSwitchOpen;
         /// <summary>
         /// firstClicks and isNotified are never read in this file.
@@ -65,10 +65,10 @@ namespace SmartSchoolBusMobile.Views
 
             this.BindingContext = this;
             this.isNightSwitchOpen = isNightSwitchOpen;
-            myDate = date;
+            selectedDate = date;
             ShortDateStringCreator shortDateStringCreator = new ShortDateStringCreator(date);
-            MyChoosenDate = shortDateStringCreator.CreateShortDateString();
-            VoyagePageInfoLabel.Text = MyChoosenDate + " " + AppResources.ReceiverPageInfoText + "\n" + AppResources.ReceiverNote;
+            selectedDateText = shortDateStringCreator.CreateShortDateString();
+            VoyagePageInfoLabel.Text = selectedDateText + " " + AppResources.ReceiverPageInfoText + "\n" + AppResources.ReceiverNote;
 
           
             // GetTrustedPeople is not awaited above, so the list is usually still empty here and
@@ -211,25 +211,25 @@ namespace SmartSchoolBusMobile.Views
 
         private async void CancelRequestTapped()
         {
-            bool result = await this.DisplayAlert("ONAY", this.MyChoosenDate + " tarihİ için yaptığınız durak değişikliğini iptal etmek istiyor musunuz?", "EVET", "HAYIR");
+            bool result = await this.DisplayAlert("ONAY", this.selectedDateText + " tarihİ için yaptığınız durak değişikliğini iptal etmek istiyor musunuz?", "EVET", "HAYIR");
         }
 
         public async void TrustedPersonSwitchToggled(object sender, ToggledEventArgs e)
         {
             Switch switchItem = (Switch)sender;
-            TrustedPersonDTO SelectedParent = (TrustedPersonDTO)switchItem.BindingContext;
+            TrustedPersonDTO selectedTrustedPerson = (TrustedPersonDTO)switchItem.BindingContext;
             // Only switching on is handled. Turning a switch off sends no request.
             if (e.Value)
             {
                 bool result = await this.DisplayAlert("",
-                    SelectedParent.Name + " " + SelectedParent.Surname + AppResources.GiveAuthorization,
+                    selectedTrustedPerson.Name + " " + selectedTrustedPerson.Surname + AppResources.GiveAuthorization,
                     AppResources.YES, AppResources.NO);
                 if (result == true)
                 {
                     switchItem.IsToggled = true;
                     // Awaited before navigating, so any alert from the request is shown on this
                     // page before it is removed.
-                    await CreateNewChangeRequest(EChangeRequest.AddTrustedPerson, SelectedParent, false);
+                    await CreateNewChangeRequest(EChangeRequest.AddTrustedPerson, selectedTrustedPerson, false);
                     // Removes the page under this one from the stack, so the PopAsync below skips
                     // both pages at once. This needs at least two pages on the stack, or the index
                     // is negative.
@@ -259,7 +259,7 @@ namespace SmartSchoolBusMobile.Views
                 {
                     createChangeRequestDTO = new CreateChangeRequestDTO()
                     {
-                        Date = myDate.Date.AddHours(DateTime.Now.Hour).AddMinutes(DateTime.Now.Minute),
+                        Date = selectedDate.Date.AddHours(DateTime.Now.Hour).AddMinutes(DateTime.Now.Minute),
                         Type = ChangeType,
                         StudentId = this.CurrentStudent.Id,
                         TrustedPersonId = selectedTrusted.Id,
@@ -271,7 +271,7 @@ namespace SmartSchoolBusMobile.Views
                 {
                     createChangeRequestDTO = new CreateChangeRequestDTO()
                     {
-                        Date = myDate.Date.AddHours(DateTime.Now.Hour).AddMinutes(DateTime.Now.Minute),
+                        Date = selectedDate.Date.AddHours(DateTime.Now.Hour).AddMinutes(DateTime.Now.Minute),
                         Type = ChangeType,
                         StudentId = this.CurrentStudent.Id,
                         TrustedPersonId = selectedTrusted.Id,
