@@ -124,7 +124,6 @@ namespace SmartSchoolBusMobile.Views
                 // TrustedPersonId and IsChecked written here stay on the page's request for any
                 // later toggle.
                 var newRequest = changeReq;
-                newRequest = changeReq;
                 newRequest.TrustedPersonId = selectedTrusted.Id;
                 newRequest.IsChecked = isChecked;
                 var serviceResult = await parentManagementBaseService.CreateChangeRequest(newRequest);
