@@ -39,7 +39,7 @@ namespace SmartSchoolBusMobile.Views
                 fab.Clicked += AddItemClicked;
                 // The button sits 80 units in from the right edge and 90 up from the bottom, over
                 // the list.
-                ListLayout.Children.Add(fab, Constraint.RelativeToView(ListLayout, (Parent, sibling) => { return (sibling.X + MainStackLayout.Width - 80); }), Constraint.RelativeToView(MainStackLayout, (Parent2, sibling2) => { return (sibling2.Y + MainStackLayout.Height - 90); }));
+                ListLayout.Children.Add(fab, Constraint.RelativeToView(ListLayout, (parent, sibling) => { return (sibling.X + MainStackLayout.Width - 80); }), Constraint.RelativeToView(MainStackLayout, (parent, sibling) => { return (sibling.Y + MainStackLayout.Height - 90); }));
             }
 
             // Replacing the BindingContext with a fresh view model makes the list reload after a
