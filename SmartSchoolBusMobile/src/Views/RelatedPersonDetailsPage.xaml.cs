@@ -98,20 +98,20 @@ namespace SmartSchoolBusMobile.Views
             if (result == true)
             {
                 MyActivityIndicator.IsRunning = true;
-                SmartSchoolBus.Contract.DataTransferObjects.APIResponse isSuccess = await parentService.RemoveTrustedPerson(student.Id, trustedPerson.Id);
+                SmartSchoolBus.Contract.DataTransferObjects.APIResponse removeResult = await parentService.RemoveTrustedPerson(student.Id, trustedPerson.Id);
                 // Error and InternetError responses are expected to carry at least one message,
                 // because Messages[0] is shown.
-                if (isSuccess?.Status == EStatus.Error)
+                if (removeResult?.Status == EStatus.Error)
                 {
                     MyActivityIndicator.IsRunning = false;
-                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", isSuccess.Messages[0], AppResources.OK);
+                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", removeResult.Messages[0], AppResources.OK);
                 }
-                else if (isSuccess?.Status == EStatus.InternetError)
+                else if (removeResult?.Status == EStatus.InternetError)
                 {
                     MyActivityIndicator.IsRunning = false;
-                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", isSuccess.Messages[0], AppResources.OK);
+                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", removeResult.Messages[0], AppResources.OK);
                 }
-                else if (isSuccess?.Status == EStatus.Success)
+                else if (removeResult?.Status == EStatus.Success)
                 {
                     MyActivityIndicator.IsRunning = false;
                     await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.DeletingReceiverSuccessful, AppResources.OK);
