@@ -11,15 +11,15 @@ namespace SmartSchoolBusMobile.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SaveUser : ContentPage
     {
-        private StudentDTO currentSTU;
+        private StudentDTO currentStudent;
         private DateTime selectedDate;
         private string phoneNumber;
 
         bool IsFirst = true;
-        public SaveUser(StudentDTO st, DateTime selectedDate, string phoneNumber)
+        public SaveUser(StudentDTO student, DateTime selectedDate, string phoneNumber)
         {
             InitializeComponent();
-            currentSTU = st;
+            currentStudent = student;
             this.selectedDate = selectedDate;
             this.phoneNumber = phoneNumber;
             PhoneNumber.Text = phoneNumber;
@@ -49,7 +49,7 @@ namespace SmartSchoolBusMobile.Views
             {
                 return "Lütfen geçerli bir telefon numarası giriniz";
             }
-            else if (Int64.TryParse(phoneNumber, out long handle) == false)
+            else if (Int64.TryParse(phoneNumber, out long parsedPhone) == false)
             {
                 return "Telefon numaranızı doğru girdiğinizden emin olun";
             }
