@@ -15,7 +15,7 @@ namespace SmartSchoolBusMobile.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SaveUser2 : ContentPage
     {
-        private GetMyStudentsResponseDTO.StudentDTO currentSTD;
+        private GetMyStudentsResponseDTO.StudentDTO currentStudent;
 
         // New trusted person.
         NewTrustedPersonInfoDTO newTrustedPerson = new NewTrustedPersonInfoDTO();
@@ -27,10 +27,10 @@ namespace SmartSchoolBusMobile.Views
         private ParentService parentManagementService = new ParentService();
 
         // Constructor of page.
-        public SaveUser2(GetMyStudentsResponseDTO.StudentDTO st, string phone)
+        public SaveUser2(GetMyStudentsResponseDTO.StudentDTO student, string phone)
         {
             InitializeComponent();
-            currentSTD = st;
+            currentStudent = student;
             this.phone = phone;
 
             Name2.Focus();
@@ -47,10 +47,10 @@ namespace SmartSchoolBusMobile.Views
         // This method is called when the page disappears.
         protected override void OnDisappearing()
         {
-            var disappearKeyboard = DependencyService.Get<IKeyboardDependencyService>();
+            var keyboardService = DependencyService.Get<IKeyboardDependencyService>();
             // The keyboard is hidden before the page leaves so it does not stay open over the next
             // page.
-            disappearKeyboard.DisappearKeyboard();
+            keyboardService.DisappearKeyboard();
 
             base.OnDisappearing();
         }
@@ -108,9 +108,9 @@ namespace SmartSchoolBusMobile.Views
                             // is shown.
                             MyActivityIndicator.IsRunning = true;
 
-                            var res2 = await parentManagementService.CreateAndAddTrustedPerson(currentSTD.Id, newTrustedPerson);
+                            var addResult = await parentManagementService.CreateAndAddTrustedPerson(currentStudent.Id, newTrustedPerson);
 
-                            if (res2.Status == EStatus.Fail) // Adding trusted person is not successful.
+                            if (addResult.Status == EStatus.Fail) // Adding trusted person is not successful.
                             {
                                 MyActivityIndicator.IsRunning = false;
                                 await DisplayAlert(AppResources.WARNING, AppResources.ErrorText, AppResources.OK);
@@ -157,28 +157,28 @@ namespace SmartSchoolBusMobile.Views
             // returns false. The caller has already rejected a null or empty value.
             if (ssn.Length == 11) // id number has 11 digits.
             {
-                long ssnInt;
-                if (!long.TryParse(ssn, out ssnInt))
+                long ssnValue;
+                if (!long.TryParse(ssn, out ssnValue))
                     return false;
-                long qSsn, rSsn;
+                long remainingDigits, firstNineDigits;
 
                 #region seperate id
-                qSsn = ssnInt / 100;
-                // rSsn keeps the first nine digits so the two computed check digits can be
+                remainingDigits = ssnValue / 100;
+                // firstNineDigits stays whole so the two computed check digits can be
                 // appended and compared with the whole input.
-                rSsn = ssnInt / 100;
+                firstNineDigits = ssnValue / 100;
 
                 // d1 is the ninth digit and d9 is the first, because digits are taken from the
                 // right.
-                long d1 = qSsn % 10; qSsn = qSsn / 10;
-                long d2 = qSsn % 10; qSsn = qSsn / 10;
-                long d3 = qSsn % 10; qSsn = qSsn / 10;
-                long d4 = qSsn % 10; qSsn = qSsn / 10;
-                long d5 = qSsn % 10; qSsn = qSsn / 10;
-                long d6 = qSsn % 10; qSsn = qSsn / 10;
-                long d7 = qSsn % 10; qSsn = qSsn / 10;
-                long d8 = qSsn % 10; qSsn = qSsn / 10;
-                long d9 = qSsn % 10; qSsn = qSsn / 10;
+                long d1 = remainingDigits % 10; remainingDigits = remainingDigits / 10;
+                long d2 = remainingDigits % 10; remainingDigits = remainingDigits / 10;
+                long d3 = remainingDigits % 10; remainingDigits = remainingDigits / 10;
+                long d4 = remainingDigits % 10; remainingDigits = remainingDigits / 10;
+                long d5 = remainingDigits % 10; remainingDigits = remainingDigits / 10;
+                long d6 = remainingDigits % 10; remainingDigits = remainingDigits / 10;
+                long d7 = remainingDigits % 10; remainingDigits = remainingDigits / 10;
+                long d8 = remainingDigits % 10; remainingDigits = remainingDigits / 10;
+                long d9 = remainingDigits % 10; remainingDigits = remainingDigits / 10;
                 #endregion
 
                 // Worked example: first nine digits 100000000 give d9=1 and the rest 0, so digit10
@@ -190,7 +190,7 @@ namespace SmartSchoolBusMobile.Views
 
                 // The input is valid only when its last two digits equal the computed digit10 and
                 // digit11.
-                result = rSsn * 100 + digit10 * 10 + digit11 == ssnInt;
+                result = firstNineDigits * 100 + digit10 * 10 + digit11 == ssnValue;
             }
             return result;
         }
