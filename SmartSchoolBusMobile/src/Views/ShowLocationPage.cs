@@ -21,55 +21,55 @@ namespace SmartSchoolBusMobile.Views
         {
             InitializeComponent();
 
-            var post = new Position(position.Latitude, position.Longitude);
-            var map = new Pin
+            var pinPosition = new Position(position.Latitude, position.Longitude);
+            var pin = new Pin
             {
                 Type = PinType.Place,
-                Position = post,
-                Label = $"{post.Latitude}  {post.Longitude}"
+                Position = pinPosition,
+                Label = $"{pinPosition.Latitude}  {pinPosition.Longitude}"
             };
-            MyCustomMap.Pins.Add(map);
+            MyCustomMap.Pins.Add(pin);
             // A single spot has no second point to size the view from, so a fixed one-mile radius
             // is used.
-            MyCustomMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(post.Latitude, post.Longitude), Distance.FromMiles(1)));
+            MyCustomMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(pinPosition.Latitude, pinPosition.Longitude), Distance.FromMiles(1)));
         }
 
-        public ShowLocationPage(LocationDTO location1)
+        public ShowLocationPage(LocationDTO location)
         {
             InitializeComponent();
 
-            var post = new Position(location1.Latitude, location1.Longitude);
-            var map = new Pin
+            var pinPosition = new Position(location.Latitude, location.Longitude);
+            var pin = new Pin
             {
                 Type = PinType.Place,
-                Position = post,
-                Label = $"{location1.Latitude}  {location1.Longitude}"
+                Position = pinPosition,
+                Label = $"{location.Latitude}  {location.Longitude}"
             };
 
             // A non-blank address replaces the coordinate label with the requested-address text.
-            if (!string.IsNullOrWhiteSpace(location1.Address))
+            if (!string.IsNullOrWhiteSpace(location.Address))
             {
-                map.Label = SmartSchoolBusMobile.Resx.AppResources.RequestedAddress;
+                pin.Label = SmartSchoolBusMobile.Resx.AppResources.RequestedAddress;
             }
 
-            MyCustomMap.Pins.Add(map);
-            MyCustomMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(location1.Latitude, location1.Longitude), Distance.FromMiles(1)));
+            MyCustomMap.Pins.Add(pin);
+            MyCustomMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(location.Latitude, location.Longitude), Distance.FromMiles(1)));
         }
 
         /// <summary>
         /// Constructor to passangers page with requested and offered stops
         /// </summary>
-        public ShowLocationPage(LocationDTO location1, LocationDTO location2)
+        public ShowLocationPage(LocationDTO requestedLocation, LocationDTO offeredLocation)
         {
             InitializeComponent();
 
-            var post = new Position(location1.Latitude, location1.Longitude);
+            var requestedPosition = new Position(requestedLocation.Latitude, requestedLocation.Longitude);
             var requestedLocationPin = new CustomPin3
             {
                 Pin = new Pin
                 {
                     Type = PinType.Place,
-                    Position = post,
+                    Position = requestedPosition,
                     Label = SmartSchoolBusMobile.Resx.AppResources.RequestedAddress,
                 },
                 Id = "1"
@@ -78,13 +78,13 @@ namespace SmartSchoolBusMobile.Views
             // The Ids "1" and "2" tell the requested stop apart from the offered stop.
             MyCustomMap.requestedLocationPin = requestedLocationPin;
 
-            var post2 = new Position(location2.Latitude, location2.Longitude);
+            var offeredPosition = new Position(offeredLocation.Latitude, offeredLocation.Longitude);
             var offeredLocationPin = new CustomPin3
             {
                 Pin = new Pin
                 {
                     Type = PinType.Place,
-                    Position = post2,
+                    Position = offeredPosition,
                     Label = SmartSchoolBusMobile.Resx.AppResources.AddressOfOfferedStop
                 },
                 Id = "2"
@@ -92,8 +92,8 @@ namespace SmartSchoolBusMobile.Views
 
             MyCustomMap.offeredLocationPin = offeredLocationPin;
 
-            waypointsList.Add(post);
-            waypointsList.Add(post2);
+            waypointsList.Add(requestedPosition);
+            waypointsList.Add(offeredPosition);
 
             // Only iOS adds the pins to the Pins collection. On other platforms the pins reach the
             // map only through requestedLocationPin and offeredLocationPin.
