@@ -72,9 +72,9 @@ namespace SmartSchoolBusMobile.Views
                     PushNotificationIdentifier = pushIdentifier,
                     OperatingSystem = operatingSystem
                 };
-                var data = await parentService.SaveDevice(saveDeviceDto);
+                var saveResult = await parentService.SaveDevice(saveDeviceDto);
                 // A false Data means the server did not save the device.
-                if (!data.Data)
+                if (!saveResult.Data)
                 {
                     await Application.Current.MainPage.DisplayAlert(AppResources.WARNING, AppResources.ErrorText, AppResources.OK);
                     return;
@@ -159,7 +159,7 @@ namespace SmartSchoolBusMobile.Views
 
 		public async void PickerDateSelected(object sender, DateChangedEventArgs e)
         {
-            DatePicker dp = (DatePicker)sender;
+            DatePicker datePicker = (DatePicker)sender;
         }
 		void MyDatePicker_Focused(object sender, FocusEventArgs e)
 		{
