@@ -8,20 +8,20 @@ namespace SmartSchoolBusMobile.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ValidateCodePage : ContentPage
     {
-        public ValidateCodePage(string Telephone, string AccsessCode, int ExpiresIn)
+        public ValidateCodePage(string telephone, string accessCode, int expiresIn)
         {
             InitializeComponent();
-            this.BindingContext = new ValidateCodeViewModel(Telephone, AccsessCode, ExpiresIn);
+            this.BindingContext = new ValidateCodeViewModel(telephone, accessCode, expiresIn);
         }
 
         /// <summary>
         /// Used when no access code is passed in; the view model starts with only the phone number
         /// and the expiry.
         /// </summary>
-        public ValidateCodePage(string Telephone, int ExpiresIn)
+        public ValidateCodePage(string telephone, int expiresIn)
         {
             InitializeComponent();
-            this.BindingContext = new ValidateCodeViewModel(Telephone, ExpiresIn);
+            this.BindingContext = new ValidateCodeViewModel(telephone, expiresIn);
         }
 
         protected override void OnAppearing()
