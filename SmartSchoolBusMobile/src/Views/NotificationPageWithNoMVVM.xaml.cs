@@ -117,23 +117,23 @@ namespace SmartSchoolBusMobile.Views
                 // notifications.
                 notifications.Clear();
             }
-            APIResponse<MessageBoxDTO> notificationBoxToOpenAsResponse = await parentService.GetMyMessages(lastMessageId);
+            APIResponse<MessageBoxDTO> notificationBoxResponse = await parentService.GetMyMessages(lastMessageId);
             // A null response matches no case and falls to default, so the null check inside
             // default must stay before Data is read.
-            switch (notificationBoxToOpenAsResponse?.Status)
+            switch (notificationBoxResponse?.Status)
             {
                 case SmartSchoolBus.Contract.Enums.EStatus.ERROR:
                     MyActivityIndicator.IsRunning = false;
                     await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.ErrorText, AppResources.OK);
                     break;
                 default:
-                    if (notificationBoxToOpenAsResponse == null)
+                    if (notificationBoxResponse == null)
                     {
                         MyActivityIndicator.IsRunning = false;
                         await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.ServiceConnectionErrorText, AppResources.OK);
                         break;
                     }
-                    notificationBox = notificationBoxToOpenAsResponse.Data;
+                    notificationBox = notificationBoxResponse.Data;
                     if (notificationBox.Messages.Count() != 0)
                     {
                         foreach (MessageDTO notification in notificationBox.Messages)
