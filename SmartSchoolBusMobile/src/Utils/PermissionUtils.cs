@@ -22,7 +22,7 @@ namespace SmartSchoolBusMobile.Utils
             {
                 // On iOS a denied permission is not asked for again here, so the user is only
                 // offered the app settings page.
-                if (permissionStatus == PermissionStatus.Denied && Device.RuntimePlatform == "iOS")
+                if (permissionStatus == PermissionStatus.Denied && Device.RuntimePlatform == Device.iOS)
                 {
                     var title = $"{permission} Permission";
                     var question = $"To use this plugin the {permission} permission is required. Please go into Settings and turn on {permission} for the app.";

@@ -212,7 +212,7 @@ namespace SmartSchoolBusMobile.Views
                 Date = date.Date.AddHours(DateTime.Now.Hour).AddMinutes(DateTime.Now.Minute),
                 Location = new LocationDTO { Latitude = pickedPosition.Value.Latitude, Longitude = pickedPosition.Value.Longitude, Address = pickedAddress },
                 StudentId = student.Id,
-                Culture = CultureInfo.CurrentCulture.Name.Contains("tr") ? "1" : "2",
+                Culture = CultureInfo.CurrentCulture.Name.Contains("tr") ? ECulture.TR : ECulture.ENG,
                 IsChecked = isChecked
             };
             MyActivityIndicator.IsRunning = true;

@@ -21,7 +21,7 @@ namespace SmartSchoolBusMobile.Views
         public bool IsRelated = true;
         private ParentManagementBaseService parentManagementBaseService { get; set; }
         GetMyStudentsResponseDTO.StudentDTO CurrentStudent {get;set;}
-        DateTime myDate;
+        DateTime selectedDate;
         public GroupedReceiversPage(GetMyStudentsResponseDTO.StudentDTO selectedStudent,  DateTime date)
         {
             InitializeComponent();
@@ -36,12 +36,12 @@ namespace SmartSchoolBusMobile.Views
                 parentManagementBaseService = new ParentService();
             }
 
-            // The load runs without being awaited. myDate is set below before any request can use
+            // The load runs without being awaited. selectedDate is set below before any request can use
             // it, because a change request can only start after the list has loaded.
             GetTrustedPeople();
             BindingContext = this;
-            myDate = date;
-            ShortDateStringCreator shortDateStringCreator = new ShortDateStringCreator(myDate.Date);
+            selectedDate = date;
+            ShortDateStringCreator shortDateStringCreator = new ShortDateStringCreator(selectedDate.Date);
             GroupedReceiversPageInfoLabel.Text = shortDateStringCreator.CreateShortDateString() + " " + Resx.AppResources.ReceiverPageInfoText + "\n" + Resx.AppResources.ReceiverNote;
             TrustedPeopleList.IsVisible = true;
             HeaderLayout.IsVisible = true;
@@ -175,21 +175,21 @@ namespace SmartSchoolBusMobile.Views
             Switch switchItem = (Switch)sender;
             // The item can be cast to TrustedPersonDTO only if ModifiedTrustedPersonDTO derives
             // from it.
-            TrustedPersonDTO SelectedParent = (TrustedPersonDTO)switchItem.BindingContext;
+            TrustedPersonDTO selectedTrustedPerson = (TrustedPersonDTO)switchItem.BindingContext;
 
             // Only turning a switch on is handled; turning it off does nothing. Declining the
             // prompt sets the switch back to off, which raises this handler again with a false
             // value and is ignored.
             if (e.Value == true)
             {
-                var response = await DisplayAlert("", SelectedParent.Name + " " + SelectedParent.Surname + Resx.AppResources.GiveAuthorization, Resx.AppResources.YES, Resx.AppResources.NO);
+                var response = await DisplayAlert("", selectedTrustedPerson.Name + " " + selectedTrustedPerson.Surname + Resx.AppResources.GiveAuthorization, Resx.AppResources.YES, Resx.AppResources.NO);
 
                 if (response)
                 {
                     switchItem.IsToggled = true;
                     // Only a created request leaves the page; otherwise the switch goes back off
                     // and the user stays to try again.
-                    if (await CreateNewChangeRequest(EChangeRequest.AccompanyPermission, SelectedParent, false))
+                    if (await CreateNewChangeRequest(EChangeRequest.AccompanyPermission, selectedTrustedPerson, false))
                     {
                         Navigation.RemovePage(Navigation.NavigationStack[Navigation.NavigationStack.Count-2]);
                         await Navigation.PopAsync();
@@ -213,17 +213,17 @@ namespace SmartSchoolBusMobile.Views
             {
                 CreateChangeRequestDTO inputDTO = new CreateChangeRequestDTO();
 
-                // A culture name containing "tr" sends Culture "1", any other culture sends "2".
+                // A culture name containing "tr" sends ECulture.TR, any other culture sends ECulture.ENG.
                 if (System.Globalization.CultureInfo.CurrentCulture.Name.Contains("tr"))
                 {
                     inputDTO = new CreateChangeRequestDTO()
                     {
-                        Date = myDate.Date.AddHours(DateTime.Now.Hour).AddMinutes(DateTime.Now.Minute),
+                        Date = selectedDate.Date.AddHours(DateTime.Now.Hour).AddMinutes(DateTime.Now.Minute),
                         Type = ChangeType,
                         StudentId = CurrentStudent.Id,
                         TrustedPersonId = selectedTrusted.Id,
                         IsChecked = isChecked,
-                        Culture = "1"
+                        Culture = ECulture.TR
                     };
 
                 }
@@ -231,12 +231,12 @@ namespace SmartSchoolBusMobile.Views
                 {
                     inputDTO = new CreateChangeRequestDTO()
                     {
-                        Date = myDate.Date.AddHours(DateTime.Now.Hour).AddMinutes(DateTime.Now.Minute),
+                        Date = selectedDate.Date.AddHours(DateTime.Now.Hour).AddMinutes(DateTime.Now.Minute),
                         Type = ChangeType,
                         StudentId = CurrentStudent.Id,
                         TrustedPersonId = selectedTrusted.Id,
                         IsChecked = isChecked,
-                        Culture = "2"
+                        Culture = ECulture.ENG
 
                     };
                 }

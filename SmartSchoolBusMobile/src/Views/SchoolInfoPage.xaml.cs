@@ -11,7 +11,7 @@ namespace SmartSchoolBusMobile.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SchoolInfoPage : ContentPage
     {
-        ParentService userServiceClient = new ParentService();
+        ParentService parentService = new ParentService();
         GetMyStudentsResponseDTO.StudentDTO student;
         public SchoolInfoPage(GetMyStudentsResponseDTO.StudentDTO student)
         {
